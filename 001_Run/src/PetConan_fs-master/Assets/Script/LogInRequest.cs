@@ -1,0 +1,11 @@
+using System.Collections.Generic;
+
+namespace DalleRix
+{
+    public class LogInRequest
+    {
+        public long id;
+        public string pw;
+        public List<long> friends;
+    }
+}

@@ -1,0 +1,9 @@
+namespace DalleRix
+{
+	public interface IGamePointOwner
+	{
+		int cash {get; set;}
+		int coin {get; set;}
+		int life {get; set;}
+	}
+}

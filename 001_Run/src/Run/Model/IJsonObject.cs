@@ -1,0 +1,9 @@
+using System.Collections;
+
+namespace DalleRix
+{
+	public interface IJsonObject
+	{
+		void Parse(Hashtable table);
+	}	
+}

@@ -1,0 +1,11 @@
+namespace DalleRix
+{
+	public enum ListType
+	{
+		oh,
+		coupon,
+		friend,
+		total,
+		recommend
+	}
+}

@@ -1,0 +1,22 @@
+namespace DalleRix
+{
+	public enum MsgType
+	{
+		None = 0, 
+		Life,
+		Cash,
+		Coin,
+		Pet,
+		BoastLevelUp,
+		BoastRankingUp,
+		BoastHighScore,
+		Present,
+		Notice,
+		Event,
+		Test,
+		ChallangeAlert,
+		Addfriend,
+		PetHome,
+			
+	}
+}

@@ -1,0 +1,10 @@
+namespace DalleRix
+{
+	public enum eMissionState
+	{
+		none = 0,
+		complete,
+		proceed,
+		rewardWait
+	}	
+}

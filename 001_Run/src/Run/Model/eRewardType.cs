@@ -1,0 +1,10 @@
+namespace DalleRix
+{
+	public enum eRewardType
+	{
+		None = 0,
+		eCash,
+		eCoin,
+		eCoupon
+	}	
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class LogoSound : MonoBehaviour {
+	
+	void Start () {
+	}
+	
+	void Update () {
+	}
+}

@@ -1,0 +1,97 @@
+using System.Collections;
+using UnityEngine;
+
+public class Countdown : MonoBehaviour
+{
+	[System.Serializable]
+	public class Elem
+	{
+		public GameObject obj;
+
+		public float time = 1f;
+	}
+
+	public Elem[] elems;
+
+	public int curIndex;
+
+	public float elapsed;
+
+	public GameObject NoticeStage01;
+
+	private void Start()
+	{
+		Elem[] array = elems;
+		foreach (Elem elem in array)
+		{
+			if (elem.obj != null)
+			{
+				elem.obj.SetActive(false);
+			}
+		}
+	}
+
+	public void Reset()
+	{
+		SetCurImg(0);
+	}
+
+	private void Update()
+	{
+		if (curIndex >= elems.Length)
+		{
+			return;
+		}
+		if (Dialog.IsDialogOn())
+		{
+			return;
+		}
+		elapsed += yTime.deltaTime;
+		Elem elem = elems[curIndex];
+		if (elem.time <= elapsed)
+		{
+			SetCurImg(curIndex + 1);
+			elapsed -= elem.time;
+		}
+	}
+
+	private void SetCurImg(int idx)
+	{
+		int num = 0;
+		Elem[] array = elems;
+		foreach (Elem elem in array)
+		{
+			if (elem.obj != null)
+			{
+				bool flag = num == idx;
+				elem.obj.SetActive(flag);
+				Animation component = elem.obj.GetComponent<Animation>();
+				if (component != null)
+				{
+					if (flag)
+					{
+						component.Play();
+					}
+					else
+					{
+						component.Stop();
+					}
+				}
+			}
+			num++;
+		}
+		curIndex = idx;
+	}
+
+	public bool IsDone()
+	{
+		return curIndex >= elems.Length;
+	}
+
+	private IEnumerator tileNoticeStage1()
+	{
+		NoticeStage01.SetActive(true);
+		yield return new WaitForSeconds(4f);
+		NoticeStage01.SetActive(false);
+	}
+}

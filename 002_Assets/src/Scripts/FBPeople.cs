@@ -1,0 +1,76 @@
+using System.Collections;
+using System.Collections.Generic;
+using System.IO;
+using DalleRix;
+using UnityEngine;
+
+public class FBPeople : MonoBehaviour
+{
+	public UserInfo_Simple userInfo;
+
+	public Texture2D picture;
+
+	private string _pictureurl;
+
+	private List<Photo> waitings = new List<Photo>();
+
+	private bool downloading;
+
+	public static FBPeople Create(UserInfo userInfo)
+	{
+		GameObject gameObject = new GameObject(userInfo.nickname);
+		FBPeople fBPeople = gameObject.AddComponent<FBPeople>();
+		fBPeople.userInfo = userInfo;
+		fBPeople.pictureurl = userInfo.pictureurl;
+		return fBPeople;
+	}
+
+	private void Start()
+	{
+		Object.DontDestroyOnLoad(base.gameObject);
+	}
+
+	public string pictureurl
+	{
+		set
+		{
+			_pictureurl = value;
+			if (!string.IsNullOrEmpty(_pictureurl))
+			{
+				StartCoroutine(DownloadImage(_pictureurl));
+			}
+		}
+	}
+
+	private IEnumerator DownloadImage(string url)
+	{
+		string filename = url;
+		char[] invalidFileChars = Path.GetInvalidFileNameChars();
+		foreach (char c in invalidFileChars)
+		{
+			filename = filename.Replace(c, '_');
+		}
+		Texture2D tex = UnityHelperStatic.ReadTextureFromFile(filename);
+		if (tex == null)
+		{
+			downloading = true;
+			WWW www = new WWW(_pictureurl);
+			yield return www;
+			picture = www.texture;
+			Object.DontDestroyOnLoad(picture);
+			downloading = false;
+			UnityHelperStatic.WriteTextureToFile(picture, filename);
+		}
+		else
+		{
+			picture = tex;
+		}
+		foreach (Photo waiting in waitings)
+		{
+			if (waiting != null)
+			{
+				waiting.SetTexture(picture);
+			}
+		}
+	}
+}
