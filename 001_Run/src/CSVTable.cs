@@ -51,8 +51,23 @@ namespace DalleRix
 	
 	
 	// CSV 파일에 대한 인터페이스.
-	public interface CSVTableData {
-		void Set(CSVLineReader reader);
+	public abstract class CSVTableData {
+		public abstract void Set(CSVLineReader reader);
+
+		protected static int ParseInt(string text) {
+			return string.IsNullOrEmpty(text) ? 0 : int.Parse(text);
+		}
+
+		protected static float ParseFloat(string text) {
+			return string.IsNullOrEmpty(text) ? 0 : float.Parse(text, System.Globalization.CultureInfo.InvariantCulture);
+		}
+
+		protected static E ParseEnum<E>(string text, E defaultValue) where E : struct {
+			E value;
+			if (string.IsNullOrEmpty(text) || !System.Enum.TryParse<E>(text.Trim(), out value))
+				return defaultValue;
+			return value;
+		}
 	}
 	
 	

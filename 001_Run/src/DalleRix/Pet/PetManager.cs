@@ -189,39 +189,39 @@ namespace DalleRix
                 delta[i] = 0;
 
 
-            if (pet.clean < LowStandard)
+            if (val[eClean] < LowStandard)
             {
                 Add(delta, Pet_CleanLow);
             }
-            else if (pet.clean > HighStandard)
+            else if (val[eClean] > HighStandard)
             {
                 Add(delta, Pet_CleanHigh);
 
             }
-            if(pet.awake < LowStandard)
+            if(val[eAwake] < LowStandard)
             {
                 Add(delta, Pet_AwakeLow);
                 
             }
-            else if(pet.awake > HighStandard)
+            else if(val[eAwake] > HighStandard)
             {
                 Add(delta, Pet_AwakeHigh);
 
             }
-            if (pet.setiety < LowStandard)
+            if (val[eSetiety] < LowStandard)
             {
                 Add(delta, Pet_SetietyLow);
             }
-            else if(pet.setiety > HighStandard)
+            else if(val[eSetiety] > HighStandard)
             {
                 Add(delta, Pet_SetietyHigh);
             }
 
-            if (pet.joy < LowStandard)
+            if (val[eJoy] < LowStandard)
             {
                 Add(delta, Pet_JoyLow);
             }
-            else if(pet.joy > HighStandard)
+            else if(val[eJoy] > HighStandard)
             {
                 Add(delta, Pet_JoyHigh);
             }
