@@ -26,7 +26,7 @@ public class PetSlot : MonoBehaviour
         }
 
         //추가: 보조보조 스킬
-        if (GameManager.instance.IsUsingItem(DalleRix.FuncItemType.auto_charge))
+        if (GameManager.instance.IsUsingItem(DalleRix.FuncItemType.MinusSkillGauge))
         {
             maxValue = maxValue * 0.7f;
         }

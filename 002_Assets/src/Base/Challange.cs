@@ -45,7 +45,7 @@ public class Challange : ScriptBase
         string face_C = string.Empty;
         string face_A = string.Empty;
 
-        if (PlatformSetting.currentPlatform == PlatformSetting.PLATFORM.GLOBAL)
+        if (PlatformSetting.currentPlatform == PlatformSetting.PLATFORM.DALNOTIA)
         {
             face_C = SingletonWithCreate<GameManager>.instance.myInfo.pictureurl;
             face_A = user.pictureurl;
@@ -221,7 +221,7 @@ public class Challange : ScriptBase
             GameObject tempObj = GameObject.Find("MainMenu");
             MainMenuGUI mainGUI = tempObj.GetComponent<MainMenuGUI>();
 
-            if (PlatformSetting.currentPlatform == PlatformSetting.PLATFORM.GLOBAL)
+            if (PlatformSetting.currentPlatform == PlatformSetting.PLATFORM.DALNOTIA)
             {
                 if (null != mainGUI.listDlg)
                 {
@@ -338,7 +338,7 @@ public class Challange : ScriptBase
             GameObject tempObj = GameObject.Find("MainMenu");
             MainMenuGUI mainGUI = tempObj.GetComponent<MainMenuGUI>();
 
-            if (PlatformSetting.currentPlatform == PlatformSetting.PLATFORM.GLOBAL)
+            if (PlatformSetting.currentPlatform == PlatformSetting.PLATFORM.DALNOTIA)
             {
                 if (null != mainGUI.listDlg)
                 {

@@ -22,11 +22,11 @@ public class DailyMissionItem : ScriptBase
 
         switch (missionData.MissionType)
         {
-            case eMissionType.ADD_POINT: TypePoint(missionData.MissionContent); break;
-            case eMissionType.PLAY_COUNT: TypePlay(missionData.MissionContent); break;
-            case eMissionType.PLAY_WITH_PET: TypePet(missionData.MissionContent); break;
-            case eMissionType.REACH_STAGE: TypeStage(missionData.MissionContent); break;
-            case eMissionType.GET_COIN: TypeCoin(missionData.MissionContent); break;
+            case eMissionType.gameScore: TypePoint(missionData.MissionContent); break;
+            case eMissionType.playCount: TypePlay(missionData.MissionContent); break;
+            case eMissionType.playCountWithPet: TypePet(missionData.MissionContent); break;
+            case eMissionType.stageCount: TypeStage(missionData.MissionContent); break;
+            case eMissionType.coinCount: TypeCoin(missionData.MissionContent); break;
         }
 
         rewardPoint.text = string.Format("{0}", missionData.RewardPoint);
@@ -119,15 +119,15 @@ public class DailyMissionItem : ScriptBase
         tk2dSprite icon_coupon = RewardIcon.transform.FindChild("Coupon").GetComponent<tk2dSprite>();
         icon_coupon.gameObject.SetActive(false);
 
-        if (eRewardType.CASH == rewardType)
+        if (eRewardType.eCash == rewardType)
         {
             icon_cash.gameObject.SetActive(true);
         }
-        else if (eRewardType.COIN == rewardType)
+        else if (eRewardType.eCoin == rewardType)
         {
             icon_coin.gameObject.SetActive(true);
         }
-        else if (eRewardType.COUPON == rewardType)
+        else if (eRewardType.eCoupon == rewardType)
         {
             icon_coupon.gameObject.SetActive(true);
         }

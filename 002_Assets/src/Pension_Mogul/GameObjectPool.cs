@@ -16,7 +16,7 @@ public class GameObjectPool {
     List<GameObject> available;
     List<GameObject> all;
     //==========================================================
-    public GameObjectPool(bool usepool, GameObject prefab, int initialCapacity, FunctionDelegate initializationFunction, bool setActiveRecursively) {
+    public GameObjectPool(bool usepool, GameObject prefab, int initialCapacity, FunctionDelegate initializationFunction = null, bool setActiveRecursively = true) {
         this.poolEnable = usepool;
         this.prefab = prefab;
         if (initialCapacity > 0) {

@@ -64,7 +64,7 @@ public class Factory : SingletonWithCreate<Factory, FactoryCreator> {
     }
 
 
-	public static GameObject Create(GameObject prefab, Transform parent, Vector3 pos, Quaternion rot, Vector3 scale, bool link)
+	public static GameObject Create(GameObject prefab, Transform parent, Vector3 pos, Quaternion rot, Vector3 scale, bool link = false)
 	{
 		// check input
 		if (prefab == null)

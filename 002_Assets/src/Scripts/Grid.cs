@@ -220,7 +220,7 @@ public class Grid : ScriptBase
 	
 	void UpdateBlink()
 	{
-		if (!Board.instance.IsPlaying () || ( Board.instance.feverMode == Board.FeverMode.On ) )
+		if (!Board.instance.IsPlaying () || ( Board.instance.feverMode == (int)Board.FeverMode.On ) )
 			return;
 
 		if (!useBlinkTime)
@@ -2097,7 +2097,7 @@ public class Grid : ScriptBase
 					continue;
 
 				{
-					if (Board.instance.feverMode == Board.FeverMode.On)
+					if (Board.instance.feverMode == (int)Board.FeverMode.On)
 					{
 						dirFlag.Set (i);
 						dirFlag.Set (j);
@@ -2140,7 +2140,7 @@ public class Grid : ScriptBase
 		return dirFlag;
 	}
 
-    public void SpawnPathEffect(int ix, int iy, float z, GameObjectPool pool, List<GameObject> results)
+    public void SpawnPathEffect(int ix, int iy, float z, GameObjectPool pool, List<GameObject> results = null)
     {
         SpawnPathEffect(ix, iy, z, pool, results, DirFlag.All);
     }

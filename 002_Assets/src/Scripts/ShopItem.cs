@@ -80,7 +80,7 @@ public class ShopItem : ScriptBase
 
 	private static long localpetidSeed = 0;
 
-	public bool Change(UserInfo_Simple toUser)
+	public bool Change(UserInfo_Simple toUser = null)
 	{
 		Logger.Log ("Change = " + itemData.ItemType.ToString ());
 		if (GameManager.instance.myPetHomeInfo == null)
@@ -94,7 +94,7 @@ public class ShopItem : ScriptBase
 			toUser = myInfo;
 		}
 
-		if (itemData.ItemType == DalleRix.ItemDB.eItemType.PetHome)
+		if (itemData.ItemType == DalleRix.ItemDB.eItemType.pethome)
 		{
 		if (!GameManager.instance.myPetHomeInfo.hasPetHome (itemData.ItemId))
 		{
@@ -104,18 +104,18 @@ public class ShopItem : ScriptBase
 				WWW www = Network.instance.Post ("shop/changePetHome", "itemid", itemData.ItemId.ToString (), "toid", toUser.userid);
 				StartCoroutine (DoBuyItem_PetHome (www, myInfo, toUser, itemData));
 		}
-		else if (itemData.ItemType == DalleRix.ItemDB.eItemType.PetHomeBackgroud || 
-			itemData.ItemType == DalleRix.ItemDB.eItemType.PetHomeBridge || 
-			itemData.ItemType == DalleRix.ItemDB.eItemType.PetHomeClound || 
-			itemData.ItemType == DalleRix.ItemDB.eItemType.PetHomeDecoration_1 || 
-			itemData.ItemType == DalleRix.ItemDB.eItemType.PetHomeDecoration_2 || 
-			itemData.ItemType == DalleRix.ItemDB.eItemType.PetHomeDecoration_3 || 
-			itemData.ItemType == DalleRix.ItemDB.eItemType.PetHomeHouse || 
-			itemData.ItemType == DalleRix.ItemDB.eItemType.PetHomeMush || 
-			itemData.ItemType == DalleRix.ItemDB.eItemType.PetHomeRoadVariation || 
-			itemData.ItemType == DalleRix.ItemDB.eItemType.PetHomeSky || 
-			itemData.ItemType == DalleRix.ItemDB.eItemType.PetHomeTreeVariation ||
-			itemData.ItemType == DalleRix.ItemDB.eItemType.PetHomeBridgeVariation)
+		else if (itemData.ItemType == DalleRix.ItemDB.eItemType.pethome01_slot01 || 
+			itemData.ItemType == DalleRix.ItemDB.eItemType.pethome01_slot02 || 
+			itemData.ItemType == DalleRix.ItemDB.eItemType.pethome01_slot03 || 
+			itemData.ItemType == DalleRix.ItemDB.eItemType.pethome01_slot04 || 
+			itemData.ItemType == DalleRix.ItemDB.eItemType.pethome02_slot01 || 
+			itemData.ItemType == DalleRix.ItemDB.eItemType.pethome02_slot02 || 
+			itemData.ItemType == DalleRix.ItemDB.eItemType.pethome02_slot03 || 
+			itemData.ItemType == DalleRix.ItemDB.eItemType.pethome02_slot04 || 
+			itemData.ItemType == DalleRix.ItemDB.eItemType.pethome03_slot01 || 
+			itemData.ItemType == DalleRix.ItemDB.eItemType.pethome03_slot02 || 
+			itemData.ItemType == DalleRix.ItemDB.eItemType.pethome03_slot03 ||
+			itemData.ItemType == DalleRix.ItemDB.eItemType.pethome03_slot04)
 		{
 		if (!GameManager.instance.myPetHomeInfo.hasHomeItem (itemData.ItemId))
 		{
@@ -128,7 +128,7 @@ public class ShopItem : ScriptBase
 		return true;
 	}
 
-	public bool Buy(UserInfo_Simple toUser)
+	public bool Buy(UserInfo_Simple toUser = null)
 	{
 		Logger.Log ("Buy = " + itemData.ItemType.ToString ());
         var myInfo = GameManager.instance.myInfo;
@@ -180,35 +180,35 @@ public class ShopItem : ScriptBase
 				"itemid", itemData.ItemId.ToString(),
 				"toid", toUser.userid);
 			StartCoroutine(DoBuyItem(www, myInfo, toUser, itemData));
-		} else if (itemData.ItemType == DalleRix.ItemDB.eItemType.Food) {
+		} else if (itemData.ItemType == DalleRix.ItemDB.eItemType.Fulling) {
 			WWW www = Network.instance.Post (
 				"shop/buylife",
 				"itemid", itemData.ItemId.ToString(),
 				"toid", toUser.userid);
 			StartCoroutine(DoBuyItem(www, myInfo, toUser, itemData));
-		}else if( itemData.ItemType == DalleRix.ItemDB.eItemType.PackageItem ){
+		}else if( itemData.ItemType == DalleRix.ItemDB.eItemType.package ){
 			WWW www = Network.instance.Post (
 				"shop/buyPackageItem",
 				"itemid", itemData.ItemId.ToString(),
 				"toid", toUser.userid);
 			StartCoroutine(DoBuyItem(www, myInfo, toUser, itemData));
-		} else if (itemData.ItemType == DalleRix.ItemDB.eItemType.PeriodItem) {
+		} else if (itemData.ItemType == DalleRix.ItemDB.eItemType.period) {
 			WWW www = Network.instance.Post (
 				"shop/buyPeriodItem",
 				"itemid", itemData.ItemId.ToString(),
 				"toid", toUser.userid);
 			StartCoroutine(DoBuyItem(www, myInfo, toUser, itemData));
-		} else if (itemData.ItemType == DalleRix.ItemDB.eItemType.PetColor00 || 
-					itemData.ItemType == DalleRix.ItemDB.eItemType.PetColor01 || 
-					itemData.ItemType == DalleRix.ItemDB.eItemType.PetColor02 || 
-					itemData.ItemType == DalleRix.ItemDB.eItemType.PetColor03 || 
-					itemData.ItemType == DalleRix.ItemDB.eItemType.PetColor04 ) {
+		} else if (itemData.ItemType == DalleRix.ItemDB.eItemType.Pet01_Color || 
+					itemData.ItemType == DalleRix.ItemDB.eItemType.Pet02_Color || 
+					itemData.ItemType == DalleRix.ItemDB.eItemType.Pet03_Color || 
+					itemData.ItemType == DalleRix.ItemDB.eItemType.Pet04_Color || 
+					itemData.ItemType == DalleRix.ItemDB.eItemType.Pet05_Color ) {
 			WWW www = Network.instance.Post (
 				"shop/buyPetColorItem",
 				"itemid", itemData.ItemId.ToString(),
 				"toid", toUser.userid);
 			StartCoroutine(DoBuyItem(www, myInfo, toUser, itemData));
-		}else if (itemData.ItemType == DalleRix.ItemDB.eItemType.PetHome)
+		}else if (itemData.ItemType == DalleRix.ItemDB.eItemType.pethome)
 		{
 			WWW www = Network.instance.Post (
 				"shop/buyPetHome",
@@ -217,18 +217,18 @@ public class ShopItem : ScriptBase
 
 			StartCoroutine (DoBuyItem_PetHome (www, myInfo, toUser, itemData));
 		}
-		else if (itemData.ItemType == DalleRix.ItemDB.eItemType.PetHomeBackgroud || 
-			itemData.ItemType == DalleRix.ItemDB.eItemType.PetHomeBridge || 
-			itemData.ItemType == DalleRix.ItemDB.eItemType.PetHomeClound || 
-			itemData.ItemType == DalleRix.ItemDB.eItemType.PetHomeDecoration_1 || 
-			itemData.ItemType == DalleRix.ItemDB.eItemType.PetHomeDecoration_2 || 
-			itemData.ItemType == DalleRix.ItemDB.eItemType.PetHomeDecoration_3 || 
-			itemData.ItemType == DalleRix.ItemDB.eItemType.PetHomeHouse || 
-			itemData.ItemType == DalleRix.ItemDB.eItemType.PetHomeMush || 
-			itemData.ItemType == DalleRix.ItemDB.eItemType.PetHomeRoadVariation || 
-			itemData.ItemType == DalleRix.ItemDB.eItemType.PetHomeSky || 
-			itemData.ItemType == DalleRix.ItemDB.eItemType.PetHomeTreeVariation ||
-			itemData.ItemType == DalleRix.ItemDB.eItemType.PetHomeBridgeVariation)
+		else if (itemData.ItemType == DalleRix.ItemDB.eItemType.pethome01_slot01 || 
+			itemData.ItemType == DalleRix.ItemDB.eItemType.pethome01_slot02 || 
+			itemData.ItemType == DalleRix.ItemDB.eItemType.pethome01_slot03 || 
+			itemData.ItemType == DalleRix.ItemDB.eItemType.pethome01_slot04 || 
+			itemData.ItemType == DalleRix.ItemDB.eItemType.pethome02_slot01 || 
+			itemData.ItemType == DalleRix.ItemDB.eItemType.pethome02_slot02 || 
+			itemData.ItemType == DalleRix.ItemDB.eItemType.pethome02_slot03 || 
+			itemData.ItemType == DalleRix.ItemDB.eItemType.pethome02_slot04 || 
+			itemData.ItemType == DalleRix.ItemDB.eItemType.pethome03_slot01 || 
+			itemData.ItemType == DalleRix.ItemDB.eItemType.pethome03_slot02 || 
+			itemData.ItemType == DalleRix.ItemDB.eItemType.pethome03_slot03 ||
+			itemData.ItemType == DalleRix.ItemDB.eItemType.pethome03_slot04)
 		{
 		
 			WWW www = Network.instance.Post (
@@ -244,7 +244,7 @@ public class ShopItem : ScriptBase
 
     private void SendPaymentInfo ()
     {
-        if (PlatformSetting.currentPlatform == PlatformSetting.PLATFORM.GLOBAL) {
+        if (PlatformSetting.currentPlatform == PlatformSetting.PLATFORM.DALNOTIA) {
             Device.instance.SendPaymentInfo (itemData.Price);
         }
     }
@@ -360,15 +360,15 @@ public class ShopItem : ScriptBase
 		{
 		Sounds.instance.Play ("Txt_ThxForBuying");	
 		}
-			else if (  itemData.ItemType == DalleRix.ItemDB.eItemType.PetColor00 || 
-							itemData.ItemType == DalleRix.ItemDB.eItemType.PetColor01 || 
-							itemData.ItemType == DalleRix.ItemDB.eItemType.PetColor02 || 
-							itemData.ItemType == DalleRix.ItemDB.eItemType.PetColor03 || 
-							itemData.ItemType == DalleRix.ItemDB.eItemType.PetColor04 )
+			else if (  itemData.ItemType == DalleRix.ItemDB.eItemType.Pet01_Color || 
+							itemData.ItemType == DalleRix.ItemDB.eItemType.Pet02_Color || 
+							itemData.ItemType == DalleRix.ItemDB.eItemType.Pet03_Color || 
+							itemData.ItemType == DalleRix.ItemDB.eItemType.Pet04_Color || 
+							itemData.ItemType == DalleRix.ItemDB.eItemType.Pet05_Color )
 			{
 				Sounds.instance.Play ("Txt_ThxForBuying");	
 			}
-		else if (itemData.ItemType == DalleRix.ItemDB.eItemType.PeriodItem)
+		else if (itemData.ItemType == DalleRix.ItemDB.eItemType.period)
 		{
 			Sounds.instance.Play ("Txt_ThxForBuying");	
 
@@ -400,7 +400,7 @@ public class ShopItem : ScriptBase
 				break;
 			}
 		}
-		else if (itemData.ItemType == DalleRix.ItemDB.eItemType.PackageItem)
+		else if (itemData.ItemType == DalleRix.ItemDB.eItemType.package)
 		{
 			Sounds.instance.Play ("Txt_ThxForBuying");	
 
@@ -447,11 +447,11 @@ public class ShopItem : ScriptBase
 		}
 
 		GameManager.instance.SaveData ();
-		} else if (itemData.ItemType == DalleRix.ItemDB.eItemType.PetColor00 || 
-				itemData.ItemType == DalleRix.ItemDB.eItemType.PetColor01 || 
-				itemData.ItemType == DalleRix.ItemDB.eItemType.PetColor02 || 
-				itemData.ItemType == DalleRix.ItemDB.eItemType.PetColor03 || 
-				itemData.ItemType == DalleRix.ItemDB.eItemType.PetColor04 ) {
+		} else if (itemData.ItemType == DalleRix.ItemDB.eItemType.Pet01_Color || 
+				itemData.ItemType == DalleRix.ItemDB.eItemType.Pet02_Color || 
+				itemData.ItemType == DalleRix.ItemDB.eItemType.Pet03_Color || 
+				itemData.ItemType == DalleRix.ItemDB.eItemType.Pet04_Color || 
+				itemData.ItemType == DalleRix.ItemDB.eItemType.Pet05_Color ) {
 			GameObject obj = GameObject.Find ("MainMenu");
 			if( null != obj ){
 				PetDlg2 petdlg2 = obj.GetComponentInChildren<PetDlg2>();
@@ -546,7 +546,7 @@ public class ShopItem : ScriptBase
 
 		if (GameManager.instance.myPetHomeInfo != null)
 		{
-			if(itemData.ItemType == DalleRix.ItemDB.eItemType.PetHome){
+			if(itemData.ItemType == DalleRix.ItemDB.eItemType.pethome){
 				counts.SetActive(false);
 				if( GameManager.instance.myPetHomeInfo.hasPetHome (itemData.ItemId)){
 					Show<Transform>(iconCash, false);
@@ -564,18 +564,18 @@ public class ShopItem : ScriptBase
                     Show<UITextMesh>(count, true);
 				}
 			}
-			else if(itemData.ItemType == DalleRix.ItemDB.eItemType.PetHomeBackgroud || 
-				itemData.ItemType == DalleRix.ItemDB.eItemType.PetHomeBridge || 
-				itemData.ItemType == DalleRix.ItemDB.eItemType.PetHomeClound || 
-				itemData.ItemType == DalleRix.ItemDB.eItemType.PetHomeDecoration_1 || 
-				itemData.ItemType == DalleRix.ItemDB.eItemType.PetHomeDecoration_2 || 
-				itemData.ItemType == DalleRix.ItemDB.eItemType.PetHomeDecoration_3 || 
-				itemData.ItemType == DalleRix.ItemDB.eItemType.PetHomeHouse || 
-				itemData.ItemType == DalleRix.ItemDB.eItemType.PetHomeMush || 
-				itemData.ItemType == DalleRix.ItemDB.eItemType.PetHomeRoadVariation || 
-				itemData.ItemType == DalleRix.ItemDB.eItemType.PetHomeSky || 
-				itemData.ItemType == DalleRix.ItemDB.eItemType.PetHomeTreeVariation ||
-				itemData.ItemType == DalleRix.ItemDB.eItemType.PetHomeBridgeVariation)
+			else if(itemData.ItemType == DalleRix.ItemDB.eItemType.pethome01_slot01 || 
+				itemData.ItemType == DalleRix.ItemDB.eItemType.pethome01_slot02 || 
+				itemData.ItemType == DalleRix.ItemDB.eItemType.pethome01_slot03 || 
+				itemData.ItemType == DalleRix.ItemDB.eItemType.pethome01_slot04 || 
+				itemData.ItemType == DalleRix.ItemDB.eItemType.pethome02_slot01 || 
+				itemData.ItemType == DalleRix.ItemDB.eItemType.pethome02_slot02 || 
+				itemData.ItemType == DalleRix.ItemDB.eItemType.pethome02_slot03 || 
+				itemData.ItemType == DalleRix.ItemDB.eItemType.pethome02_slot04 || 
+				itemData.ItemType == DalleRix.ItemDB.eItemType.pethome03_slot01 || 
+				itemData.ItemType == DalleRix.ItemDB.eItemType.pethome03_slot02 || 
+				itemData.ItemType == DalleRix.ItemDB.eItemType.pethome03_slot03 ||
+				itemData.ItemType == DalleRix.ItemDB.eItemType.pethome03_slot04)
 			{
 				counts.SetActive(false);
 				if( GameManager.instance.myPetHomeInfo.hasHomeItem (itemData.ItemId)){
@@ -594,11 +594,11 @@ public class ShopItem : ScriptBase
 				}
 			}
 
-			if (  itemData.ItemType == DalleRix.ItemDB.eItemType.PetColor00 || 
-							itemData.ItemType == DalleRix.ItemDB.eItemType.PetColor01 || 
-							itemData.ItemType == DalleRix.ItemDB.eItemType.PetColor02 || 
-							itemData.ItemType == DalleRix.ItemDB.eItemType.PetColor03 || 
-							itemData.ItemType == DalleRix.ItemDB.eItemType.PetColor04 )
+			if (  itemData.ItemType == DalleRix.ItemDB.eItemType.Pet01_Color || 
+							itemData.ItemType == DalleRix.ItemDB.eItemType.Pet02_Color || 
+							itemData.ItemType == DalleRix.ItemDB.eItemType.Pet03_Color || 
+							itemData.ItemType == DalleRix.ItemDB.eItemType.Pet04_Color || 
+							itemData.ItemType == DalleRix.ItemDB.eItemType.Pet05_Color )
 			{
 				counts.SetActive(false);
 			}
@@ -656,7 +656,7 @@ public class ShopItem : ScriptBase
 			localscale3.y = 1.3f;
 			cousts.transform.position = localpos3;
 			cousts.transform.localScale = localscale3;
-        } else if (itemData.ItemType == DalleRix.ItemDB.eItemType.PackageItem) {
+        } else if (itemData.ItemType == DalleRix.ItemDB.eItemType.package) {
 			this.Get<UITextMesh>(title).text = item.Name.ToString();
 			this.Get<UITextMesh>(title).Commit();
 			Show<tk2dSlicedSprite>(bgpackage, true);
@@ -675,7 +675,7 @@ public class ShopItem : ScriptBase
 			}
 			this.Get<UITextMesh>(period).text = periodtext;
 			this.Get<UITextMesh>(period).Commit();
-		} else if (itemData.ItemType == DalleRix.ItemDB.eItemType.PeriodItem) {
+		} else if (itemData.ItemType == DalleRix.ItemDB.eItemType.period) {
 			this.Get<UITextMesh>(title).text = string.Empty;
 			this.Get<UITextMesh>(title).Commit();
 			Show<tk2dSlicedSprite>(bgpackage, false);
@@ -715,22 +715,22 @@ public class ShopItem : ScriptBase
     {
         if (itemData.ItemType == DalleRix.ItemDB.eItemType.Pet) {
 			Show<Transform>(selectedpet, val);
-        } else if (itemData.ItemType == DalleRix.ItemDB.eItemType.PackageItem) {
+        } else if (itemData.ItemType == DalleRix.ItemDB.eItemType.package) {
 			Show<Transform>(selectedpackage, val);
 		}
-        else if (itemData.ItemType == DalleRix.ItemDB.eItemType.PetHome ||
-			itemData.ItemType == DalleRix.ItemDB.eItemType.PetHomeBackgroud || 
-			itemData.ItemType == DalleRix.ItemDB.eItemType.PetHomeBridge || 
-			itemData.ItemType == DalleRix.ItemDB.eItemType.PetHomeClound || 
-			itemData.ItemType == DalleRix.ItemDB.eItemType.PetHomeDecoration_1 || 
-			itemData.ItemType == DalleRix.ItemDB.eItemType.PetHomeDecoration_2 || 
-			itemData.ItemType == DalleRix.ItemDB.eItemType.PetHomeDecoration_3 || 
-			itemData.ItemType == DalleRix.ItemDB.eItemType.PetHomeHouse || 
-			itemData.ItemType == DalleRix.ItemDB.eItemType.PetHomeMush || 
-			itemData.ItemType == DalleRix.ItemDB.eItemType.PetHomeRoadVariation || 
-			itemData.ItemType == DalleRix.ItemDB.eItemType.PetHomeSky || 
-			itemData.ItemType == DalleRix.ItemDB.eItemType.PetHomeTreeVariation ||
-			itemData.ItemType == DalleRix.ItemDB.eItemType.PetHomeBridgeVariation)
+        else if (itemData.ItemType == DalleRix.ItemDB.eItemType.pethome ||
+			itemData.ItemType == DalleRix.ItemDB.eItemType.pethome01_slot01 || 
+			itemData.ItemType == DalleRix.ItemDB.eItemType.pethome01_slot02 || 
+			itemData.ItemType == DalleRix.ItemDB.eItemType.pethome01_slot03 || 
+			itemData.ItemType == DalleRix.ItemDB.eItemType.pethome01_slot04 || 
+			itemData.ItemType == DalleRix.ItemDB.eItemType.pethome02_slot01 || 
+			itemData.ItemType == DalleRix.ItemDB.eItemType.pethome02_slot02 || 
+			itemData.ItemType == DalleRix.ItemDB.eItemType.pethome02_slot03 || 
+			itemData.ItemType == DalleRix.ItemDB.eItemType.pethome02_slot04 || 
+			itemData.ItemType == DalleRix.ItemDB.eItemType.pethome03_slot01 || 
+			itemData.ItemType == DalleRix.ItemDB.eItemType.pethome03_slot02 || 
+			itemData.ItemType == DalleRix.ItemDB.eItemType.pethome03_slot03 ||
+			itemData.ItemType == DalleRix.ItemDB.eItemType.pethome03_slot04)
 		{
 
 			if( val ){

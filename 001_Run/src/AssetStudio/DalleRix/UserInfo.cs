@@ -53,6 +53,8 @@ namespace DalleRix
 
         private int _highstage;
         private int _highcombo;
+        private int _highstage1fail;
+        private int _highscore1fail;
 
         private int _totalChallenge;
         private int _friendswithme;
@@ -106,6 +108,8 @@ namespace DalleRix
 
         public int highstage { get { return _highstage; } set { _highstage = value; } }
         public int highcombo { get { return _highcombo; } set { _highcombo = value; } }
+        public int highstage1fail { get { return _highstage1fail; } set { _highstage1fail = value; } }
+        public int highscore1fail { get { return _highscore1fail; } set { _highscore1fail = value; } }
 
         public int totalChallenge { get { return _totalChallenge; } set { _totalChallenge = value; } }
         public int friendswithme { get { return _friendswithme; } set { _friendswithme = value; } }
@@ -167,6 +171,8 @@ namespace DalleRix
 
             highstage = JsonHelper.ReadInt(table, "highstage");
             highcombo = JsonHelper.ReadInt(table, "highcombo");
+            highstage1fail = JsonHelper.ReadInt(table, "highstage1fail");
+            highscore1fail = JsonHelper.ReadInt(table, "highscore1fail");
 
             totalChallenge = JsonHelper.ReadInt(table, "totalChallenge");
             friendswithme = JsonHelper.ReadInt(table, "friendswithme");

@@ -17,6 +17,10 @@ namespace DalleRix
 		ChallangeAlert,
 		Addfriend,
 		PetHome,
+		Request_Accept,
+		Request,
+		Send,
+		Equipment,
 			
 	}
 }

@@ -117,6 +117,9 @@ namespace DalleRix
 		private int _nowpetcolor;
 		public  int nowpetcolor { get	{ return _nowpetcolor;	}		set	{  _nowpetcolor = value; }}
 		
+		private int _highscore1fail;
+		public  int highscore1fail { get	{ return _highscore1fail;	}		set	{  _highscore1fail = value; }}
+		
 		public int level { get { return PetManager.GetLevel(this); } }
 		
 		public int modelSize
@@ -142,6 +145,7 @@ namespace DalleRix
 			exp = JsonHelper.ReadFloat(table, "exp");
 			lastupdatetime = JsonHelper.ReadLong(table, "lastupdatetime");
 			nowpetcolor = JsonHelper.ReadInt(table, "nowpetcolor");
+			highscore1fail = JsonHelper.ReadInt(table, "highscore1fail");
 		}
 		
 		public bool IsValid()

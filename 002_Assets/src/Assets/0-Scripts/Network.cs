@@ -130,12 +130,12 @@ public class Network : SingletonWithCreate<Network, SingletonCreatorDontDestroy<
 
     string GetDeviceUid()
     {
-        if (PlatformSetting.currentPlatform == PlatformSetting.Platform.MM_Android
+        if (PlatformSetting.currentPlatform == PlatformSetting.PLATFORM.CHINA
             && LocalSettings.localLanguage == LocalSettings.LOCAL.KR)
         {
             return GameManager.instance.OMGUserIdx;
         }
-        else if (PlatformSetting.currentPlatform == PlatformSetting.Platform.MM_Android
+        else if (PlatformSetting.currentPlatform == PlatformSetting.PLATFORM.CHINA
              && LocalSettings.localLanguage == LocalSettings.LOCAL.CH)
         {
             Debug.Log("china useridx :"+ GameManager.instance.ChinaUserIdx);

@@ -112,7 +112,7 @@ public class Ball : ScriptBase
     // Update is called once per frame
     void Update () {
 
-        if (BallKind.Boss == ballKind && Board.instance.feverMode != Board.FeverState.Start
+        if (BallKind.Boss == ballKind && Board.instance.feverMode != (int)Board.FeverMode.On
             && !Board.instance.IsTimeStopped() && Board.instance.IsPlaying() && UnityHelperStatic.RandomTest(grid.createballBoss))
         {
             Point p;
@@ -131,7 +131,7 @@ public class Ball : ScriptBase
 
         UpdateGhost();
 
-        if (BallKind.Blink == ballKind && !Board.instance.IsTimeStopped() && Board.instance.feverMode != Board.FeverState.Start && Board.instance.IsPlaying())
+        if (BallKind.Blink == ballKind && !Board.instance.IsTimeStopped() && Board.instance.feverMode != (int)Board.FeverMode.On && Board.instance.IsPlaying())
         {
 
             curBlinkRemainTime -= Time.deltaTime;
@@ -142,7 +142,7 @@ public class Ball : ScriptBase
             }
         }
 
-        if (BallKind.Bomb == ballKind && !Board.instance.IsTimeStopped() && Board.instance.feverMode != Board.FeverState.Start && Board.instance.IsPlaying())
+        if (BallKind.Bomb == ballKind && !Board.instance.IsTimeStopped() && Board.instance.feverMode != (int)Board.FeverMode.On && Board.instance.IsPlaying())
         {
             bombRemainTime -= Time.deltaTime;
 
@@ -327,7 +327,7 @@ public class Ball : ScriptBase
             this.Show(pausedTile, true);
             curChr = this.Get(this.pausedTile);
         }
-        else if(Board.instance.feverMode == Board.FeverState.Start)
+        else if(Board.instance.feverMode == (int)Board.FeverMode.On)
         {
             this.Show(feverTile, true);
             curChr = this.Get(this.feverTile);
@@ -450,6 +450,16 @@ public class Ball : ScriptBase
     {
         this.level = level;
         UpdateMaterial();
+    }
+
+    public bool CanLevelUp()
+    {
+        return BallKind.Normal == ballKind && 0 == level;
+    }
+
+    public void LevelUp()
+    {
+        SetLevel(level + 1);
     }
 
     public void SetGameOver(bool val)

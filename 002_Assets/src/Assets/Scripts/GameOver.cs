@@ -99,6 +99,16 @@ public class GameOver : ScriptBase
     {
     }
 
+    public void Refresh()
+    {
+        UserInfo myInfo = SingletonWithCreate<GameManager, SingletonCreatorDontDestroy<GameManager>>.instance.myInfo;
+        prehighscore = myInfo.totalscore;
+        prethisweekscore = myInfo.score;
+        thisweekscore = myInfo.score;
+        highscore = false;
+        Dialog.DoModal(base.gameObject);
+    }
+
     private void OnDialogShow()
     {
         retrying = false;
@@ -308,7 +318,7 @@ public class GameOver : ScriptBase
     private void BtnGameoverBoast_Pressed()
     {
         GameOverBoast gameOverBoast = boastDlg.GetComponent<GameOverBoast>();
-        gameOverBoast.SetType(MsgType.HIGH_SCORE);
+        gameOverBoast.SetType(MsgType.BoastHighScore);
         SingletonWithCreate<GameManager, SingletonCreatorDontDestroy<GameManager>>.instance.setkakaosms = "highscore";
         Dialog.DoModal(boastDlg);
     }

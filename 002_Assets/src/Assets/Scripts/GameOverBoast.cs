@@ -78,9 +78,9 @@ public class GameOverBoast : ScriptBase
 
     public void SetRankingUp(UserInfo_Simple other)
     {
-        listDlg.SetMessageType(MsgType.RANKING_UP);
+        listDlg.SetMessageType(MsgType.BoastRankingUp);
         this.other = other;
-        type = MsgType.RANKING_UP;
+        type = MsgType.BoastRankingUp;
     }
 
     private string GetMsg(bool kakao)
@@ -89,15 +89,15 @@ public class GameOverBoast : ScriptBase
         string result = string.Empty;
         if (kakao)
         {
-            if (type == MsgType.HIGH_SCORE)
+            if (type == MsgType.BoastHighScore)
             {
                 return string.Format(STable.GetString("@boasthighscorekakao"), myInfo.nickname, myInfo.score);
             }
-            if (type == MsgType.LEVEL_UP)
+            if (type == MsgType.BoastLevelUp)
             {
                 return string.Format(STable.GetString("@boastlevelupkakao"), myInfo.nickname, myInfo.level + 1);
             }
-            if (type == MsgType.RANKING_UP)
+            if (type == MsgType.BoastRankingUp)
             {
                 return string.Format(STable.GetString("@boastrankingupkakao"), new object[4]
                 {
@@ -110,15 +110,15 @@ public class GameOverBoast : ScriptBase
         }
         else
         {
-            if (type == MsgType.HIGH_SCORE)
+            if (type == MsgType.BoastHighScore)
             {
                 return string.Format(STable.GetString("@boasthighscoresms"), myInfo.nickname, myInfo.score);
             }
-            if (type == MsgType.LEVEL_UP)
+            if (type == MsgType.BoastLevelUp)
             {
                 return string.Format(STable.GetString("@boastlevelupsms"), myInfo.nickname, myInfo.level + 1);
             }
-            if (type == MsgType.RANKING_UP)
+            if (type == MsgType.BoastRankingUp)
             {
                 return string.Format(STable.GetString("@boastrankingupsms"), new object[4]
                 {

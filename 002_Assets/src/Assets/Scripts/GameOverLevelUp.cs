@@ -52,7 +52,7 @@ public class GameOverLevelUp : MonoBehaviour
     private void BtnGameoverBoast_Pressed()
     {
         GameOverBoast component = boastDlg.GetComponent<GameOverBoast>();
-        component.SetType(MsgType.LEVEL_UP);
+        component.SetType(MsgType.BoastLevelUp);
         Dialog.DoModal(boastDlg);
     }
 }

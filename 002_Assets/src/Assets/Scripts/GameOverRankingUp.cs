@@ -76,7 +76,7 @@ public class GameOverRankingUp : ScriptBase
         btnBoast.SetActive(!levelUp);
         btnShowLevelUp.SetActive(levelUp);
         me = SingletonWithCreate<GameManager, SingletonCreatorDontDestroy<GameManager>>.instance.myInfo;
-        other = SingletonWithCreate<GameManager, SingletonCreatorDontDestroy<GameManager>>.instance.GetPeopleByRank(ListType.GLOBAL, newrank + 1);
+        other = SingletonWithCreate<GameManager, SingletonCreatorDontDestroy<GameManager>>.instance.GetPeopleByRank(ListType.friend, newrank + 1);
         itemMe.Set(SingletonWithCreate<GameManager, SingletonCreatorDontDestroy<GameManager>>.instance.myInfo, oldrank, newrank);
         itemOther.Set(other, newrank, newrank + 1);
         if ((int)PlatformSetting.currentPlatform != 0 && PlatformSetting.currentPlatform != PlatformSetting.PLATFORM.CHINA && !levelUp)

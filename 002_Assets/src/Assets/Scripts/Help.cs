@@ -64,7 +64,7 @@ public class Help : ScriptBase
             bool bShow = i == id;
             imgs[i].SetActive(bShow);
 			
-			if( PlatformSetting.currentPlatform == PlatformSetting.PLATFORM.ANDROMARKET )
+			if( PlatformSetting.currentPlatform == PlatformSetting.PLATFORM.DALNOTIA )
 			{
 				if( optionName == "Help_Game" )
 			    {
@@ -236,7 +236,7 @@ public class Help : ScriptBase
 		if (cur >= imgs.Length)
 		{
 			//Close Dialog
-			if( PlatformSetting.currentPlatform == PlatformSetting.PLATFORM.ANDROMARKET )
+			if( PlatformSetting.currentPlatform == PlatformSetting.PLATFORM.DALNOTIA )
 			{
 				if( optionName == "Help_Game" )
 				{

@@ -76,7 +76,7 @@ public class ListItemMsg : ScriptBase
 
         if (msg.fromname == "mimingsystem")
         {
-            if (PlatformSetting.currentPlatform == PlatformSetting.PLATFORM.WHATSAPP)
+            if (PlatformSetting.currentPlatform == PlatformSetting.PLATFORM.DALNOTIA)
             {
                 msg.fromname = "Miming";
             }
@@ -315,7 +315,7 @@ public class ListItemMsg : ScriptBase
                     Show(btnrewardoff , true);
                     GameObject maingameobj = GameObject.Find("MainMenu");
                     MainMenuGUI gui = maingameobj.GetComponent<MainMenuGUI>();
-                    if (PlatformSetting.currentPlatform == PlatformSetting.PLATFORM.WHATSAPP)
+                    if (PlatformSetting.currentPlatform == PlatformSetting.PLATFORM.DALNOTIA)
                     {
                         if (null != gui.listDlg)
                             gui.listDlg.OnMyInfoChanged();

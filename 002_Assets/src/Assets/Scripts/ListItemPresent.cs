@@ -79,7 +79,7 @@ public class ListItemPresent : ScriptBase
     {
         Dictionary<string , string> messageparam = new Dictionary<string , string>();
 
-        if ((PlatformSetting.currentPlatform == PlatformSetting.PLATFORM.WHATSAPP)
+        if ((PlatformSetting.currentPlatform == PlatformSetting.PLATFORM.DALNOTIA)
                 || (PlatformSetting.currentPlatform == PlatformSetting.PLATFORM.CHINA))
         {
             MsgBox.ShowYesNo(

@@ -32,7 +32,7 @@ public class MoreTime : ScriptBase
 	
 	void chrVeiw()
 	{
-		UserInfo_Simple myui = GameManager.instance.myInfo;
+		UserInfo myui = GameManager.instance.myInfo;
 		int user_bonuscount = (int)((50 * Mathf.Pow( myui.level, 2 )) + 2000);
 		int stage_bonusScore = (int)((100 * Mathf.Pow( Board.instance.stage, 2.5f )) + 1000);
 		int newScore = Board.instance.score + user_bonuscount + stage_bonusScore;
@@ -49,7 +49,7 @@ public class MoreTime : ScriptBase
 			Photo Lank_Photo = upRanker.transform.FindChild("Photo").GetComponent<Photo>();
 			UITextMesh Score_Label = upRanker.transform.FindChild("Score").GetComponent<UITextMesh>();
 			
-			if( PlatformSetting.currentPlatform == PlatformSetting.PLATFORM.ANDROMARKET )
+			if( PlatformSetting.currentPlatform == PlatformSetting.PLATFORM.DALNOTIA )
 			{
 				Name_Label.text = upFriendInfo.nickname;
 				Lank_Photo.SetTexture( upFriendInfo.pictureurl );
@@ -125,7 +125,7 @@ public class MoreTime : ScriptBase
 		Request<MoreTimeResponse>( null,
 			new Req( "mp/moretime"),
 			(res)=>{
-				UserInfo_Simple myUI = GameManager.instance.myInfo;
+				UserInfo myUI = GameManager.instance.myInfo;
 				myUI.cash = res.cash;
 				
 				requesting = false;

@@ -30,7 +30,7 @@ public class RankUpItem : MonoBehaviour
 
 	public void Set( UserInfo_Simple user, int rankval, int newrank )
 	{
-		if( PlatformSetting.currentPlatform == PlatformSetting.PLATFORM.ANDROMARKET )
+		if( PlatformSetting.currentPlatform == PlatformSetting.PLATFORM.DALNOTIA )
 		{
 			namelabel.text = user.nickname;
 			photo.SetUser( user );

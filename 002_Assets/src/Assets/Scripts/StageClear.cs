@@ -18,7 +18,7 @@ public class StageClear : MonoBehaviour
 
 	void D_Btn_GameoverEnd_Pressed()
 	{
-		if( GameManager.instance.gamemode == GameMode.STORY && Board.instance.stage >= 8 )//Stage 10 Finished.
+		if( GameManager.instance.gamemode == GameManager.GameMode.StoryMode && Board.instance.stage >= 8 )//Stage 10 Finished.
 		{
 			// set story ending
 			GameManager.instance.storySuccess = 1;

@@ -2,7 +2,7 @@ using UnityEngine;
 
 public class TimeGauge : ScriptBase
 {
-	public Gauge2 gauge;
+	public Gauge gauge;
 	public GameObject flower;
 	
 	Vector3[] path;

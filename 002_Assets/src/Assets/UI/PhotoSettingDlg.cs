@@ -1,6 +1,6 @@
 using UnityEngine;
 using DalleRix;
-using DalleRix.ItemDB;
+using static DalleRix.ItemDB;
 
 class PhotoSettingDlg : ScriptBase
 {
@@ -148,7 +148,7 @@ class PhotoSettingDlg : ScriptBase
             {
                 MsgBox.ShowYesNo("@insufficientcash", () => {
                     BtnClose_Pressed();
-                    shopDlg.GetComponent<ShopDlg>().initCategory = eItemType.ITEM_TYPE_RECOVERY;
+                    shopDlg.GetComponent<ShopDlg>().initCategory = eItemType.Fulling;
                     Dialog.DoModal(shopDlg);
                 }, () => {
                 }, "Txt_Notice", "nocoin");

@@ -18,7 +18,7 @@ public class PhotoManager : SingletonWithCreate<PhotoManager, SingletonCreatorDo
     {
         string filename = url;
 
-        if (PlatformSetting.currentPlatform == PlatformSetting.PLATFORM.ANDROID)
+        if (PlatformSetting.currentPlatform == PlatformSetting.PLATFORM.DALNOTIA)
         {
             char[] invalidFileNameChars = Path.GetInvalidFileNameChars();
             foreach (char invalidFileNameChar in invalidFileNameChars)
@@ -79,7 +79,7 @@ public class PhotoManager : SingletonWithCreate<PhotoManager, SingletonCreatorDo
             photo.gameObject.SetActive(false);
         }
 
-        if (PlatformSetting.currentPlatform == PlatformSetting.PLATFORM.ANDROID)
+        if (PlatformSetting.currentPlatform == PlatformSetting.PLATFORM.DALNOTIA)
         {
             UnityHelperStatic.WriteTextureToFile(tex, filename);
         }

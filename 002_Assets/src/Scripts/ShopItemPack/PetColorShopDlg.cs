@@ -64,6 +64,7 @@ public class PetColorShopDlg : ScriptBase
 	int opencase = 0;
 	int homeNumber = 0;
 	int slotNumber = 0;
+	enum Pet { Dol, Hani, Tori, Bori, Toto }
 
 	private void Awake()
 	{
@@ -81,7 +82,7 @@ public class PetColorShopDlg : ScriptBase
 
 		if (PlatformSetting.currentPlatform == PlatformSetting.PLATFORM.CHINA)
 			btnbuy01 = "购买";
-		else if (PlatformSetting.currentPlatform == PlatformSetting.PLATFORM.KAKAO || PlatformSetting.currentPlatform == PlatformSetting.PLATFORM.WIZ)
+		else if (PlatformSetting.currentPlatform == PlatformSetting.PLATFORM.KAKAO || PlatformSetting.currentPlatform == PlatformSetting.PLATFORM.DALNOTIA)
 			btnbuy01 = "구입";
 
 
@@ -170,7 +171,7 @@ public class PetColorShopDlg : ScriptBase
 
 		if (PlatformSetting.currentPlatform == PlatformSetting.PLATFORM.CHINA)
 			btnbuy01 = "购买";
-		else if (PlatformSetting.currentPlatform == PlatformSetting.PLATFORM.KAKAO || PlatformSetting.currentPlatform == PlatformSetting.PLATFORM.WIZ)
+		else if (PlatformSetting.currentPlatform == PlatformSetting.PLATFORM.KAKAO || PlatformSetting.currentPlatform == PlatformSetting.PLATFORM.DALNOTIA)
 			btnbuy01 = "변경";
 
 		if (initPetColorShopPosition == true)
@@ -215,16 +216,16 @@ public class PetColorShopDlg : ScriptBase
 			switch (slotNumber)
 			{
 				case 1:
-					this.EnterCategory(ItemDB.eItemType.OutsideAndHallWindow);
+					this.EnterCategory(ItemDB.eItemType.pethome01_slot01);
 					break;
 				case 2:
-					this.EnterCategory(ItemDB.eItemType.BirdHouseAndWall);
+					this.EnterCategory(ItemDB.eItemType.pethome01_slot02);
 					break;
 				case 3:
-					this.EnterCategory(ItemDB.eItemType.LeafWindow);
+					this.EnterCategory(ItemDB.eItemType.pethome01_slot03);
 					break;
 				case 4:
-					this.EnterCategory(ItemDB.eItemType.MapleTree);
+					this.EnterCategory(ItemDB.eItemType.pethome01_slot04);
 					break;
 			}
 		}
@@ -233,16 +234,16 @@ public class PetColorShopDlg : ScriptBase
 			switch (slotNumber)
 			{
 				case 1:
-					this.EnterCategory(ItemDB.eItemType.BlueJellyBear);
+					this.EnterCategory(ItemDB.eItemType.pethome02_slot01);
 					break;
 				case 2:
-					this.EnterCategory(ItemDB.eItemType.BlueStar);
+					this.EnterCategory(ItemDB.eItemType.pethome02_slot02);
 					break;
 				case 3:
-					this.EnterCategory(ItemDB.eItemType.PinkbackPiggy);
+					this.EnterCategory(ItemDB.eItemType.pethome02_slot03);
 					break;
 				case 4:
-					this.EnterCategory(ItemDB.eItemType.PinkJellyBear);
+					this.EnterCategory(ItemDB.eItemType.pethome02_slot04);
 					break;
 			}
 		}
@@ -251,16 +252,16 @@ public class PetColorShopDlg : ScriptBase
 			switch (slotNumber)
 			{
 				case 1:
-					this.EnterCategory(ItemDB.eItemType.BlueRabbit);
+					this.EnterCategory(ItemDB.eItemType.pethome03_slot01);
 					break;
 				case 2:
-					this.EnterCategory(ItemDB.eItemType.Flamingo);
+					this.EnterCategory(ItemDB.eItemType.pethome03_slot02);
 					break;
 				case 3:
-					this.EnterCategory(ItemDB.eItemType.Pingping);
+					this.EnterCategory(ItemDB.eItemType.pethome03_slot03);
 					break;
 				case 4:
-					this.EnterCategory(ItemDB.eItemType.WowFace);
+					this.EnterCategory(ItemDB.eItemType.pethome03_slot04);
 					break;
 			}
 		}
@@ -269,7 +270,7 @@ public class PetColorShopDlg : ScriptBase
 	// 아이템 목록을 보여주기 위해 들어옴
 	private void initPetHome()
 	{
-		this.EnterCategory(ItemDB.eItemType.PetHome);
+		this.EnterCategory(ItemDB.eItemType.pethome);
 	}
 
 	// 아이템 목록을 보여주기 위해 들어옴
@@ -278,19 +279,19 @@ public class PetColorShopDlg : ScriptBase
 		switch (GameManager.instance.myInfo.pet)
 		{
 			case (int)Pet.Dol:
-				this.EnterCategory(ItemDB.eItemType.DolColor);
+				this.EnterCategory(ItemDB.eItemType.Pet01_Color);
 				break;
 			case (int)Pet.Hani:
-				this.EnterCategory(ItemDB.eItemType.HaniColor);
+				this.EnterCategory(ItemDB.eItemType.Pet02_Color);
 				break;
 			case (int)Pet.Tori:
-				this.EnterCategory(ItemDB.eItemType.ToriColor);
+				this.EnterCategory(ItemDB.eItemType.Pet03_Color);
 				break;
 			case (int)Pet.Bori:
-				this.EnterCategory(ItemDB.eItemType.BoriColor);
+				this.EnterCategory(ItemDB.eItemType.Pet04_Color);
 				break;
 			case (int)Pet.Toto:
-				this.EnterCategory(ItemDB.eItemType.TotoColor);
+				this.EnterCategory(ItemDB.eItemType.Pet05_Color);
 				break;
 		}
 	}
@@ -312,7 +313,7 @@ public class PetColorShopDlg : ScriptBase
 		if (itemData == null)
 			return;
 
-		if (itemData.ItemType == ItemDB.eItemType.PetHome)
+		if (itemData.ItemType == ItemDB.eItemType.pethome)
 		{
 			// 보유 하고 있다면 변경 버튼을 나타낸다.
 			if (GameManager.instance.myPetHomeInfo.hasPetHome(itemData.ItemId) == true)
@@ -330,12 +331,12 @@ public class PetColorShopDlg : ScriptBase
 			}
 		}
 		// 펫 집과 관련된 아이템들
-		else if (itemData.ItemType == ItemDB.eItemType.OutsideAndHallWindow || itemData.ItemType == ItemDB.eItemType.BirdHouseAndWall
-			|| itemData.ItemType == ItemDB.eItemType.LeafWindow || itemData.ItemType == ItemDB.eItemType.MapleTree
-			|| itemData.ItemType == ItemDB.eItemType.BlueJellyBear || itemData.ItemType == ItemDB.eItemType.BlueStar
-			|| itemData.ItemType == ItemDB.eItemType.PinkbackPiggy || itemData.ItemType == ItemDB.eItemType.PinkJellyBear
-			|| itemData.ItemType == ItemDB.eItemType.BlueRabbit || itemData.ItemType == ItemDB.eItemType.Flamingo
-			|| itemData.ItemType == ItemDB.eItemType.Pingping || itemData.ItemType == ItemDB.eItemType.WowFace)
+		else if (itemData.ItemType == ItemDB.eItemType.pethome01_slot01 || itemData.ItemType == ItemDB.eItemType.pethome01_slot02
+			|| itemData.ItemType == ItemDB.eItemType.pethome01_slot03 || itemData.ItemType == ItemDB.eItemType.pethome01_slot04
+			|| itemData.ItemType == ItemDB.eItemType.pethome02_slot01 || itemData.ItemType == ItemDB.eItemType.pethome02_slot02
+			|| itemData.ItemType == ItemDB.eItemType.pethome02_slot03 || itemData.ItemType == ItemDB.eItemType.pethome02_slot04
+			|| itemData.ItemType == ItemDB.eItemType.pethome03_slot01 || itemData.ItemType == ItemDB.eItemType.pethome03_slot02
+			|| itemData.ItemType == ItemDB.eItemType.pethome03_slot03 || itemData.ItemType == ItemDB.eItemType.pethome03_slot04)
 		{
 			// 보유 하고 있다면 변경 버튼을 나타낸다.
 			if (GameManager.instance.myPetHomeInfo.hasHomeItem(itemData.ItemId) == true)

@@ -18,6 +18,11 @@ namespace DalleRix
 
         StopTime,
         Angel,
-        RemoveMob
+        RemoveMob,
+        SpBox,
+        SpRefreshTime,
+        SpDynamite,
+        SpRefreshMap,
+        SpTwoTypes
     }
 }

@@ -87,6 +87,7 @@ namespace DalleRix
             pethome03_slot02,
             pethome03_slot03,
             pethome03_slot04,
+            ITEM_TYPE_REMOVE_PET,
         }
 
         public enum ePriceType

@@ -27,7 +27,7 @@ public class GuidePath : MonoBehaviour
 	{
 		guideDelayLevel();
 		if (SingletonWithCreate<GameManager, SingletonCreatorDontDestroy<GameManager>>.instance.
-			IsUsingItem(DalleRix.FuncItemType.eTimer))
+			IsUsingItem(DalleRix.FuncItemType.QuickHint))
 		{
 			remain = guideDelay * 0.7f;
 		}
@@ -98,7 +98,7 @@ public class GuidePath : MonoBehaviour
         {
             float rate = 0.6f;
 
-            if (SingletonWithCreate<GameManager, SingletonCreatorDontDestroy<GameManager>>.instance.IsUsingItem(DalleRix.FuncItemType.eTimer))
+            if (SingletonWithCreate<GameManager, SingletonCreatorDontDestroy<GameManager>>.instance.IsUsingItem(DalleRix.FuncItemType.QuickHint))
             {
                 remain = guideDelay * 0.7f * rate;
             }
@@ -109,7 +109,7 @@ public class GuidePath : MonoBehaviour
         }
         else
         {
-            if (SingletonWithCreate<GameManager, SingletonCreatorDontDestroy<GameManager>>.instance.IsUsingItem(DalleRix.FuncItemType.eTimer))
+            if (SingletonWithCreate<GameManager, SingletonCreatorDontDestroy<GameManager>>.instance.IsUsingItem(DalleRix.FuncItemType.QuickHint))
             {
                 remain = guideDelay * 0.7f;
             }

@@ -79,7 +79,7 @@ public class LastRankDlg : ScriptBase
 				break;
 			}
 							
-			if(PlatformSetting.currentPlatform == PlatformSetting.PLATFORM.DEFAULT)
+			if(PlatformSetting.currentPlatform == PlatformSetting.PLATFORM.DALNOTIA)
 			{
 				name[i].text = user[i].nickname;
 				

@@ -22,7 +22,7 @@ public class ListDlg : ScriptBase, IMyInfoChangeSubscriber
 			
 	void Start()
 	{
-		if (((int)PlatformSetting.currentPlatform == (int)PlatformSetting.PLATFORM.DEFAULT) || PlatformSetting.currentPlatform == PlatformSetting.PLATFORM.CHINA)
+		if (((int)PlatformSetting.currentPlatform == (int)PlatformSetting.PLATFORM.DALNOTIA) || PlatformSetting.currentPlatform == PlatformSetting.PLATFORM.CHINA)
 		{
 			
 		}
@@ -160,7 +160,7 @@ public class ListDlg : ScriptBase, IMyInfoChangeSubscriber
 	{
 		var go = Instantiate(rankingitemPrefab) as GameObject;
 		
-		var item = go.GetComponent<RankingItem>();
+		var item = go.GetComponent<FriendItem>();
 		if (item != null)
 		{
 			item.Set(rank, user, msgtype, listtype);
@@ -169,7 +169,7 @@ public class ListDlg : ScriptBase, IMyInfoChangeSubscriber
 		list.AddItem(go);
 	}
 	
-	void AddGoldRank(Listbox list, GoldRanking goldranking, int rank)
+	void AddGoldRank(Listbox list, DalleRix.GoldRanking goldranking, int rank)
 	{
 		var go = Instantiate(rankingitemPrefab) as GameObject;
 		
@@ -188,16 +188,16 @@ public class ListDlg : ScriptBase, IMyInfoChangeSubscriber
 			// 리스트 클리어			
 			listItem.list.Clear();
 			
-			if((int)PlatformSetting.currentPlatform == (int)PlatformSetting.PLATFORM.DEFAULT)
+			if((int)PlatformSetting.currentPlatform == (int)PlatformSetting.PLATFORM.DALNOTIA)
 			{	
-				if (listItem.listtype == DalleRix.ListType.PointChampion)
+				if (listItem.listtype == DalleRix.ListType.oh)
 				{
 					// 대륙 최강자 리스트 추가
 					int cur = 0;
 					int cursocre = 0;
 					int curranking = 0;
 					
-					List<GoldRanking> goldRankings = GameManager.instance.goldRankings;
+					List<DalleRix.GoldRanking> goldRankings = GameManager.instance.goldRankings;
 					foreach(var goldRanking in goldRankings)
 					{
 						cur = curranking;
@@ -237,7 +237,7 @@ public class ListDlg : ScriptBase, IMyInfoChangeSubscriber
 			}
 			else if(PlatformSetting.currentPlatform == PlatformSetting.PLATFORM.CHINA)
 			{
-				if (listItem.listtype == DalleRix.ListType.Score)
+				if (listItem.listtype == DalleRix.ListType.friend)
 				{					
 					// 내 정보
 					DalleRix.UserInfo myInfo = GameManager.instance.myInfo;
@@ -260,7 +260,7 @@ public class ListDlg : ScriptBase, IMyInfoChangeSubscriber
 						curscoreinlist++;
 					}
 				}
-				else if (listItem.listtype == DalleRix.ListType.Fame)
+				else if (listItem.listtype == DalleRix.ListType.total)
 				{					
 					// 친구 리스트
 					int curscoreinlist = 0;
@@ -275,7 +275,7 @@ public class ListDlg : ScriptBase, IMyInfoChangeSubscriber
 						curscoreinlist++;
 					}
 				}
-				else if (listItem.listtype == DalleRix.ListType.Ad)
+				else if (listItem.listtype == DalleRix.ListType.recommend)
 				{
 					// 친구 리스트
 					int rank = 0;

@@ -18,55 +18,55 @@ public class GameManager : SingletonWithCreate<GameManager, SingletonCreatorDont
     {
         get
         {
-            return rankings[(int)ListType.Oh];
+            return rankings[(int)ListType.oh];
         }
         set
         {
-            rankings[(int)ListType.Oh] = value;
+            rankings[(int)ListType.oh] = value;
         }
     }
     public List<UserInfo_Simple> ranking_coupon
     {
         get
         {
-            return rankings[(int)ListType.Coupon];
+            return rankings[(int)ListType.coupon];
         }
         set
         {
-            rankings[(int)ListType.Coupon] = value;
+            rankings[(int)ListType.coupon] = value;
         }
     }
     public List<UserInfo_Simple> ranking_friends
     {
         get
         {
-            return rankings[(int)ListType.Friends];
+            return rankings[(int)ListType.friend];
         }
         set
         {
-            rankings[(int)ListType.Friends] = value;
+            rankings[(int)ListType.friend] = value;
         }
     }
     public List<UserInfo_Simple> ranking_total
     {
         get
         {
-            return rankings[(int)ListType.Total];
+            return rankings[(int)ListType.total];
         }
         set
         {
-            rankings[(int)ListType.Total] = value;
+            rankings[(int)ListType.total] = value;
         }
     }
     public List<UserInfo_Simple> recommend_friends
     {
         get
         {
-            return rankings[(int)ListType.Recommend];
+            return rankings[(int)ListType.recommend];
         }
         set
         {
-            rankings[(int)ListType.Recommend] = value;
+            rankings[(int)ListType.recommend] = value;
         }
     }
     
@@ -195,6 +195,19 @@ public class GameManager : SingletonWithCreate<GameManager, SingletonCreatorDont
     public int storySuccess;
     public DailyMissionInfo dailymissionInfo;
 
+    public bool system_maintenance;
+    public bool launchoptionChecked;
+    public AcceptSendInfo acceptsendinfo = new AcceptSendInfo();
+
+    public string servermsg;
+    public int couponserver;
+    public bool levelup;
+    public int namserver;
+
+    public int hscore;
+    public int maxstage;
+    public bool processnewscore;
+
 
     public bool friendListInited;
     public bool recommendfriendsListInited;
@@ -301,6 +314,27 @@ public class GameManager : SingletonWithCreate<GameManager, SingletonCreatorDont
         get
         {
             return pets.Find(p => p.petid == selectedPet);
+        }
+    }
+
+    public string processpethighscore
+    {
+        get
+        {
+            PetInfo pet = SelectedPet;
+            if (pet == null)
+            {
+                return "-1";
+            }
+            return string.Format("{0}{1}", pet.petnum, pet.modelSize);
+        }
+    }
+
+    public string processpethighscore1fail
+    {
+        get
+        {
+            return processpethighscore;
         }
     }
 
@@ -764,7 +798,7 @@ public class GameManager : SingletonWithCreate<GameManager, SingletonCreatorDont
 
     public UserInfo_Simple FindFriend(long id)
     {
-        foreach (var user in rankings[(int)ListType.Friends])
+        foreach (var user in rankings[(int)ListType.friend])
         {
             if (user.userid == id)
                 return user;
@@ -774,7 +808,7 @@ public class GameManager : SingletonWithCreate<GameManager, SingletonCreatorDont
 
     internal UserInfo_Simple FindAllowMsgbykakaoid(string kakaoid)
     {
-        foreach (var user in rankings[(int)ListType.Friends])
+        foreach (var user in rankings[(int)ListType.friend])
         {
             if (user.kakaoid == kakaoid)
                 return user;
@@ -799,6 +833,20 @@ public class GameManager : SingletonWithCreate<GameManager, SingletonCreatorDont
         {
             myInfo.totalscore = newscore;
         }
+    }
+
+    public void EndScoreServer()
+    {
+        if (processnewscore)
+        {
+            processnewscore = false;
+            Board.instance.gameOverDlg.GetComponent<GameOver>().Refresh();
+        }
+    }
+
+    public static long GetUserID()
+    {
+        return instance.myInfo.userid;
     }
 
 
@@ -911,14 +959,14 @@ public class GameManager : SingletonWithCreate<GameManager, SingletonCreatorDont
         friendListInited = true;
         if (friendList == null)
         {
-            rankings[(int)ListType.Friends].Clear();
+            rankings[(int)ListType.friend].Clear();
         }
         else
         {
-            rankings[(int)ListType.Friends].Clear();
+            rankings[(int)ListType.friend].Clear();
             foreach (UserInfo_Simple f in friendList)
             {
-                var list = rankings[(int)ListType.Friends];
+                var list = rankings[(int)ListType.friend];
                 if (!list.Exists(r => r.userid == f.userid))
                 {
                     list.Add(f);
@@ -939,14 +987,14 @@ public class GameManager : SingletonWithCreate<GameManager, SingletonCreatorDont
     {
         if (res.rankingList == null)
         {
-            rankings[(int)ListType.Total].Clear();
+            rankings[(int)ListType.total].Clear();
         }
         else
         {
-            rankings[(int)ListType.Total].Clear();
+            rankings[(int)ListType.total].Clear();
             foreach (UserInfo_Simple f in res.rankingList)
             {
-                var list = rankings[(int)ListType.Total];
+                var list = rankings[(int)ListType.total];
                 if (!list.Exists(r => r.userid == f.userid))
                 {
                     list.Add(f);
@@ -967,14 +1015,14 @@ public class GameManager : SingletonWithCreate<GameManager, SingletonCreatorDont
         recommendfriendsListInited = true;
         if (res.recommendfriendsList == null)
         {
-            rankings[(int)ListType.Recommend].Clear();
+            rankings[(int)ListType.recommend].Clear();
         }
         else
         {
-            rankings[(int)ListType.Recommend].Clear();
+            rankings[(int)ListType.recommend].Clear();
             foreach (UserInfo_Simple f in res.recommendfriendsList)
             {
-                var list = rankings[(int)ListType.Recommend];
+                var list = rankings[(int)ListType.recommend];
                 if (!list.Exists(r => r.userid == f.userid))
                 {
                     list.Add(f);
@@ -1062,7 +1110,7 @@ public class GameManager : SingletonWithCreate<GameManager, SingletonCreatorDont
     {
         if (!isLoggedIn)
         {
-            if (PlatformSetting.currentPlatform == PlatformSetting.PLATFORM.OMG || PlatformSetting.currentPlatform == PlatformSetting.PLATFORM.CHINA)
+            if (PlatformSetting.currentPlatform == PlatformSetting.PLATFORM.DALNOTIA || PlatformSetting.currentPlatform == PlatformSetting.PLATFORM.CHINA)
             {
 
                 string platform = Application.platform.ToString();
@@ -1106,7 +1154,7 @@ public class GameManager : SingletonWithCreate<GameManager, SingletonCreatorDont
                             MsgBox.ShowYesNo("@versionerror",
                                 () =>
                                 {
-                                    if (PlatformSetting.currentPlatform == PlatformSetting.PLATFORM.OMG)
+                                    if (PlatformSetting.currentPlatform == PlatformSetting.PLATFORM.DALNOTIA)
                                     {
                                         Application.OpenURL("market://details?id=com.lorlevia.miming");
                                     }
@@ -1240,7 +1288,7 @@ public class GameManager : SingletonWithCreate<GameManager, SingletonCreatorDont
 
     public void CreateAccount(string nickname, Action onComplete)
     {
-        if (PlatformSetting.currentPlatform == PlatformSetting.PLATFORM.OMG || PlatformSetting.currentPlatform == PlatformSetting.PLATFORM.CHINA)
+        if (PlatformSetting.currentPlatform == PlatformSetting.PLATFORM.DALNOTIA || PlatformSetting.currentPlatform == PlatformSetting.PLATFORM.CHINA)
         {
             string phone = Device.instance.GetPhoneNumber();
 

@@ -21,7 +21,7 @@ public class GameItemBtn : ScriptBase {
 	
 	// Use this for initialization
 	void Start () {
-		if(LocalSettings.localLanguage == LocalSettings.LOCAL.KO)
+		if(LocalSettings.localLanguage == LocalSettings.LOCAL.KR)
 		{
 			this.Show<Transform>(check, true);
 			this.Show<Transform>(check_ch, false);
@@ -75,7 +75,7 @@ public class GameItemBtn : ScriptBase {
 		{
 			this.Show<UITextMesh>(title, false);
 			
-			if(itemData.PriceType == ItemDB.ePriceType.COIN)
+			if(itemData.PriceType == ItemDB.ePriceType.Coin)
 			{
 				this.Show<UITextMesh>(CostCoin, true);
 				this.Show<UITextMesh>(CostCash, false);
@@ -103,7 +103,7 @@ public class GameItemBtn : ScriptBase {
 				this.Get<UITextMesh>(CostCoin).Commit();
 
 			}
-			else if(itemData.PriceType == ItemDB.ePriceType.CASH)
+			else if(itemData.PriceType == ItemDB.ePriceType.Cash)
 			{
 				this.Show<UITextMesh>(CostCoin, false);
 				this.Show<UITextMesh>(CostCash, true);

@@ -43,7 +43,7 @@ public class JewerlyInventoryDlg : MonoBehaviour
 		
 		if (starting)
 		{
-			var items = ItemTable.GetItemDatas (ItemDB.eItemType.FAMILY);
+			var items = ItemTable.GetItemDatas (ItemDB.eItemType.Family);
 			foreach (var item in items)
 			{
 				AddItem (item.ItemId, 1);
@@ -51,13 +51,13 @@ public class JewerlyInventoryDlg : MonoBehaviour
 		}
 		else
 		{
-			var items = ItemTable.GetItemDatas (ItemDB.eItemType.FAMILY);
+			var items = ItemTable.GetItemDatas (ItemDB.eItemType.Family);
 			foreach (var item in items)
 			{
 				AddItem (item.ItemId, 1);
 			}
 			
-			var items2 = ItemTable.GetItemDatas (ItemDB.eItemType.JEWLRY);
+			var items2 = ItemTable.GetItemDatas (ItemDB.eItemType.Strengthen);
 			foreach (var item in items2)
 			{
 				AddItem (item.ItemId, 1);

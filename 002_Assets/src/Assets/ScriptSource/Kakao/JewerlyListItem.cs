@@ -56,12 +56,12 @@ public class JewerlyListItem :MonoBehaviour
 		desc.text = itemData.Desc;
 		desc.Commit ();
 		
-		if (itemData.ItemType  == ItemDB.eItemType.FAMILY)
+		if (itemData.ItemType  == ItemDB.eItemType.Family)
 		{
 			itemtype.text = "패밀리 전용 아이템";
 			itemtype.color = Color.yellow;
 		}
-		else if (itemData.ItemType == ItemDB.eItemType.JEWLRY)
+		else if (itemData.ItemType == ItemDB.eItemType.Strengthen)
 		{
 			itemtype.text = "강화석";
 			itemtype.color = Color.red;

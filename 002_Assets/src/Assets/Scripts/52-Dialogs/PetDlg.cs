@@ -495,7 +495,7 @@ public class PetDlg : ScriptBase {
             } else if (itemData.PriceType == ItemDB.ePriceType.Cash && availableCash < itemData.Price) {
             	MsgBox.ShowYesNo("@insufficientcash", 
                     () => {
-                    	shopDlg.GetComponent<ShopDlg>().initCategory = ItemDB.eItemType.Item;
+                    	shopDlg.GetComponent<ShopDlg>().initCategory = ItemDB.eItemType.GameItem;
                     	Dialog.DoModal(shopDlg);
                 	}, 
                 	() => { }, 

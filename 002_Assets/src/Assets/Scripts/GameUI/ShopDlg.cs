@@ -10,7 +10,7 @@ public class ShopDlg : ScriptBase {
 	public GameObject petBox;
 	public GameObject petlistDlg;
 	public FriendDlg frienddlg;
-	public ItemDB.eItemType initCategory = ItemDB.eItemType.ITEM_TYPE_PET;
+	public ItemDB.eItemType initCategory = ItemDB.eItemType.Pet;
 
 	private ShopCategory[] categories;
 	private ShopItem selected;
@@ -66,7 +66,7 @@ public class ShopDlg : ScriptBase {
 		if (PlatformSetting.currentPlatform == PlatformSetting.PLATFORM.CHINA) {
 			Get<Transform>(btnbuy).transform.position = new Vector3(488.3822f,149.9024f,-58.88348f);
 			Show<Transform>(btngift,false);
-		} else if (initCategory == ItemDB.eItemType.ITEM_TYPE_PET || initCategory == ItemDB.eItemType.ITEM_TYPE_COIN || initCategory == ItemDB.eItemType.ITEM_TYPE_GAME_POINT) {
+		} else if (initCategory == ItemDB.eItemType.Pet || initCategory == ItemDB.eItemType.Coin || initCategory == ItemDB.eItemType.Fulling) {
 			Get<Transform>(btnbuy).transform.position = new Vector3(488.3822f,149.9024f,-58.88348f);
 			Show<Transform>(btngift,false);
 		}
@@ -79,7 +79,7 @@ public class ShopDlg : ScriptBase {
 	}
 
 	void BtnCashPoint_Pressed() {
-		EnterCategory(ItemDB.eItemType.ITEM_TYPE_CASH_POINT);
+		EnterCategory(ItemDB.eItemType.Cash);
 
 		if (PlatformSetting.currentPlatform == PlatformSetting.PLATFORM.CHINA) {
 			Show<Transform>(btngift,false);
@@ -91,33 +91,33 @@ public class ShopDlg : ScriptBase {
 	}
 
 	void BtnCoinPoint_Pressed() {
-		EnterCategory(ItemDB.eItemType.ITEM_TYPE_COIN);
+		EnterCategory(ItemDB.eItemType.Coin);
 		Show<Transform>(btngift,false);
 		Get<Transform>(btnbuy).transform.position = new Vector3(488.3822f,149.9024f,-58.88348f);
 	}
 
 	void BtnFamilyItem_Pressed() {
-		EnterCategory(ItemDB.eItemType.ITEM_TYPE_FAMILY_FUNC);
+		EnterCategory(ItemDB.eItemType.Family);
 	}
 
 	void BtnFuncItem_Pressed() {
-		EnterCategory(ItemDB.eItemType.ITEM_TYPE_FUNC);
+		EnterCategory(ItemDB.eItemType.GameItem);
 	}
 
 	void BtnGamePoint_Pressed() {
-		EnterCategory(ItemDB.eItemType.ITEM_TYPE_GAME_POINT);
+		EnterCategory(ItemDB.eItemType.Fulling);
 		Show<Transform>(btngift,false);
 		Get<Transform>(btnbuy).transform.position = new Vector3(488.3822f,149.9024f,-58.88348f);
 	}
 
 	void BtnPetItem_Pressed() {
-		EnterCategory(ItemDB.eItemType.ITEM_TYPE_PET);
+		EnterCategory(ItemDB.eItemType.Pet);
 		Show<Transform>(btngift,false);
 		Get<Transform>(btnbuy).transform.position = new Vector3(488.3822f,149.9024f,-58.88348f);
 	}
 
 	void BtnPeriodItem_Pressed() {
-		EnterCategory(ItemDB.eItemType.ITEM_TYPE_PERIOD);
+		EnterCategory(ItemDB.eItemType.period);
 		Show<Transform>(btngift,false);
 		Get<Transform>(btnbuy).transform.position = new Vector3(488.3822f,149.9024f,-58.88348f);
 	}
@@ -143,7 +143,7 @@ public class ShopDlg : ScriptBase {
 		}
 
 		switch (itemType) {
-		case ItemDB.eItemType.ITEM_TYPE_PET:
+		case ItemDB.eItemType.Pet:
 			Show<Transform>(categoryPressed[5],true);
 			Show<Transform>(blankbg,false);
 			Show<Transform>(petlist,true);
@@ -166,7 +166,7 @@ public class ShopDlg : ScriptBase {
 			gamepoint.color = new Color32(0x9e,0x9e,0x9e,0xff);
 			gamepointch.color = new Color32(0x9e,0x9e,0x9e,0xff);
 			break;
-		case ItemDB.eItemType.ITEM_TYPE_CASH_POINT:
+		case ItemDB.eItemType.Cash:
 			Show<Transform>(categoryPressed[0],true);
 			Show<Transform>(petlist,false);
 			Show<Transform>(blankbg,false);
@@ -177,7 +177,7 @@ public class ShopDlg : ScriptBase {
 			gamepoint.color = new Color32(0x9e,0x9e,0x9e,0xff);
 			gamepointch.color = new Color32(0x9e,0x9e,0x9e,0xff);
 			break;
-		case ItemDB.eItemType.ITEM_TYPE_COIN:
+		case ItemDB.eItemType.Coin:
 			Show<Transform>(categoryPressed[1],true);
 			Show<Transform>(petlist,false);
 			Show<Transform>(blankbg,false);
@@ -188,7 +188,7 @@ public class ShopDlg : ScriptBase {
 			gamepoint.color = new Color32(0x9e,0x9e,0x9e,0xff);
 			gamepointch.color = new Color32(0x9e,0x9e,0x9e,0xff);
 			break;
-		case ItemDB.eItemType.ITEM_TYPE_GAME_POINT:
+		case ItemDB.eItemType.Fulling:
 			Show<Transform>(categoryPressed[4],true);
 			Show<Transform>(petlist,false);
 			Show<Transform>(blankbg,true);
@@ -199,21 +199,21 @@ public class ShopDlg : ScriptBase {
 			gamepoint.color = new Color32(0x00,0x00,0x00,0xff);
 			gamepointch.color = new Color32(0x00,0x00,0x00,0xff);
 			break;
-		case ItemDB.eItemType.ITEM_TYPE_FAMILY_FUNC:
+		case ItemDB.eItemType.Family:
 			Show<Transform>(categoryPressed[2],true);
 			Show<Transform>(petlist,false);
 			Show<Transform>(blankbg,false);
 			break;
-		case ItemDB.eItemType.ITEM_TYPE_FUNC:
+		case ItemDB.eItemType.GameItem:
 			Show<Transform>(categoryPressed[3],true);
 			Show<Transform>(petlist,false);
 			Show<Transform>(blankbg,false);
 			break;
-		case ItemDB.eItemType.ITEM_TYPE_UPDATE:
+		case ItemDB.eItemType.Strengthen:
 			Show<Transform>(petlist,false);
 			Show<Transform>(blankbg,false);
 			break;
-		case ItemDB.eItemType.ITEM_TYPE_PERIOD:
+		case ItemDB.eItemType.period:
 			periodtx.color = new Color32(0x00,0x00,0x00,0xff);
 			pets.color = new Color32(0x9e,0x9e,0x9e,0xff);
 			cahstxt.color = new Color32(0x9e,0x9e,0x9e,0xff);
@@ -304,7 +304,7 @@ public class ShopDlg : ScriptBase {
 	}
 
 	void OnBuyItem(DalleRix.ItemDB.ItemData itemData) {
-		if (itemData.ItemType != DalleRix.ItemDB.eItemType.ITEM_TYPE_PET) { // 종류에 따라 생성되는 음향이 다르게 들어감
+		if (itemData.ItemType != DalleRix.ItemDB.eItemType.Pet) { // 종류에 따라 생성되는 음향이 다르게 들어감
 			audio.Play();
 		}
 	}

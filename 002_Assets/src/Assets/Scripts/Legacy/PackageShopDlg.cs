@@ -5,7 +5,7 @@ using System.Linq;
 using DalleRix;
 
 public class PackageShopDlg : ScriptBase {
-    public ItemDB.eItemType initCategory = ItemDB.eItemType.Food;
+    public ItemDB.eItemType initCategory = ItemDB.eItemType.PetFood;
 
     public GameObject shopDlg;
     public GameObject listitemPrefab;
@@ -50,7 +50,7 @@ public class PackageShopDlg : ScriptBase {
     void Start() {
         if (listInitPos.sqrMagnitude == 0) listInitPos = Get<DragBox>(list).transform.position;
 
-        if (LocalSettings.localLanguage == LocalSettings.eLocalLanguage.Kor)
+        if (LocalSettings.localLanguage == LocalSettings.LOCAL.KR)
         {
             Get<Transform>(titleimge).transform.position = new Vector3(285.4011f, 707, -50.0f);
         }
@@ -99,7 +99,7 @@ public class PackageShopDlg : ScriptBase {
 
 
 			switch (itemType) {
-			case ItemDB.eItemType.Food:
+			case ItemDB.eItemType.PetFood:
 					petBtnText.color = new Color32 (0, 0, 0, 255);
 					cashBtnText.color = new Color32 (158, 158, 158, 255);
 					cointBtnText.color = new Color32 (158, 158, 158, 255);

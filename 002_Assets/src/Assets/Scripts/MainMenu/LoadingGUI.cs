@@ -21,7 +21,7 @@ public class LoadingGUI : ScriptBase
 
     void Start()
     {
-        if( PlatformSetting.currentPlatform == PlatformSetting.PLATFORM.IOS ||
+        if( PlatformSetting.currentPlatform == PlatformSetting.PLATFORM.DALNOTIA ||
             PlatformSetting.currentPlatform == PlatformSetting.PLATFORM.CHINA ||
             PlatformSetting.currentPlatform == PlatformSetting.PLATFORM.KAKAO )
         {
@@ -88,7 +88,7 @@ public class LoadingGUI : ScriptBase
 
 		if( !GameManager.instance.friendListInited )
 		{
-            if ((PlatformSetting.currentPlatform == PlatformSetting.PLATFORM.IOS) ||
+            if ((PlatformSetting.currentPlatform == PlatformSetting.PLATFORM.DALNOTIA) ||
                 (PlatformSetting.currentPlatform == PlatformSetting.PLATFORM.CHINA))
             {
                 Device.instance.GetFriendsPhoneNumber(

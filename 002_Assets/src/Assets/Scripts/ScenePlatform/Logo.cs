@@ -63,7 +63,7 @@ public class Logo : ScriptBase
         PlayerInfo = GameManager.instance;
         Device dev = Device.instance;
 
-        if (PlatformSetting.currentPlatform == PlatformSetting.PLATFORM.IOS ||
+        if (PlatformSetting.currentPlatform == PlatformSetting.PLATFORM.DALNOTIA ||
             PlatformSetting.currentPlatform == PlatformSetting.PLATFORM.CHINA)
         {
             int loggedinomg = PlayerPrefs.GetInt("omgloggedin", 0);
@@ -276,7 +276,7 @@ public class Logo : ScriptBase
         yield return new WaitForSeconds(delaytime);
 
 
-        if (PlatformSetting.currentPlatform == PlatformSetting.PLATFORM.IOS)
+        if (PlatformSetting.currentPlatform == PlatformSetting.PLATFORM.DALNOTIA)
         {
             if (GameManager.instance.OMGAccessToken != "GUEST")
             {
@@ -298,7 +298,7 @@ public class Logo : ScriptBase
             },
             delegate ()
             {
-                if (PlatformSetting.currentPlatform == PlatformSetting.PLATFORM.IOS)
+                if (PlatformSetting.currentPlatform == PlatformSetting.PLATFORM.DALNOTIA)
                 {
                     Dialog.DoModal(NickNameDlg);
                 }
@@ -342,7 +342,7 @@ public class Logo : ScriptBase
             return;
         }
 
-        if (PlatformSetting.currentPlatform == PlatformSetting.PLATFORM.IOS ||
+        if (PlatformSetting.currentPlatform == PlatformSetting.PLATFORM.DALNOTIA ||
             PlatformSetting.currentPlatform == PlatformSetting.PLATFORM.CHINA)
         {
             showLoginBtns(false, true, false);

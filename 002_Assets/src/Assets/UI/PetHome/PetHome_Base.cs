@@ -1,5 +1,5 @@
 using UnityEngine;
-using DalleRix.ItemDB;
+using static DalleRix.ItemDB;
 
 public class PetHome_Base : ScriptBase {
 

@@ -1,6 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
-using DalleRix.ItemDB;
+using static DalleRix.ItemDB;
 
 public class PetHome_Item : ScriptBase {
     public PetColorShopDlg petcolorshopdlg = null;
@@ -31,24 +31,24 @@ public class PetHome_Item : ScriptBase {
 
     private bool isThisSlotItem(eItemType eType, int homeNumber, int slotNumber) {
         if (homeNumber == 1) {
-            if( (eType == eItemType.ITEM_PETHOME_piece_of_capsule_green       && slotNumber == 1) ||
-                (eType == eItemType.ITEM_PETHOME_piece_of_capsule_white       && slotNumber == 2) ||
-                (eType == eItemType.ITEM_PETHOME_piece_of_tape_colour_red      && slotNumber == 3) ||
-                (eType == eItemType.ITEM_PETHOME_piece_of_tape_colour_gray     && slotNumber == 4) ) {
+            if( (eType == eItemType.pethome01_slot01       && slotNumber == 1) ||
+                (eType == eItemType.pethome01_slot02       && slotNumber == 2) ||
+                (eType == eItemType.pethome01_slot03      && slotNumber == 3) ||
+                (eType == eItemType.pethome01_slot04     && slotNumber == 4) ) {
                 return true;
             }
         } else if (homeNumber == 2) {
-            if( (eType == eItemType.ITEM_PETHOME_pink_on_white_strip     && slotNumber == 1) ||
-                (eType == eItemType.ITEM_PETHOME_turquoise_on_white_strip  && slotNumber == 2) ||
-                (eType == eItemType.ITEM_PETHOME_yellow_on_white_strip    && slotNumber == 3) ||
-                (eType == eItemType.ITEM_PETHOME_lime_on_white_strip     && slotNumber == 4) ) {
+            if( (eType == eItemType.pethome02_slot01     && slotNumber == 1) ||
+                (eType == eItemType.pethome02_slot02  && slotNumber == 2) ||
+                (eType == eItemType.pethome02_slot03    && slotNumber == 3) ||
+                (eType == eItemType.pethome02_slot04     && slotNumber == 4) ) {
                 return true;
             }
         } else if (homeNumber == 3) {
-            if( (eType == eItemType.ITEM_PETHOME_square_cutout_sticker       && slotNumber == 1) ||
-                (eType == eItemType.ITEM_PETHOME_blue_tape_sticker      && slotNumber == 2) ||
-                (eType == eItemType.ITEM_PETHOME_rose_tape_sticker    && slotNumber == 3) ||
-                (eType == eItemType.ITEM_PETHOME_yellow_tape_sticker     && slotNumber == 4) ) {
+            if( (eType == eItemType.pethome03_slot01       && slotNumber == 1) ||
+                (eType == eItemType.pethome03_slot02      && slotNumber == 2) ||
+                (eType == eItemType.pethome03_slot03    && slotNumber == 3) ||
+                (eType == eItemType.pethome03_slot04     && slotNumber == 4) ) {
                 return true;
             }
         }

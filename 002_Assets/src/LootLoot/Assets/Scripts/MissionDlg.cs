@@ -21,26 +21,26 @@ public class MissionDlg : ScriptBase
 		//정렬하는 부분.		
 		mission_list.Sort(delegate(int first, int second)
 		{
-			if(DalleRix.eMissionState.Reward == analyzer.getMissionState(first) &&
-				DalleRix.eMissionState.Reward != analyzer.getMissionState(second))
+			if(DalleRix.eMissionState.rewardWait == analyzer.getMissionState(first) &&
+				DalleRix.eMissionState.rewardWait != analyzer.getMissionState(second))
 			{
 				//보상받을 수 있는 상태는 맨 위로
 				return -1;
 			}
-			else if(DalleRix.eMissionState.Reward != analyzer.getMissionState(first) &&
-				DalleRix.eMissionState.Reward == analyzer.getMissionState(second))
+			else if(DalleRix.eMissionState.rewardWait != analyzer.getMissionState(first) &&
+				DalleRix.eMissionState.rewardWait == analyzer.getMissionState(second))
 			{
 				//보상받을 수 있는 상태는 맨 위로
 				return 1;
 			}
-			else if(DalleRix.eMissionState.Complete == analyzer.getMissionState(first) &&
-				DalleRix.eMissionState.Complete != analyzer.getMissionState(second))
+			else if(DalleRix.eMissionState.complete == analyzer.getMissionState(first) &&
+				DalleRix.eMissionState.complete != analyzer.getMissionState(second))
 			{
 				//완료 된 미션은 맨 아래로
 				return 1;
 			}
-			else if(DalleRix.eMissionState.Complete != analyzer.getMissionState(first) &&
-				DalleRix.eMissionState.Complete == analyzer.getMissionState(second))
+			else if(DalleRix.eMissionState.complete != analyzer.getMissionState(first) &&
+				DalleRix.eMissionState.complete == analyzer.getMissionState(second))
 			{
 				//완료 된 미션은 맨 아래로
 				return -1;

@@ -46,19 +46,19 @@ public class MissionItem : ScriptBase
 		resetRewardValue(misison_data.RewardPoint);
 				
 		switch(misison_data.MissionType) {
-		case DalleRix.eMissionType.Point:
+		case DalleRix.eMissionType.gameScore:
 			TypePoint(misison_data.MissionContent);
 			break;
-		case DalleRix.eMissionType.Friends:
+		case DalleRix.eMissionType.friendsCount:
 			TypeFriends(misison_data.MissionContent);
 			break;
-		case DalleRix.eMissionType.Pet:
+		case DalleRix.eMissionType.hasPet:
 			TypePet(misison_data.MissionContent);
 			break;
-		case DalleRix.eMissionType.Pets:
+		case DalleRix.eMissionType.hasAllPet:
 			TypePets();
 			break;
-		case DalleRix.eMissionType.ItemUsePet:
+		case DalleRix.eMissionType.itemUse_Pet:
 			TypeItemUse_Pet(misison_data.MissionContent);
 			break;
 		}
@@ -71,15 +71,15 @@ public class MissionItem : ScriptBase
 		GameObject obj1 = transform.FindChild("Check").gameObject;
 		GameObject obj2 = transform.FindChild("BtnReward").gameObject;
 
-		if(DalleRix.eMissionState.Complete == curState) {
+		if(DalleRix.eMissionState.complete == curState) {
 			//완료
 			obj1.SetActive(true);
 			obj2.SetActive(false);
-		} else if(DalleRix.eMissionState.Progress == curState) {
+		} else if(DalleRix.eMissionState.proceed == curState) {
 			//진행 중
 			obj1.SetActive(false);
 			obj2.SetActive(false);
-		} else if(DalleRix.eMissionState.Reward == curState) {
+		} else if(DalleRix.eMissionState.rewardWait == curState) {
 			//리워드 수령 가능
 			obj1.SetActive(false);
 			obj2.SetActive(true);
@@ -153,11 +153,11 @@ public class MissionItem : ScriptBase
 		tk2dSprite speiteCoup = objReward.transform.FindChild("Coupon").GetComponent<tk2dSprite>();
 		speiteCoup.gameObject.SetActive(false);
 				
-		if(DalleRix.eRewardType.Cash == curType) {
+		if(DalleRix.eRewardType.eCash == curType) {
 			spriteCash.gameObject.SetActive(true);
-		} else if(DalleRix.eRewardType.Coin == curType) {
+		} else if(DalleRix.eRewardType.eCoin == curType) {
 			spriteCoin.gameObject.SetActive(true);
-		} else if(DalleRix.eRewardType.Coupon == curType) {
+		} else if(DalleRix.eRewardType.eCoupon == curType) {
 			speiteCoup.gameObject.SetActive(true);
 		}
 	}

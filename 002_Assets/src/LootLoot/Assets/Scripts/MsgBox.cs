@@ -87,7 +87,7 @@ public class MsgBox : SingletonWithCreate<MsgBox, MsgBoxCreator>
 		textMesh.Commit();
 	}
 
-    public static void ShowOk(string key, System.Action onOk, string sound = null, string icontype = null)
+    public static void ShowOk(string key, System.Action onOk = null, string sound = null, string icontype = null)
     {
         string text = key == null ? null : STable.GetString(key);
         MsgBox dlg = MsgBox.instance;
@@ -101,7 +101,7 @@ public class MsgBox : SingletonWithCreate<MsgBox, MsgBoxCreator>
         iconsetting (icontype);
     }
 	
-	public static void ShowYesNo(string key, System.Action onYes, System.Action onNo, string sound = null, string icontype = null)
+	public static void ShowYesNo(string key, System.Action onYes, System.Action onNo = null, string sound = null, string icontype = null)
 	{
 		string text = key == null ? null : STable.GetString(key);
 		MsgBox dlg = MsgBox.instance;

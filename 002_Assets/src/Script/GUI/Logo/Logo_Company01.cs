@@ -28,7 +28,7 @@ public class Logo_Company01 : ScriptBase {
 	{
 		
 		
-		if(PlatformSetting.currentPlatform == PlatformSetting.PLATFORM.OMG)
+		if(PlatformSetting.currentPlatform == PlatformSetting.PLATFORM.DALNOTIA)
         {
             Show(logoOMG,true); 
 		    Show(logoKAKAO,false); 

@@ -28,7 +28,7 @@ public class Term : ScriptBase {
 	    if(!btnOk.State)
 	        return;
 	      
-		if(PlatformSetting.currentPlatform == PlatformSetting.PLATFORM.OMG)
+		if(PlatformSetting.currentPlatform == PlatformSetting.PLATFORM.DALNOTIA)
 		{
 			Dialog.Close(gameObject);
 			Dialog.DoModal(next);			

@@ -1,6 +1,6 @@
 using UnityEngine;
 using DalleRix;
-using DalleRix.ItemDB;
+using static DalleRix.ItemDB;
 
 public class PhotoSetting_Item : ScriptBase {
 	

@@ -48,6 +48,11 @@ public class Board : ScriptBase {
 	}
 	
 	public int feverMode = 0;		//0 = feverMode아님, 1 = fever, 2= special item 5번
+	public enum FeverMode {
+		Off = 0,
+		On = 1,
+		TimeStop = 2,
+	}
 	public GameObject milkEye;
 
 	List<HurrySound> hurrySounds = new List<HurrySound>();
@@ -412,10 +417,10 @@ public class Board : ScriptBase {
 
 	private void SetUpRemainTime() {
 		totalTime = 60;
-		if( GameManager.instance.IsUsingItem( DalleRix.FuncItemType.AddSec ) ) {
+		if( GameManager.instance.IsUsingItem( DalleRix.FuncItemType.MoreTime ) ) {
 			totalTime += 5;
 		}
-		if( GameManager.instance.IsUsingItem( DalleRix.FuncItemType.AddPoint ) ) {
+		if( GameManager.instance.IsUsingItem( DalleRix.FuncItemType.StartWithBonus ) ) {
 			score = 100000;
 		}
 		remainTime = totalTime;
@@ -453,7 +458,7 @@ public class Board : ScriptBase {
 		}
 
 		if( firstPlaying ) {
-			if( GameManager.instance.IsUsingItem( DalleRix.FuncItemType.Fever ) ) {
+			if( GameManager.instance.IsUsingItem( DalleRix.FuncItemType.StartWithFever ) ) {
 				Fever();
 			}
 			firstPlaying = false;
@@ -862,12 +867,12 @@ public class Board : ScriptBase {
 	IEnumerator DoGameOver() {
 		GameOver gameOver = gameOverDlg.GetComponent<GameOver>();
         var myInfo = GameManager.instance.myInfo;
-        var petid = myInfo.petId;
+        var petid = GameManager.instance.selectedPet;
         var petnumhighscore = "";
         
 		if( GameManager.instance.system_maintenance == false ) {
 
-			if( GameManager.instance.firstchallange ) {
+			if( GameManager.instance.firstchallange != 0 ) {
 				var awardmsg = GameManager.instance.acceptsendinfo.awardmessage;
 				if( awardmsg.coupon > 0 ) {
 					awardmsg.uid = 0;
@@ -886,7 +891,7 @@ public class Board : ScriptBase {
 				awardmsg.score = score;
 			}
 
-			MsgBox.Close();
+			MsgBox.ClosePopUp();
 
 			/// Spawn 중인 것[Special]이 있는 동안 대기
 			while( IsSkillEffecting() ) {
@@ -896,7 +901,7 @@ public class Board : ScriptBase {
 			var gm = GameManager.instance;
 			var userId = GameManager.GetUserID();
 
-			if( gm.gamemode == GameManager.GameMode.TimeAttackMode ) {
+			if( gm.gamemode == GameManager.GameMode.TimeAttack ) {
 				if( stage > myInfo.highstage1fail ) {
 					bool gameresults = true;
 					if( gameresults ) {
@@ -904,7 +909,7 @@ public class Board : ScriptBase {
 						myInfo.highstage1fail = stage;
 
 						if( petid != 0 ) {
-							var pet = myInfo.GetPet( petid );
+							var pet = gm.SelectedPet;
 							if( pet != null ) {
 								if( score > pet.highscore1fail ) {
 									// 실제로 기록한 점수
@@ -994,14 +999,14 @@ public class Board : ScriptBase {
 			else {
 				UnityEngine.Debug.LogError( "ERROR!" );
 			}
-            var petid_int = (long)myInfo.petId;
+            var petid_int = (long)gm.selectedPet;
             DailyMissionCount(petid_int);           
 			
 			RequestGameOver(petnumhighscore, petid_int);
 
-			if( myInfo.userId > 3000 ) {
+			if( myInfo.userid > 3000 ) {
 				if( 10 == UnityEngine.Random.Range( 0, 10 ) ) {
-					UnityEngine.Debug.Log( "score : " + score + "   stage : " + stage + "   coin : " + coin + "   hp : " + myInfo.hp );
+					UnityEngine.Debug.Log( "score : " + score + "   stage : " + stage + "   coin : " + coin + "   hp : " + myInfo.life );
 				}
 			}
 		}
@@ -1156,7 +1161,7 @@ public class Board : ScriptBase {
 			}
 		}
 
-		if( GameManager.instance.IsUsingItem( DalleRix.FuncItemType.DoubleExp ) ) {
+		if( GameManager.instance.IsUsingItem( DalleRix.FuncItemType.PlusTileScore ) ) {
 			AddScore( 120, true );
 		}
 		else if( ball.ballKind == Ball.BallKind.Boss ) {
@@ -1251,7 +1256,7 @@ public class Board : ScriptBase {
 			else {
 				comboLimitTime = 4f - Mathf.Log( comboCount, 1.9f );		//9까지는 4-로그계산, 10회 이상은 0.5초
 			}
-			if( GameManager.instance.IsUsingItem( DalleRix.FuncItemType.AddSecPerCombo ) ) {
+			if( GameManager.instance.IsUsingItem( DalleRix.FuncItemType.PlusComboTime ) ) {
 				comboLimitTime *= 1.1f;
 			}
 			
@@ -1392,7 +1397,7 @@ public class Board : ScriptBase {
 
 				failCount++;
 				if( failCount > failAllowedCount && feverMode != 1 ) {
-					if( GameManager.instance.IsUsingItem( DalleRix.FuncItemType.PenaltyTime ) ) {
+					if( GameManager.instance.IsUsingItem( DalleRix.FuncItemType.MinusPenaltyTime ) ) {
 						remainTime -= penaltyTime * 0.8f;
 					}
 					else {
@@ -1755,12 +1760,12 @@ public class Board : ScriptBase {
 			StartCoroutine( Bomb( trans ) );
 		} else if( itemData.FuncItemType == DalleRix.FuncItemType.RemoveGhost ) {
 			StartCoroutine( DisableGhost() );
-        } else if( itemData.FuncItemType == DalleRix.FuncItemType.TimeStop ) {
+        } else if( itemData.FuncItemType == DalleRix.FuncItemType.StopTime ) {
 			if( !IsTimeStopped() ) {
 				mode.ModeStart( 20.0f, trans, remainTime );
 				StopTimerFevergauge();
 			}
-        } else if (itemData.FuncItemType == DalleRix.FuncItemType.Angela) {
+        } else if (itemData.FuncItemType == DalleRix.FuncItemType.Angel) {
 			autoBot.SetAngel( trans );
 		} else if( itemData.FuncItemType == DalleRix.FuncItemType.RemoveMob ) {
 			StartCoroutine( DisableMob() );

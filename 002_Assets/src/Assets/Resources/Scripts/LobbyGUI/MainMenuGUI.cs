@@ -117,7 +117,7 @@ public class MainMenuGUI : Singleton<MainMenuGUI>, IMyInfoChangeSubscriber {
       if ( GameManager.instance.reveiwpopup == 1 && GameManager.instance.myInfo.level == 2)
       {
         MsgBox.ShowYesNo("@reviewpopup", () => {
-          if (PlatformSetting.currentPlatform == PlatformSetting.PLATFORM.KR)
+          if (PlatformSetting.currentPlatform == PlatformSetting.PLATFORM.DALNOTIA)
           {
             Application.OpenURL("market://details?id=com.example.game");
           }
@@ -171,7 +171,7 @@ public class MainMenuGUI : Singleton<MainMenuGUI>, IMyInfoChangeSubscriber {
 
   IEnumerator friendListProcess() {
 
-    if (PlatformSetting.currentPlatform == PlatformSetting.PLATFORM.KR || PlatformSetting.currentPlatform == PlatformSetting.PLATFORM.CHINA) {
+    if (PlatformSetting.currentPlatform == PlatformSetting.PLATFORM.DALNOTIA || PlatformSetting.currentPlatform == PlatformSetting.PLATFORM.CHINA) {
       Device.instance.GetFriendsPhoneNumber(delegate(string phonelist) {
         Request<FriendList> (null, new ScriptBase.Req ("account/getfriends", new object[] { "phonelist", phonelist }),
                               delegate(FriendList res) {
@@ -225,7 +225,7 @@ public class MainMenuGUI : Singleton<MainMenuGUI>, IMyInfoChangeSubscriber {
     {
       helpLobby_kakao.SetActive (true);
     }
-    else if ( PlatformSetting.currentPlatform == PlatformSetting.PLATFORM.KR )
+    else if ( PlatformSetting.currentPlatform == PlatformSetting.PLATFORM.DALNOTIA )
     {
       helpLobby.SetActive (true);
     }
@@ -417,7 +417,7 @@ public class MainMenuGUI : Singleton<MainMenuGUI>, IMyInfoChangeSubscriber {
   static public string servermsg;
 
   void Update() {
-    if (PlatformSetting.currentPlatform == PlatformSetting.PLATFORM.KR ) {
+    if (PlatformSetting.currentPlatform == PlatformSetting.PLATFORM.DALNOTIA ) {
       Update_KR ();
     } else if (PlatformSetting.currentPlatform == PlatformSetting.PLATFORM.CHINA) {
       Update_CH ();
@@ -572,7 +572,7 @@ public class MainMenuGUI : Singleton<MainMenuGUI>, IMyInfoChangeSubscriber {
   IEnumerator DoStartGame() {
     if (GameManager.instance.myInfo.GetLife() < 1) {
       MsgBox.ShowYesNo("@nogamepoint", () => {
-        shopDlg.GetComponent<ShopDlg>().initCategory = ItemDB.eItemType.GAMEPOINT;
+        shopDlg.GetComponent<ShopDlg>().initCategory = ItemDB.eItemType.Fulling;
         Dialog.DoModal(shopDlg);
       }, () => {
 
@@ -621,7 +621,7 @@ public class MainMenuGUI : Singleton<MainMenuGUI>, IMyInfoChangeSubscriber {
 
   public void RefreshPetinfo() {
 
-    if ( PlatformSetting.currentPlatform == PlatformSetting.PLATFORM.KR ) {
+    if ( PlatformSetting.currentPlatform == PlatformSetting.PLATFORM.DALNOTIA ) {
       Dialog.DoModal(listDlg);
     } 
     else if (PlatformSetting.currentPlatform == PlatformSetting.PLATFORM.CHINA ) {
@@ -655,7 +655,7 @@ public class MainMenuGUI : Singleton<MainMenuGUI>, IMyInfoChangeSubscriber {
 
   void BtnInvitation_Pressed() {
 
-    if ( PlatformSetting.currentPlatform == PlatformSetting.PLATFORM.KR || PlatformSetting.currentPlatform == PlatformSetting.PLATFORM.CHINA)
+    if ( PlatformSetting.currentPlatform == PlatformSetting.PLATFORM.DALNOTIA || PlatformSetting.currentPlatform == PlatformSetting.PLATFORM.CHINA)
     {
       Dialog.DoModal(invitationDlg_ohmygot);
     }
@@ -706,7 +706,7 @@ public class MainMenuGUI : Singleton<MainMenuGUI>, IMyInfoChangeSubscriber {
   void BtnPet_Pressed() {
     if (GameManager.instance.PetInfo == null) {
       MsgBox.ShowYesNo("@buypetfirst", () => {
-        shopDlg.GetComponent<ShopDlg>().initCategory = ItemDB.eItemType.PET;
+        shopDlg.GetComponent<ShopDlg>().initCategory = ItemDB.eItemType.Pet;
         Dialog.DoModal(shopDlg);
       },  () => {
 
@@ -792,7 +792,7 @@ public class MainMenuGUI : Singleton<MainMenuGUI>, IMyInfoChangeSubscriber {
       delegate (challRefreshResponse res) {
         GameManager.instance.challangeLists = res.challangeList;
         GameManager.instance.processingChallangeList();
-        if ( PlatformSetting.currentPlatform == PlatformSetting.PLATFORM.KR )
+        if ( PlatformSetting.currentPlatform == PlatformSetting.PLATFORM.DALNOTIA )
         {
           if(listDlg != null)
             listDlg.OnMyInfoChanged();
@@ -843,15 +843,15 @@ public class MainMenuGUI : Singleton<MainMenuGUI>, IMyInfoChangeSubscriber {
   }
   
   void BtnShopCash_Pressed() {
-    shopDlg.GetComponent<ShopDlg>().initCategory = ItemDB.eItemType.CASH;
+    shopDlg.GetComponent<ShopDlg>().initCategory = ItemDB.eItemType.Cash;
     Dialog.DoModal(shopDlg);
   }
   void BtnShopCoin_Pressed() {
-    shopDlg.GetComponent<ShopDlg>().initCategory = ItemDB.eItemType.COIN;
+    shopDlg.GetComponent<ShopDlg>().initCategory = ItemDB.eItemType.Coin;
     Dialog.DoModal(shopDlg);
   }
   void BtnShopGamePoint_Pressed() {
-    shopDlg.GetComponent<ShopDlg>().initCategory = ItemDB.eItemType.GAMEPOINT;
+    shopDlg.GetComponent<ShopDlg>().initCategory = ItemDB.eItemType.Fulling;
     Dialog.DoModal(shopDlg);
   }
 

@@ -249,7 +249,7 @@ public class FriendItem : ScriptBase
     }
     public void Commit()
     {
-        if (listtype == ListType.Arranged)  //두번째리스트에서는 버튼 비활성화
+        if (listtype == ListType.total)  //두번째리스트에서는 버튼 비활성화
             Show(btns, false);
 
 
@@ -311,11 +311,11 @@ public class FriendItem : ScriptBase
         }
 
         // 점수
-        scoreNumber.text = user.GetScore(DalleRix.ListType.Score).ToString();
+        scoreNumber.text = user.GetScore(DalleRix.ListType.friend).ToString();
         scoreNumber.Commit();
 
 
-        if (PlatformSetting.currentPlatform == PlatformSetting.PLATFORM.ANDROID || PlatformSetting.currentPlatform == PlatformSetting.PLATFORM.CHINA)
+        if (PlatformSetting.currentPlatform == PlatformSetting.PLATFORM.DALNOTIA || PlatformSetting.currentPlatform == PlatformSetting.PLATFORM.CHINA)
         {
             nameText.text = user.nickname;
             nameText.Commit();
@@ -538,7 +538,7 @@ public class FriendItem : ScriptBase
 
     void BtnAcceptOffPoint_Me_Pressed()
     {
-        if (PlatformSetting.currentPlatform == PlatformSetting.PLATFORM.ANDROID || PlatformSetting.currentPlatform == PlatformSetting.PLATFORM.CHINA)
+        if (PlatformSetting.currentPlatform == PlatformSetting.PLATFORM.DALNOTIA || PlatformSetting.currentPlatform == PlatformSetting.PLATFORM.CHINA)
         {
             MsgBox.ShowYesNo("@recieveokgamepoint",
                 delegate ()
@@ -590,7 +590,7 @@ public class FriendItem : ScriptBase
     }
     void BtnAcceptOnPoint_Me_Pressed()
     {
-        if (PlatformSetting.currentPlatform == PlatformSetting.PLATFORM.ANDROID || PlatformSetting.currentPlatform == PlatformSetting.PLATFORM.CHINA)
+        if (PlatformSetting.currentPlatform == PlatformSetting.PLATFORM.DALNOTIA || PlatformSetting.currentPlatform == PlatformSetting.PLATFORM.CHINA)
         {
             MsgBox.ShowYesNo("@recievenogamepoint",
              delegate ()
@@ -629,7 +629,7 @@ public class FriendItem : ScriptBase
     }
     void BtnSendPoint_Pressed()
     {
-        if (PlatformSetting.currentPlatform == PlatformSetting.PLATFORM.ANDROID || PlatformSetting.currentPlatform == PlatformSetting.PLATFORM.CHINA)
+        if (PlatformSetting.currentPlatform == PlatformSetting.PLATFORM.DALNOTIA || PlatformSetting.currentPlatform == PlatformSetting.PLATFORM.CHINA)
         {
             MsgBox.ShowYesNo("@confirmsendgamepoint",
              delegate ()

@@ -47,7 +47,7 @@ public class FamilyMemberListItem : MonoBehaviour
         txtname.text = info.nickname;
         txtname.Commit();
 
-        score.SetNumberImmediately(info.GetScore (DalleRix.ListType.score));
+        score.SetNumberImmediately(info.GetScore (DalleRix.ListType.friend));
 
         foreach (var r in rankingIcon)
         {

@@ -26,8 +26,8 @@ public class FamilyYesDlg : ScriptBase
         ui.Set(GameManager.instance.familyInfo);
         this.Clear();
         GameManager.instance.familyInfo.members.Sort((lhs, rhs) =>
-            rhs.GetScore (DalleRix.ListType.score).CompareTo(
-            lhs.GetScore (DalleRix.ListType.score)));
+            rhs.GetScore (DalleRix.ListType.friend).CompareTo(
+            lhs.GetScore (DalleRix.ListType.friend)));
         int rank = 0;
         foreach (var userInfo in GameManager.instance.familyInfo.members)
         {

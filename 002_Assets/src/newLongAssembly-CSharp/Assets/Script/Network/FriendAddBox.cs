@@ -56,7 +56,7 @@ public class FriendAddBox : SingletonWithCreate<FriendAddBox, FriendAddBoxCreato
 			
 			GameObject mainMenuObj = GameObject.Find("MainMenu");
 			MainMenuGUI mainMenu = mainMenuObj.GetComponent<MainMenuGUI>();
-			if(PlatformSetting.currentPlatform == PlatformSetting.PLATFORM.GOOGLE)
+			if(PlatformSetting.currentPlatform == PlatformSetting.PLATFORM.DALNOTIA)
 			{
 				if(null != mainMenu.listDlg)
 				{

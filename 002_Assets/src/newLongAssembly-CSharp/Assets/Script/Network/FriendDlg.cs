@@ -22,7 +22,7 @@ public class FriendDlg : MonoBehaviour
 
     void OnDialogShow()
     {
-        if (PlatformSetting.currentPlatform == PlatformSetting.PLATFORM.GOOGLE || 
+        if (PlatformSetting.currentPlatform == PlatformSetting.PLATFORM.DALNOTIA || 
 			PlatformSetting.currentPlatform == PlatformSetting.PLATFORM.CHINA)
         {
             // 실제 친구 목록
@@ -54,7 +54,7 @@ public class FriendDlg : MonoBehaviour
     {
         listbox.Clear();
         var me = GameManager.instance.myInfo;
-        var friends = GameManager.instance.GetSortedPeople(ListType.score);
+        var friends = GameManager.instance.GetSortedPeople(ListType.friend);
         foreach (var user in friends)
         {
             if (user.userid != me.userid)

@@ -27,7 +27,7 @@ public class FriendInviteKakaoDlg : ScriptBase
     {
         this.UpdateFriendList();
 
-        if (PlatformSetting.currentPlatform == PlatformSetting.PLATFORM.GOOGLE || 
+        if (PlatformSetting.currentPlatform == PlatformSetting.PLATFORM.DALNOTIA || 
             PlatformSetting.currentPlatform == PlatformSetting.PLATFORM.CHINA)
         {
         }

@@ -366,24 +366,24 @@ public class PetDlg2 : ScriptBase {
 	}
 	
 	private void BtnFood_Pressed() {
-		ShowInventory(ItemDB.eItemType.Food);
+		ShowInventory(ItemDB.eItemType.PetFood);
 		
 	}
 	
 	private void BtnCure_Pressed() {
-		ShowInventory(ItemDB.eItemType.Drug);
+		ShowInventory(ItemDB.eItemType.PetCure);
 }
 	
 	private void BtnWake_Pressed() {
-		ShowInventory(ItemDB.eItemType.Wake);
+		ShowInventory(ItemDB.eItemType.PetWakeUp);
 	}
 	
 	private void BtnBath_Pressed() {
-		ShowInventory(ItemDB.eItemType.Bath);
+		ShowInventory(ItemDB.eItemType.PetBath);
 	}
 	
 	private void BtnTouch_Pressed() {
-		ShowInventory(ItemDB.eItemType.MunjilClean);
+		ShowInventory(ItemDB.eItemType.PetToy);
 	}
 	
 	private void BtnSleep_Pressed() {
@@ -453,7 +453,7 @@ public class PetDlg2 : ScriptBase {
 			// ignored...
 		});
 		
-		if(itemData.ItemType == ItemDB.eItemType.Food)
+		if(itemData.ItemType == ItemDB.eItemType.PetFood)
 		{
 			if(petModel.petInfo.setiety >= 99.0f)
 			{
@@ -468,7 +468,7 @@ public class PetDlg2 : ScriptBase {
 				petModel.PlayAnimation(PetBase.eState.Eat);
 			}
 		}
-		else if(itemData.ItemType == ItemDB.eItemType.Drug)
+		else if(itemData.ItemType == ItemDB.eItemType.PetCure)
 		{
 			if(petModel.petInfo.health <= 20.0f)
 			{
@@ -479,15 +479,15 @@ public class PetDlg2 : ScriptBase {
 				petModel.PlayAnimation(PetBase.eState.Drug);
 			}
 		}
-		else if(itemData.ItemType == ItemDB.eItemType.Bath)
+		else if(itemData.ItemType == ItemDB.eItemType.PetBath)
 		{
 			petModel.PlayAnimation(PetBase.eState.Bath);
 		}
-		else if(itemData.ItemType == ItemDB.eItemType.MunjilClean)
+		else if(itemData.ItemType == ItemDB.eItemType.PetToy)
 		{
 			petModel.PlayAnimation(PetBase.eState.MunJil);
 		}
-		else if(itemData.ItemType == ItemDB.eItemType.Wake)
+		else if(itemData.ItemType == ItemDB.eItemType.PetWakeUp)
 		{
 			petModel.PlayAnimation(PetBase.eState.Awake);
 		}
@@ -509,7 +509,7 @@ public class PetDlg2 : ScriptBase {
 		if (btn.itemData.Price > GameManager.instance.myInfo.coin) {
 			MsgBox.ShowYesNo("@insufficientcoinpet",
 			 delegate() {
-				shopDlg.GetComponent<ShopDlg>().initCategory = ItemDB.eItemType.PetSnack;
+				shopDlg.GetComponent<ShopDlg>().initCategory = ItemDB.eItemType.PetFood;
 				topMenu.SetActive(false);
 				Dialog.DoModal(shopDlg);
 			},

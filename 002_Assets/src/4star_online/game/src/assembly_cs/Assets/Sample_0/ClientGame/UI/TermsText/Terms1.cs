@@ -8,7 +8,7 @@ public class Terms1 : ScriptBase
 
 		Link<Transform> TxtGameServicekakao = new Link<Transform>("TxtGameServicekakao");
 
-		if (PlatformSetting.currentPlatform == PlatformSetting.PLATFORM.QUICK_CHINA || PlatformSetting.currentPlatform == PlatformSetting.PLATFORM.CHINA)
+		if (PlatformSetting.currentPlatform == PlatformSetting.PLATFORM.CHINA)
 		{
 			Show(TxtGameService,true);
 			

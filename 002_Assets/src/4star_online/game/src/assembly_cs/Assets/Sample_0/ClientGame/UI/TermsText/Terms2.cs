@@ -8,7 +8,7 @@ public class Terms2 : ScriptBase
 		
 		Link<Transform> TxtPrivatekakao = new Link<Transform>("TxtPrivatekakao");
 
-		if (PlatformSetting.currentPlatform == PlatformSetting.PLATFORM.QUICK_CHINA || PlatformSetting.currentPlatform == PlatformSetting.PLATFORM.CHINA)
+		if (PlatformSetting.currentPlatform == PlatformSetting.PLATFORM.CHINA)
 		{
 			Show(TxtPrivate,true);
 			

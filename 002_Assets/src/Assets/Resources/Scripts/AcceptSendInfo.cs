@@ -1,0 +1,4 @@
+public class AcceptSendInfo
+{
+    public AwardMessage awardmessage = new AwardMessage();
+}

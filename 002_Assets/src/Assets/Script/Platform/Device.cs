@@ -1,0 +1,139 @@
+using System;
+using UnityEngine;
+
+public class Device : SingletonWithCreate<Device, SingletonCreatorDontDestroy<Device>>
+{
+    public delegate void OMGDelegate(string res);
+
+    public OMGDelegate onOMGCompleteEvent;
+    public OMGDelegate onOMGErrorEvent;
+
+    public string appUrl = "";
+    public string succesed_tradeID;
+    public string succesed_orderID;
+
+    Action<string> onFriendsPhoneNumber;
+    Action<string, string> onBuyIAPOk;
+    Action onBuyIAPFail;
+
+    AndroidJavaClass activity
+    {
+        get { return new AndroidJavaClass("com.lorlevia.miming.MainActivity"); }
+    }
+
+    public string devicetoken
+    {
+        get { return activity.CallStatic<string>("getDeviceToken"); }
+    }
+
+    public void Quit()
+    {
+        Application.Quit();
+    }
+
+    public void Call9YouLogin()
+    {
+        activity.CallStatic("login9You");
+    }
+
+    void OMGComplete(string res)
+    {
+        if (onOMGCompleteEvent != null)
+        {
+            onOMGCompleteEvent(res);
+        }
+    }
+
+    void OMGError(string res)
+    {
+        if (onOMGErrorEvent != null)
+        {
+            onOMGErrorEvent(res);
+        }
+    }
+
+    public void GetFriendsPhoneNumber(Action<string> callback)
+    {
+        onFriendsPhoneNumber = callback;
+        activity.CallStatic("getFriendsPhoneNumber");
+    }
+
+    void FriendsPhoneNumber(string phonelist)
+    {
+        if (onFriendsPhoneNumber != null)
+        {
+            onFriendsPhoneNumber(phonelist);
+        }
+    }
+
+    public string GetPhoneNumber()
+    {
+        return activity.CallStatic<string>("getPhoneNumber");
+    }
+
+    public void UnregisterNotification()
+    {
+        activity.CallStatic("unregisterNotification");
+    }
+
+    public void SendSMS(string msg)
+    {
+        activity.CallStatic("sendSMS", msg);
+    }
+
+    public void SendKakaoLink(string msg, string app)
+    {
+        activity.CallStatic("sendKakaoLink", msg, app);
+    }
+
+    public void SendWeChatLink(string msg)
+    {
+        activity.CallStatic("sendWeChatLink", msg);
+    }
+
+    public void SendWeChatLinkWithImg()
+    {
+        activity.CallStatic("sendWeChatLinkWithImg");
+    }
+
+    public void BuyIAP(string sku, int count, Action<string, string> ok, Action fail)
+    {
+        onBuyIAPOk = ok;
+        onBuyIAPFail = fail;
+        activity.CallStatic("buyIAP", sku, count);
+    }
+
+    void BuyIAPComplete(string res)
+    {
+        string[] fields = res.Split(new string[] { ";;" }, StringSplitOptions.None);
+        succesed_tradeID = fields.Length > 2 ? fields[2] : "";
+        succesed_orderID = fields.Length > 3 ? fields[3] : "";
+        if (onBuyIAPOk != null)
+        {
+            onBuyIAPOk(fields[0], fields.Length > 1 ? fields[1] : "");
+        }
+    }
+
+    void BuyIAPFailed(string res)
+    {
+        if (onBuyIAPFail != null)
+        {
+            onBuyIAPFail();
+        }
+    }
+
+    public void SendPaymentInfo(int price)
+    {
+        activity.CallStatic("sendPaymentInfo", price);
+    }
+
+    public void ReportError(string title, string msg, string tag)
+    {
+        activity.CallStatic("reportError", title, msg, tag);
+    }
+
+    public void Vibrate(int ms)
+    {
+        activity.CallStatic("vibrate", ms);
+    }
+}

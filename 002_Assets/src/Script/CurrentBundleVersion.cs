@@ -1,0 +1,4 @@
+public static class CurrentBundleVersion
+{
+    public static string version = "1.0.0";
+}

@@ -1,0 +1,4 @@
+public interface ICreateDelegator<T>
+{
+    T Create();
+}

@@ -1,0 +1,4 @@
+public interface IMyInfoChangeSubscriber
+{
+    void OnMyInfoChanged();
+}

@@ -1,0 +1,11 @@
+namespace LitJson
+{
+}
+
+namespace Net
+{
+}
+
+namespace MP
+{
+}

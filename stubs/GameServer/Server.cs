@@ -1,0 +1,149 @@
+// Stand-in for the DalleRix game server: an HttpListener on 127.0.0.1 that answers the game's posts from the state it keeps.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using System.Threading.Tasks;
+
+namespace GameServer
+{
+    public class Server : IDisposable
+    {
+        readonly Dictionary<string, Func<Request, string>> routes;
+        HttpListener listener;
+
+        public ServerState State { get; } = new ServerState();
+
+        public Server()
+        {
+            var account = new AccountHandlers(State);
+            routes = new Dictionary<string, Func<Request, string>>(StringComparer.OrdinalIgnoreCase)
+            {
+                ["account/guest"] = account.Guest,
+                ["account/LogInIdChk"] = account.LogInIdChk,
+                ["account/login"] = account.LogIn,
+                ["account/create"] = account.Create,
+                ["account/createcwhithidpass"] = account.CreateWithIdPass,
+                ["account/setpush"] = Authed(account.SetPush),
+                ["account/msglist"] = Authed(account.MsgList),
+                ["account/getfriends"] = Authed(account.GetFriends),
+                ["account/RecommendFriend"] = Authed(account.RecommendFriend),
+                ["account/getkakaofriends"] = Authed(account.GetKakaoFriends),
+            };
+        }
+
+        public string Start(int port)
+        {
+            for (int attempt = 0; ; attempt++)
+            {
+                int chosen = port != 0 ? port : FreePort();
+                string prefix = "http://127.0.0.1:" + chosen + "/";
+                var candidate = new HttpListener();
+                candidate.Prefixes.Add(prefix);
+                try
+                {
+                    candidate.Start();
+                }
+                catch (HttpListenerException) when (port == 0 && attempt < 5)
+                {
+                    candidate.Close();
+                    continue;
+                }
+                listener = candidate;
+                Task.Run(Listen);
+                return prefix;
+            }
+        }
+
+        Func<Request, string> Authed(Func<Request, User, string> handler)
+        {
+            return r => State.Authorize(r, out User user) ?? handler(r, user);
+        }
+
+        public string Answer(Request request)
+        {
+            if (!routes.TryGetValue(request.Path, out Func<Request, string> handler))
+            {
+                return "ERROR NOTFOUND " + request.Path;
+            }
+            lock (State.Sync)
+            {
+                return handler(request);
+            }
+        }
+
+        public void Dispose()
+        {
+            HttpListener stopping = listener;
+            listener = null;
+            if (stopping != null)
+            {
+                stopping.Close();
+            }
+        }
+
+        async Task Listen()
+        {
+            HttpListener current = listener;
+            while (current != null && current.IsListening)
+            {
+                HttpListenerContext context;
+                try
+                {
+                    context = await current.GetContextAsync();
+                }
+                catch (Exception e) when (e is HttpListenerException || e is ObjectDisposedException || e is InvalidOperationException)
+                {
+                    return;
+                }
+                _ = Task.Run(() => Handle(context));
+            }
+        }
+
+        void Handle(HttpListenerContext context)
+        {
+            string text;
+            int status = 200;
+            try
+            {
+                string body;
+                using (var reader = new StreamReader(context.Request.InputStream, Encoding.UTF8))
+                {
+                    body = reader.ReadToEnd();
+                }
+                Request request = Request.Parse(context.Request.Url.AbsolutePath, context.Request.Url.Query, body);
+                status = routes.ContainsKey(request.Path) ? 200 : 404;
+                text = Answer(request);
+            }
+            catch (Exception e)
+            {
+                status = 500;
+                text = "ERROR Exception " + e.Message;
+                Console.Error.WriteLine("GameServer: " + e);
+            }
+            byte[] bytes = Encoding.UTF8.GetBytes(text);
+            try
+            {
+                context.Response.StatusCode = status;
+                context.Response.ContentType = text.StartsWith("{") ? "application/json; charset=utf-8" : "text/plain; charset=utf-8";
+                context.Response.ContentLength64 = bytes.Length;
+                context.Response.OutputStream.Write(bytes, 0, bytes.Length);
+                context.Response.Close();
+            }
+            catch (Exception e) when (e is HttpListenerException || e is ObjectDisposedException || e is IOException)
+            {
+            }
+        }
+
+        static int FreePort()
+        {
+            var probe = new TcpListener(IPAddress.Loopback, 0);
+            probe.Start();
+            int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+            probe.Stop();
+            return port;
+        }
+    }
+}
