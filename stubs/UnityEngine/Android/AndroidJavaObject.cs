@@ -35,6 +35,7 @@ namespace UnityEngine
         public void CallStatic(string methodName, params object[] args)
         {
             Record(className + "." + methodName, args);
+            OMGSignIn.Answer(methodName);
         }
 
         public T CallStatic<T>(string methodName, params object[] args)

@@ -70,21 +70,27 @@ namespace UnityEngine
 		internal static void Fill(Component c)
 		{
 			GameObject go = c.gameObject;
-			if (go.blank && go.fillDepth < MaxFill)
+			if (go.blank)
 			{
-				FillFields(c, go, "", 0);
+				FillFields(c, go, "", go.fillDepth < MaxFill ? 0 : -1);
 			}
+		}
+
+		static bool IsAssetLabel(string label)
+		{
+			string lower = label.ToLowerInvariant();
+			return lower.Contains("prefab") || lower.Contains("prefeb") || lower.Contains("font");
 		}
 
 		static void FillFields(object target, GameObject owner, string prefix, int nesting)
 		{
 			foreach (FieldInfo f in Fields(target.GetType()))
 			{
-				if (f.IsDefined(typeof(HideInInspector), false))
+				string label = prefix + Label(f);
+				if (f.IsDefined(typeof(HideInInspector), false) || (nesting < 0 && !IsAssetLabel(label)))
 				{
 					continue;
 				}
-				string label = prefix + Label(f);
 				object value = f.GetValue(target);
 				if (value == null)
 				{
@@ -153,8 +159,7 @@ namespace UnityEngine
 			}
 			if (t == typeof(GameObject) || typeof(Component).IsAssignableFrom(t))
 			{
-				string lower = label.ToLowerInvariant();
-				GameObject go = lower.Contains("prefab") || lower.Contains("prefeb") ? Asset(label) : FieldChild(owner, label);
+				GameObject go = IsAssetLabel(label) ? Asset(label) : FieldChild(owner, label);
 				if (go == null)
 				{
 					return null;

@@ -12,10 +12,6 @@ public class Device : SingletonWithCreate<Device, SingletonCreatorDontDestroy<De
     public string succesed_tradeID;
     public string succesed_orderID;
 
-    Action<string> onFriendsPhoneNumber;
-    Action<string, string> onBuyIAPOk;
-    Action onBuyIAPFail;
-
     AndroidJavaClass activity
     {
         get { return new AndroidJavaClass("com.lorlevia.miming.MainActivity"); }
@@ -34,6 +30,7 @@ public class Device : SingletonWithCreate<Device, SingletonCreatorDontDestroy<De
     public void Call9YouLogin()
     {
         activity.CallStatic("login9You");
+        Dialog.DoModal(UnityHelperStatic.GetDialog<LogInID>());
     }
 
     void OMGComplete(string res)
@@ -54,16 +51,7 @@ public class Device : SingletonWithCreate<Device, SingletonCreatorDontDestroy<De
 
     public void GetFriendsPhoneNumber(Action<string> callback)
     {
-        onFriendsPhoneNumber = callback;
-        activity.CallStatic("getFriendsPhoneNumber");
-    }
-
-    void FriendsPhoneNumber(string phonelist)
-    {
-        if (onFriendsPhoneNumber != null)
-        {
-            onFriendsPhoneNumber(phonelist);
-        }
+        callback(activity.CallStatic<string>("getFriendsPhoneNumber") ?? string.Empty);
     }
 
     public string GetPhoneNumber()
@@ -98,28 +86,16 @@ public class Device : SingletonWithCreate<Device, SingletonCreatorDontDestroy<De
 
     public void BuyIAP(string sku, int count, Action<string, string> ok, Action fail)
     {
-        onBuyIAPOk = ok;
-        onBuyIAPFail = fail;
-        activity.CallStatic("buyIAP", sku, count);
-    }
-
-    void BuyIAPComplete(string res)
-    {
+        string res = activity.CallStatic<string>("buyIAP", sku, count);
+        if (string.IsNullOrEmpty(res))
+        {
+            fail();
+            return;
+        }
         string[] fields = res.Split(new string[] { ";;" }, StringSplitOptions.None);
         succesed_tradeID = fields.Length > 2 ? fields[2] : "";
         succesed_orderID = fields.Length > 3 ? fields[3] : "";
-        if (onBuyIAPOk != null)
-        {
-            onBuyIAPOk(fields[0], fields.Length > 1 ? fields[1] : "");
-        }
-    }
-
-    void BuyIAPFailed(string res)
-    {
-        if (onBuyIAPFail != null)
-        {
-            onBuyIAPFail();
-        }
+        ok(fields[0], fields.Length > 1 ? fields[1] : "");
     }
 
     public void SendPaymentInfo(int price)
