@@ -92,8 +92,12 @@ namespace GameServer
             {
                 pass = pending;
             }
-            State.PendingPasswords.Remove(id);
-            return CreateUser(r, r.DeviceUid.Length > 0 ? r.DeviceUid : id, id, pass);
+            string answer = CreateUser(r, r.DeviceUid.Length > 0 ? r.DeviceUid : id, id, pass);
+            if (!answer.StartsWith("ERROR"))
+            {
+                State.PendingPasswords.Remove(id);
+            }
+            return answer;
         }
 
         string CreateUser(Request r, string deviceUid, string loginId, string password)
