@@ -139,6 +139,22 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void J5_OMGLogInAsksANicknameForANewUser()
+        {
+            using (GameSession s = new GameSession(PlatformSetting.PLATFORM.CHINA, LocalSettings.LOCAL.KR))
+            {
+                s.Do("wait 2");
+                Assert.True(s.Shows("Logo/Btn/OMGLogIn"));
+                s.Do("send Logo OMGLogIn_Pressed", "wait 4");
+                Assert.Contains(AndroidJavaObject.calls, c => c.EndsWith("loginOMG()"));
+                Assert.Equal("NickNameDlg", s.Dialog);
+                s.Do("type TxtBox dalle", "send NickNameDlg Btn_Ok_Pressed", "wait 6");
+                Assert.Equal("MainMenu", s.Scene);
+                Assert.Equal(SystemInfo.deviceUniqueIdentifier, s.User("dalle").DeviceUid);
+            }
+        }
+
+        [Fact]
         public void J6_TermsCloseOnlyOnceTicked()
         {
             using (GameSession s = new GameSession())
