@@ -90,7 +90,10 @@ namespace Player
         static void MainMenu()
         {
             Common();
-            Root("MainMenu", go => go.AddComponent<MainMenuGUI>());
+            Root("MainMenu", go =>
+            {
+                MainMenuGUI gui = go.AddComponent<MainMenuGUI>();
+            });
         }
     }
 }
