@@ -10,7 +10,7 @@ public class PetSlot : MonoBehaviour
     private PetBase petModel;
 
     private int petnum;
-    public float maxValue;
+    public float maxValue = 100f;
     public float curValue;
 
     private void Start()

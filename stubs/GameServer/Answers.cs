@@ -151,6 +151,11 @@ namespace GameServer
             };
         }
 
+        public static List<Dictionary<string, object>> Challenges(User u, ServerState state)
+        {
+            return state.Challenges.Where(c => c.ChallengerId == u.UserId || c.AccepterId == u.UserId).Select(Challenge).ToList();
+        }
+
         public static Dictionary<string, object> DailyMission(DailyMission d)
         {
             return new Dictionary<string, object>
@@ -213,9 +218,7 @@ namespace GameServer
                 ["friendList"] = SimpleList(state.FriendsOf(u)),
                 ["petList"] = u.Pets.Select(Pet).ToList(),
                 ["messageList"] = u.Messages.Select(Message).ToList(),
-                ["challangeList"] = state.Challenges
-                    .Where(c => c.ChallengerId == u.UserId || c.AccepterId == u.UserId)
-                    .Select(Challenge).ToList(),
+                ["challangeList"] = Challenges(u, state),
                 ["PetHomeList"] = new List<object> { Home(u.Home) },
                 ["rank"] = state.RankOf(u),
                 ["familyList"] = FamilyRanking(state).Select(f => FamilySimple(f, state)).ToList(),

@@ -44,9 +44,11 @@ namespace GameServer
         public int HighCombo;
         public int Oh;
         public int Coupon;
+        public int Nam;
         public int[] Upgrades = new int[3];
         public string PetHighScore = "-1";
         public int PhotoMark;
+        public int ReviewOk;
         public int DayCount;
         public int InviteCount;
         public int TotalChallenge;
@@ -98,8 +100,8 @@ namespace GameServer
 
     public class PetHome
     {
-        public string CurHomeIndex = string.Empty;
-        public string HaveHomeIndexes = string.Empty;
+        public string CurHomeIndex = "125";
+        public string HaveHomeIndexes = "125";
         public string EquipHomeItems = string.Empty;
         public string HaveHomeItems = string.Empty;
     }
@@ -184,5 +186,12 @@ namespace GameServer
         public int DailyRewardDays = 10;
         public int RecommendCount = 5;
         public int RankingSize = 100;
+        public int EventItemOk;
+        public int[] EventItems = new int[10];
+        public int[] PetUsePrices = { 500, 600, 700, 800, 1000 };
+        public int MoreTimeCash = 5;
+        public int ExpPerGame = 1;
+        public int[] LevelExps = { 5, 14, 29, 50, 78, 115, 161, 216, 282, 359 };
+        public int NamPerCoupon = 25;
     }
 }

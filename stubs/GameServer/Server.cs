@@ -19,6 +19,10 @@ namespace GameServer
         public Server()
         {
             var account = new AccountHandlers(State);
+            var lobby = new LobbyHandlers(State);
+            var pets = new PetHandlers(State);
+            var game = new GameHandlers(State);
+            var shop = new ShopHandlers(State);
             routes = new Dictionary<string, Func<Request, string>>(StringComparer.OrdinalIgnoreCase)
             {
                 ["account/guest"] = account.Guest,
@@ -31,6 +35,34 @@ namespace GameServer
                 ["account/getfriends"] = Authed(account.GetFriends),
                 ["account/RecommendFriend"] = Authed(account.RecommendFriend),
                 ["account/getkakaofriends"] = Authed(account.GetKakaoFriends),
+                ["account/noticeref"] = Authed(lobby.NoticeRef),
+                ["account/coupon"] = Authed(lobby.Coupon),
+                ["account/PhoneInsert"] = Authed(lobby.PhoneInsert),
+                ["account/review"] = Authed(lobby.Review),
+                ["account/deleteaccount"] = Authed(lobby.DeleteAccount),
+                ["account/weekRankingCheck"] = Authed(lobby.WeekRankingCheck),
+                ["mp/giveitemtopet"] = Authed(pets.GiveItemToPet),
+                ["mp/setsleep"] = Authed(pets.SetSleep),
+                ["mp/selectpet"] = Authed(pets.SelectPet),
+                ["account/reqeustRePetstate"] = Authed(pets.RePetState),
+                ["mp/Itemevent"] = Authed(game.ItemEvent),
+                ["mp/startgame"] = Authed(game.StartGame),
+                ["mp/moretime"] = Authed(game.MoreTime),
+                ["mp/gameresult"] = Authed(game.GameResult),
+                ["account/Checkdailymission"] = Authed(game.CheckDailyMission),
+                ["shop/buycash"] = Authed(shop.BuyCash),
+                ["shop/buycoin"] = Authed(shop.BuyCoin),
+                ["shop/buylife"] = Authed(shop.BuyLife),
+                ["shop/buycharacter"] = Authed(shop.BuyCharacter),
+                ["shop/buyPeriodItem"] = Authed(shop.BuyPeriodItem),
+                ["shop/buyPackageItem"] = Authed(shop.BuyPackageItem),
+                ["shop/buyPetColorItem"] = Authed(shop.BuyPetColorItem),
+                ["shop/buyPetHome"] = Authed(shop.BuyPetHome),
+                ["shop/buyPetHomeItem"] = Authed(shop.BuyPetHomeItem),
+                ["shop/changePetHome"] = Authed(shop.ChangePetHome),
+                ["shop/changePetHomeItem"] = Authed(shop.ChangePetHomeItem),
+                ["shop/buyPhotoMark"] = Authed(shop.BuyPhotoMark),
+                ["account/photosettingsmark"] = Authed((r, u) => r["photourl"].Length > 0 ? lobby.PhotoUrl(r, u) : shop.PhotoSettingMark(r, u)),
             };
         }
 

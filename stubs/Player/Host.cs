@@ -1,4 +1,4 @@
-// Stand-in for the Unity player's host side: the typed commands (wait, tap, send, type, screen, quit) and the screen print.
+// Stand-in for the Unity player's host side: the typed commands (wait, tap, key, send, type, screen, quit) and the screen print.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -47,6 +47,10 @@ namespace Player
                         output.WriteLine("no object " + parts[1]);
                     }
                     break;
+                case "key":
+                    Input.PressKey(Enum.Parse<KeyCode>(words[1], true));
+                    PlayerLoop.Frame();
+                    break;
                 case "type":
                     if (!Type(words[1], words.Length > 2 ? words[2] : ""))
                     {
@@ -59,7 +63,7 @@ namespace Player
                 case "quit":
                     return false;
                 default:
-                    output.WriteLine("commands: wait SECONDS, tap X Y, send OBJECT MESSAGE [ARG], type OBJECT TEXT, screen, quit");
+                    output.WriteLine("commands: wait SECONDS, tap X Y, key NAME, send OBJECT MESSAGE [ARG], type OBJECT TEXT, screen, quit");
                     break;
             }
             return true;
@@ -83,7 +87,7 @@ namespace Player
             }
             else
             {
-                go.SendMessage(message, arg, SendMessageOptions.DontRequireReceiver);
+                go.SendMessage(message, (object)Find(arg) ?? arg, SendMessageOptions.DontRequireReceiver);
             }
             PlayerLoop.Frame();
             return true;
@@ -139,7 +143,10 @@ namespace Player
             {
                 foreach (string part in name.Split('/'))
                 {
-                    parent = Enumerable.Range(0, parent.childCount).Select(parent.GetChild).FirstOrDefault(c => c.name == part && c.gameObject.activeSelf);
+                    int hash = part.LastIndexOf('#');
+                    int nth = hash > 0 && int.TryParse(part.Substring(hash + 1), out int n) ? n : 0;
+                    string named = nth > 0 ? part.Substring(0, hash) : part;
+                    parent = Enumerable.Range(0, parent.childCount).Select(parent.GetChild).Where(c => c.name == named && c.gameObject.activeSelf).ElementAtOrDefault(Math.Max(nth - 1, 0));
                     if (parent == null)
                     {
                         return null;
@@ -204,6 +211,11 @@ namespace Player
             if (sprite != null && sprite.CurrentSprite != null && !string.IsNullOrEmpty(sprite.CurrentSprite.name))
             {
                 sb.Append(" [").Append(sprite.CurrentSprite.name).Append(']');
+            }
+            if (go.GetComponents<Ball>().Any())
+            {
+                Vector3 at = Camera.main.WorldToScreenPoint(go.transform.position);
+                sb.Append(" at ").Append(Mathf.RoundToInt(at.x)).Append(' ').Append(Mathf.RoundToInt(at.y));
             }
             return sb.ToString();
         }

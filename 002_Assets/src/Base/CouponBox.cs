@@ -91,6 +91,7 @@ public class CouponBox : SingletonWithCreate<CouponBox, CouponBoxCreator>
         if (tf_01.Length < 16)
         {
             MsgBox.ShowOk("@couponlength");
+            return;
         }
 
         SingletonWithCreate<Network>.instance.Request<CouponResponse>(null, new Req("account/coupon",
@@ -127,7 +128,6 @@ public class CouponBox : SingletonWithCreate<CouponBox, CouponBoxCreator>
             else
                 MsgBox.ShowOk("@couponlength");
 
-            MsgBox.ShowOk(Message);
         });
     }
 

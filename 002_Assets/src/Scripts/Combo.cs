@@ -12,7 +12,7 @@ public class Combo : MonoBehaviour
 
 	public float remainTime;
 
-	public int[] vibrateDurationInMs;
+	public int[] vibrateDurationInMs = { 0, 100, 200, 300 };
 
 	public float bigFontStandard = 11f;
 

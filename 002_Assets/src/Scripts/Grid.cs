@@ -74,8 +74,8 @@ public class Grid : ScriptBase
     public GameObject bgTileParent;
     public GameObject ballsParent;
     public GameObject[] bgPrefab;
-    public Setting[] settings;
-	public Setting[] settings_ch;
+    public Setting[] settings = { new Setting { width = 6, height = 6, tileRate = 0.5f }, new Setting { width = 6, height = 6, tileRate = 0.6f }, new Setting { width = 6, height = 6, tileRate = 0.7f }, new Setting { width = 7, height = 7, tileRate = 0.6f } };
+	public Setting[] settings_ch = { new Setting { width = 6, height = 6, tileRate = 0.5f }, new Setting { width = 6, height = 6, tileRate = 0.6f }, new Setting { width = 6, height = 6, tileRate = 0.7f }, new Setting { width = 7, height = 7, tileRate = 0.6f } };
 	public GameObject flowerPrefab;
     public GameObject ballPrefab;
     public GameObject ballPrefabChina;

@@ -522,7 +522,7 @@ public class ShopItem : ScriptBase
 		}
 
 
-		SetItem (itemData);
+		if (null != itemData) SetItem (itemData);
 
 		yield return null;
 	}

@@ -1,4 +1,4 @@
-// Stand-in for Unity's AndroidJavaObject: the device; every call is recorded as "class.method(args)" in AndroidJavaObject.calls and answers a default.
+// Stand-in for Unity's AndroidJavaObject: the device; every call is recorded as "class.method(args)" in AndroidJavaObject.calls and answers a default, or once the answer a test put in AndroidJavaObject.answers under "class.method".
 using System;
 using System.Collections.Generic;
 
@@ -7,6 +7,7 @@ namespace UnityEngine
     public class AndroidJavaObject : IDisposable
     {
         public static readonly List<string> calls = new List<string>();
+        public static readonly Dictionary<string, object> answers = new Dictionary<string, object>();
 
         protected readonly string className;
 
@@ -71,6 +72,13 @@ namespace UnityEngine
 
         static T Answer<T>(string name)
         {
+            lock (calls)
+            {
+                if (answers.Remove(name, out object set))
+                {
+                    return (T)set;
+                }
+            }
             if (typeof(T) == typeof(AndroidJavaClass))
             {
                 return (T)(object)new AndroidJavaClass(name);

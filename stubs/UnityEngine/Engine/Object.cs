@@ -75,9 +75,9 @@ namespace UnityEngine
 		public static void DontDestroyOnLoad(Object target)
 		{
 			GameObject go = target as GameObject ?? (target as Component)?.gameObject;
-			if (go != null)
+			if (go != null && go.transform.parentValue == null)
 			{
-				go.transform.root.gameObject.dontDestroy = true;
+				go.dontDestroy = true;
 			}
 		}
 

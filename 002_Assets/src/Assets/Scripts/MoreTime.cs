@@ -120,6 +120,8 @@ public class MoreTime : ScriptBase
 		
 		if( GameManager.instance.myInfo.cash < 5 ){
 			MsgBox.ShowOk( "@nocashmoretime", null, null, null );
+			requesting = false;
+			return;
 		}
 		
 		Request<MoreTimeResponse>( null,

@@ -5,7 +5,7 @@ using System.Linq;
 using DalleRix;
 
 public class PackageShopDlg : ScriptBase {
-    public ItemDB.eItemType initCategory = ItemDB.eItemType.PetFood;
+    public ItemDB.eItemType initCategory = ItemDB.eItemType.package;
 
     public GameObject shopDlg;
     public GameObject listitemPrefab;

@@ -91,7 +91,7 @@ public class MsgBox : SingletonWithCreate<MsgBox, MsgBoxCreator>
     {
         string text = key == null ? null : STable.GetString(key);
         MsgBox dlg = MsgBox.instance;
-        Dialog.DoModal(MsgBox.instance);
+        Dialog.DoModal(MsgBox.instance, false);
         dlg.SetText(text);
         dlg.Show(dlg.okbtn, true);
         dlg.Show(dlg.yesbtn, false);
@@ -105,7 +105,7 @@ public class MsgBox : SingletonWithCreate<MsgBox, MsgBoxCreator>
 	{
 		string text = key == null ? null : STable.GetString(key);
 		MsgBox dlg = MsgBox.instance;
-		Dialog.DoModal(MsgBox.instance);
+		Dialog.DoModal(MsgBox.instance, false);
 		dlg.SetText(text);
 		dlg.Show(dlg.okbtn, false);
 		dlg.Show(dlg.yesbtn, true);
@@ -120,7 +120,7 @@ public class MsgBox : SingletonWithCreate<MsgBox, MsgBoxCreator>
     {
         string text = key == null ? null : STable.GetString(key);
         MsgBox dlg = MsgBox.instance;
-        Dialog.DoModal(MsgBox.instance);
+        Dialog.DoModal(MsgBox.instance, false);
         
         dlg.SetText(text);
 
