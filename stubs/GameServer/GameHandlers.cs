@@ -114,7 +114,7 @@ namespace GameServer
 
             int level = user.Level;
             user.Exp += s.ExpPerGame;
-            user.Level = 1 + s.LevelExps.Count(e => user.Exp >= e);
+            user.Level = s.LevelExps.Count(e => user.Exp >= e);
             int coupons = (user.Nam + 1) / s.NamPerCoupon;
             user.Nam = (user.Nam + 1) % s.NamPerCoupon;
             user.Coupon += coupons;

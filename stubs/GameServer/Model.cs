@@ -31,7 +31,7 @@ namespace GameServer
         public int MaxLife;
         public long LifeTime;
 
-        public int Level = 1;
+        public int Level;
         public int Exp;
         public int Score;
         public int WeekScore;

@@ -23,6 +23,7 @@ namespace GameServer
             var pets = new PetHandlers(State);
             var game = new GameHandlers(State);
             var shop = new ShopHandlers(State);
+            var messages = new MessageHandlers(State);
             routes = new Dictionary<string, Func<Request, string>>(StringComparer.OrdinalIgnoreCase)
             {
                 ["account/guest"] = account.Guest,
@@ -32,6 +33,8 @@ namespace GameServer
                 ["account/createcwhithidpass"] = account.CreateWithIdPass,
                 ["account/setpush"] = Authed(account.SetPush),
                 ["account/msglist"] = Authed(account.MsgList),
+                ["account/acceptmessage"] = Authed(messages.AcceptMessage),
+                ["account/getreward"] = Authed(messages.GetReward),
                 ["account/getfriends"] = Authed(account.GetFriends),
                 ["account/RecommendFriend"] = Authed(account.RecommendFriend),
                 ["account/getkakaofriends"] = Authed(account.GetKakaoFriends),

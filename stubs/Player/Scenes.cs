@@ -98,7 +98,27 @@ namespace Player
                 PetRoom(gui);
                 PetSelect(gui);
                 Shop(gui);
+                Missions(gui);
             });
+        }
+
+        static void Missions(MainMenuGUI gui)
+        {
+            Child(gui.gameObject, "BtnMessage").AddComponent<MessageBtn>();
+            Child(gui.gameObject, "BtnMission").AddComponent<BtnMissionChecker>().gameObject.AddComponent<Animation>().wrapMode = WrapMode.Loop;
+            gui.missionDlg.AddComponent<MissionDlg>().missonItemPrefab.AddComponent<MissionItem>();
+            gui.AchiveDlg.AddComponent<AchiveDlg>().achivePrefab.AddComponent<ListItem_Achive>();
+            int[] rewards = { 100, 200, 300, 400, 1, 600, 700, 800, 900, 3 };
+            GameObject[] days = gui.dailyRewardDlg.GetComponent<DailyRewardDlg>().dailyListObj;
+            for (int i = 0; i < days.Length; i++)
+            {
+                DailyItem day = days[i].GetComponent<DailyItem>();
+                day.rewardCount = rewards[i];
+                day.showCash = i % 5 == 4;
+                day.showCoin = !day.showCash;
+            }
+            gui.missionDlg.SetActive(false);
+            gui.AchiveDlg.SetActive(false);
         }
 
         static void Shop(MainMenuGUI gui)

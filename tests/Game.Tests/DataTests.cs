@@ -33,7 +33,7 @@ namespace Game.Tests
             Assert.Equal(ItemDB.eItemType.GameItem, moreTime.ItemType);
             Assert.Equal(ItemDB.ePriceType.Coin, moreTime.PriceType);
             Assert.Equal(500, moreTime.Price);
-            Assert.Equal(ItemDB.ePriceType.Cash, ItemDB.GetItemData(31).PriceType);
+            Assert.Equal(ItemDB.ePriceType.Cash, ItemDB.GetItemData(76).PriceType);
             for (int id = 72; id <= 76; id++)
             {
                 Assert.NotNull(ItemDB.GetItemData(id));

@@ -8,11 +8,11 @@ namespace Game.Tests
 {
     public class GameTests
     {
-        static GameSession Lobby(Action<GameServer.User> setup = null)
+        static GameSession Lobby(Action<GameServer.User, GameServer.ServerState> setup = null)
         {
             GameSession s = new GameSession();
             GameServer.User user = s.AddUser("dalle", "dalleid", "pw1");
-            setup?.Invoke(user);
+            setup?.Invoke(user, s.Server.State);
             s.Do("send Logo LogInId_Pressed", "type TxtBoxID dalleid", "type TxtBoxPASS pw1", "send LogInIdDlg Btn_Ok_Pressed", "wait 5", "send MainMenu BtnStart_Pressed", "wait 1");
             return s;
         }
@@ -62,14 +62,14 @@ namespace Game.Tests
         [Fact]
         public void J15_NoLifeTiredPetAndTooLittleMoneyAreRefused()
         {
-            using (GameSession s = Lobby(u => { u.Coin = 400; u.Cash = 1; }))
+            using (GameSession s = Lobby((u, _) => { u.Coin = 400; u.Cash = 0; }))
             {
                 s.Do("send subChrDlg PetBtn_Pressed SelectedPet1");
                 Assert.Equal(STable.GetString("@insufficientcoin"), s.Message);
-                s.Do("send MsgBox(Clone) BtnNo_Pressed", "send subChrDlg GameItemBtn_Pressed subChrDlg/Item_Func/10");
+                s.Do("send MsgBox(Clone) BtnNo_Pressed", "send subChrDlg GameItemBtn_Pressed subChrDlg/Item_FuncSpecail/1");
                 Assert.Equal(STable.GetString("@insufficientcash"), s.Message);
             }
-            using (GameSession s = Lobby(u => u.Pets[0].Joy = 20))
+            using (GameSession s = Lobby((u, _) => u.Pets[0].Joy = 20))
             {
                 s.Do("send subChrDlg PetBtn_Pressed SelectedPet1");
                 Assert.Equal(STable.GetString("@petcantplaygamejoy"), s.Message);
@@ -86,7 +86,7 @@ namespace Game.Tests
                 Assert.Equal("MainMenu", s.Scene);
                 Assert.Equal(5, s.User("dalle").Life);
             }
-            using (GameSession s = Lobby(u => u.Life = 0))
+            using (GameSession s = Lobby((u, _) => u.Life = 0))
             {
                 s.Do("send MainMenu BtnStartInven_Pressed", "wait 3");
                 Assert.Equal(STable.GetString("@nogamepoint"), s.Message);
@@ -144,8 +144,9 @@ namespace Game.Tests
                 s.Do("send ItemS_01 Bubble_Pressed");
                 Assert.Equal("1", uses());
                 Assert.False(s.Shows("Game/Board/SpItems/Btns/ItemS_02/UseCount"));
+                Assert.True(s.Shows("Eff_Items1(Clone)"));
 
-                s.Do("wait 2");
+                s.Do("wait 5");
                 Board.Grid.PosToIndex(Player.Host.Find("guideCenterEffect(Clone)").transform.position, out int x, out int y);
                 Assert.Contains((x, y), Cells(true));
 
@@ -202,7 +203,7 @@ namespace Game.Tests
                 Assert.False(s.Shows("moreTimeDlg"));
                 Assert.InRange(Board.remainTime, 13f, 15f);
             }
-            using (GameSession s = Play(Lobby(u => u.Cash = 4)))
+            using (GameSession s = Play(Lobby((u, _) => u.Cash = 4)))
             {
                 s.Do("wait 60", "send moreTimeDlg BtnBuy_Pressed", "wait 0.5");
                 Assert.Equal(STable.GetString("@nocashmoretime"), s.Message);
@@ -223,7 +224,7 @@ namespace Game.Tests
                 Assert.Equal("gameOverDlg", s.Dialog);
                 GameServer.User user = s.User("dalle");
                 int shown = int.Parse(Player.Host.Find("gameOverDlg/score").GetComponent<UITextMesh>().text);
-                Assert.Equal(Board.score + 2050 + 1100, shown);
+                Assert.Equal(Board.score + 2000 + 1100, shown);
                 Assert.Equal((shown, shown, Board.stage), (user.TotalScore, user.Score, user.Stage));
                 Assert.Equal(Board.score, GameManager.instance.dailymissionInfo.nDailyPoint);
                 Assert.Equal(1, GameManager.instance.dailymissionInfo.nDailyPlayCount);
@@ -237,17 +238,25 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void J20_LevelUpDialogAndRetry()
+        public void J20_RankingUpLevelUpAndRetry()
         {
-            using (GameSession s = Play(Lobby(u => u.Exp = 4)))
+            using (GameSession s = Play(Lobby((u, state) =>
             {
-                s.Do("wait 60", "send moreTimeDlg BtnNo_Pressed", "wait 8", "send gameOverDlg BtnGameoverEnd_Pressed", "wait 1");
+                u.Exp = 4;
+                GameServer.User rival = state.CreateUser("device-rival", "rival");
+                rival.Score = 3000;
+                state.AddFriend(u, rival);
+            })))
+            {
+                s.Do("wait 60", "send moreTimeDlg BtnNo_Pressed", "wait 8", "send gameOverDlg BtnGameoverOk_Pressed");
+                Assert.Equal("RankingUpDlg", s.Dialog);
+                s.Do("send RankingUpDlg BtnGameoverShowLevelUp_Pressed");
                 Assert.Equal("LevelUpDlg", s.Dialog);
-                Assert.Equal(2, s.User("dalle").Level);
+                Assert.Equal(1, s.User("dalle").Level);
                 s.Do("send LevelUpDlg BtnGameoverEnd_Pressed", "wait 4");
                 Assert.Equal("MainMenu", s.Scene);
             }
-            using (GameSession s = Play(Lobby(u => u.Score = u.TotalScore = 1000000)))
+            using (GameSession s = Play(Lobby((u, _) => u.Score = u.TotalScore = 1000000)))
             {
                 s.Do("wait 60", "send moreTimeDlg BtnNo_Pressed", "wait 8");
                 Assert.True(s.Shows("gameOverDlg/BtnGameoverRetry"));

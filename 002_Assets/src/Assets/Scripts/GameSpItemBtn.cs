@@ -35,27 +35,27 @@ class GameSpItemBtn : ScriptBase
 		}
 		else
 			Show<Transform>( Icon, true );
-		if( itemData.FuncItemType == DalleRix.FuncItemType.SpBox )
+		if( itemData.FuncItemType == DalleRix.FuncItemType.Bomb )
 		{
 			Get<UITextMesh>( useCount ).text = spitem_01_count.ToString();
 			Get<UITextMesh>( useCount ).Commit();
 		}
-		else if( itemData.FuncItemType == DalleRix.FuncItemType.SpRefreshTime )
+		else if( itemData.FuncItemType == DalleRix.FuncItemType.RemoveGhost )
 		{
 			Get<UITextMesh>( useCount ).text = spitem_02_count.ToString();
 			Get<UITextMesh>( useCount ).Commit();
 		}
-		else if( itemData.FuncItemType == DalleRix.FuncItemType.SpDynamite )
+		else if( itemData.FuncItemType == DalleRix.FuncItemType.StopTime )
 		{
 			Get<UITextMesh>( useCount ).text = spitem_03_count.ToString();
 			Get<UITextMesh>( useCount ).Commit();
 		}
-		else if( itemData.FuncItemType == DalleRix.FuncItemType.SpRefreshMap )
+		else if( itemData.FuncItemType == DalleRix.FuncItemType.Angel )
 		{
 			Get<UITextMesh>( useCount ).text = spitem_04_count.ToString();
 			Get<UITextMesh>( useCount ).Commit();
 		}
-		else if( itemData.FuncItemType == DalleRix.FuncItemType.SpTwoTypes )
+		else if( itemData.FuncItemType == DalleRix.FuncItemType.RemoveMob )
 		{
 			Get<UITextMesh>( useCount ).text = spitem_05_count.ToString();
 			Get<UITextMesh>( useCount ).Commit();
@@ -83,7 +83,7 @@ class GameSpItemBtn : ScriptBase
 		GameObject prefab = Factory.Create( "Effect/Eff_Items_Use", gameObject.transform, Vector3.zero, Quaternion.identity, Vector3.one, true );
 		
 		//상자 소환
-		if( itemData.FuncItemType == DalleRix.FuncItemType.SpBox )
+		if( itemData.FuncItemType == DalleRix.FuncItemType.Bomb )
 		{
 			//Sound  "꺄울"
 			Sounds.instance.Play("Eff_Text_Attack");
@@ -102,7 +102,7 @@ class GameSpItemBtn : ScriptBase
 			}
 			
 		}
-		else if( itemData.FuncItemType == DalleRix.FuncItemType.SpRefreshTime )
+		else if( itemData.FuncItemType == DalleRix.FuncItemType.RemoveGhost )
 		{
 			//Sound  "얍"
 			Sounds.instance.Play("Eff_Text_Eyap");
@@ -120,7 +120,7 @@ class GameSpItemBtn : ScriptBase
 			}			
 		
 		}
-		else if( itemData.FuncItemType == DalleRix.FuncItemType.SpDynamite )
+		else if( itemData.FuncItemType == DalleRix.FuncItemType.StopTime )
 		{
 			//Sound "얍"
 			Sounds.instance.Play("Eff_Text_Eyap");
@@ -137,7 +137,7 @@ class GameSpItemBtn : ScriptBase
 				isClicked = true;
 			}
 		}
-		else if( itemData.FuncItemType == DalleRix.FuncItemType.SpRefreshMap )
+		else if( itemData.FuncItemType == DalleRix.FuncItemType.Angel )
 		{
 			//Sound  "어쿠"
 			Sounds.instance.Play("Eff_Text_Attackrecieve");
@@ -158,7 +158,7 @@ class GameSpItemBtn : ScriptBase
 			
 			
 		}
-		else if( itemData.FuncItemType == DalleRix.FuncItemType.SpTwoTypes )
+		else if( itemData.FuncItemType == DalleRix.FuncItemType.RemoveMob )
 		{
 			//Sound  "꺄울"
 			Sounds.instance.Play("Eff_Text_Attack");

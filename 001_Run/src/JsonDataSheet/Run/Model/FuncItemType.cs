@@ -18,11 +18,6 @@ namespace DalleRix
 
         StopTime,
         Angel,
-        RemoveMob,
-        SpBox,
-        SpRefreshTime,
-        SpDynamite,
-        SpRefreshMap,
-        SpTwoTypes
+        RemoveMob
     }
 }
