@@ -119,7 +119,10 @@ namespace GameServer
             user.LoginId = loginId;
             user.Password = password;
             user.Phone = r["phone"];
-            user.PictureUrl = r["pictureurl"];
+            if (r["pictureurl"].Length > 0)
+            {
+                user.PictureUrl = r["pictureurl"];
+            }
             user.KakaoId = r["kakaoid"];
             State.BeginSession(user);
             return Answers.Json(Answers.LogIn(user, State));

@@ -181,7 +181,7 @@ namespace GameServer
                 ["masterid"] = f.MasterId,
                 ["mastername"] = master == null ? string.Empty : master.Nickname,
                 ["membernum"] = members.Count,
-                ["rank"] = FamilyRanking(state).IndexOf(f) + 1,
+                ["rank"] = FamilyRanking(state).IndexOf(f),
                 ["score"] = FamilyScore(f, state),
                 ["markid"] = f.MarkId,
                 ["custommarkurl"] = f.CustomMarkUrl,

@@ -39,6 +39,11 @@ namespace GameServer
             {
                 return "ERROR NOLIFE";
             }
+            string challenge = ChallengeHandlers.Start(State, r, user);
+            if (challenge != null)
+            {
+                return challenge;
+            }
             Pet pet = user.Pets.Find(p => p.PetId == r.Long("petid") && p.PetId != 0);
             if (pet != null)
             {
@@ -138,6 +143,8 @@ namespace GameServer
                 daily.StageCount = Math.Max(daily.StageCount, stage);
                 daily.Coin = Math.Max(daily.Coin, r.Int("coin"));
             }
+            Missions.Advance(State, user, r);
+            ChallengeHandlers.Result(State, r, user, final);
 
             var answer = new Dictionary<string, object>
             {

@@ -1,4 +1,4 @@
-// Stand-in for the DalleRix game server: accepting inbox messages (account/acceptmessage), a mission's reward (account/getreward) and the mission table it keeps (Resources/txt/mission_ch.csv).
+// Stand-in for the DalleRix game server: accepting inbox messages (account/acceptmessage), a mission's reward (account/getreward), and its mission tables (Resources/txt/mission_ch.csv, dailymission.csv) with the progress a game result makes.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -19,11 +19,16 @@ namespace GameServer
         public const int Complete = 1, Proceed = 2, RewardWait = 3;
         public const int RewardCash = 1, RewardCoin = 2, RewardCoupon = 3;
 
-        static List<MissionRow> all;
+        static List<MissionRow> all, daily;
 
         public static List<MissionRow> All
         {
-            get { return all ?? (all = Load(Path.Combine(AppContext.BaseDirectory, "Resources", "txt", "mission_ch.csv"))); }
+            get { return all ?? (all = Load("mission_ch.csv")); }
+        }
+
+        public static List<MissionRow> Daily
+        {
+            get { return daily ?? (daily = Load("dailymission.csv")); }
         }
 
         public static MissionRow Find(int index)
@@ -46,10 +51,40 @@ namespace GameServer
             user.Mission = Answers.Json(states.ToDictionary(e => e.Key.ToString(CultureInfo.InvariantCulture), e => e.Value.ToString(CultureInfo.InvariantCulture)));
         }
 
-        static List<MissionRow> Load(string file)
+        public static void Advance(ServerState state, User user, Request r)
+        {
+            SortedDictionary<int, int> states = States(user);
+            foreach (MissionRow m in All.Where(m => states.TryGetValue(m.Index, out int st) && st == Proceed))
+            {
+                bool done = m.Type == "gameScore" ? r.Int("score") >= m.Content
+                    : m.Type == "friendsCount" ? r.Int("friendscount") >= m.Content
+                    : m.Type == "hasPet" ? r.Int("pet" + (m.Content + 1)) >= 3
+                    : m.Type == "hasAllPet" && user.Pets.Count >= m.Content;
+                if (done)
+                {
+                    states[m.Index] = RewardWait;
+                }
+            }
+            Save(user, states);
+            DailyMission d = user.DailyMission;
+            MissionRow today = d == null ? null : Daily.Find(m => m.Index == d.MissionId);
+            if (today == null || d.Rewarded)
+            {
+                return;
+            }
+            int progress = today.Type == "gameScore" ? d.Point : today.Type == "playCount" ? d.PlayCount : today.Type == "playCountWithPet" ? d.PlayWithPetCount : today.Type == "stageCount" ? d.StageCount : today.Type == "coinCount" ? d.Coin : 0;
+            int type = today.RewardType == RewardCash ? 2 : today.RewardType == RewardCoin ? 3 : 0;
+            if (progress >= today.Content && type != 0)
+            {
+                d.Rewarded = true;
+                state.AddMessage(user, null, type, today.RewardPoint, string.Empty).FromName = "mission";
+            }
+        }
+
+        static List<MissionRow> Load(string name)
         {
             var rows = new List<MissionRow>();
-            foreach (string line in File.ReadAllText(file).Replace("\r", string.Empty).Split('\n').Skip(1).Where(l => l.Length > 0))
+            foreach (string line in File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Resources", "txt", name)).Replace("\r", string.Empty).Split('\n').Skip(1).Where(l => l.Length > 0))
             {
                 string[] c = line.Split(',');
                 int N(int i) => int.Parse(c[i], CultureInfo.InvariantCulture);

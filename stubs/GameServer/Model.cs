@@ -115,6 +115,7 @@ namespace GameServer
         public int PlayWithPetCount;
         public int StageCount;
         public int Coin;
+        public bool Rewarded;
     }
 
     public class Message
@@ -193,5 +194,6 @@ namespace GameServer
         public int ExpPerGame = 1;
         public int[] LevelExps = { 5, 14, 29, 50, 78, 115, 161, 216, 282, 359 };
         public int NamPerCoupon = 25;
+        public int FamilyPrice = 50000;
     }
 }

@@ -12,6 +12,7 @@ namespace GameServer
     public class Server : IDisposable
     {
         readonly Dictionary<string, Func<Request, string>> routes;
+        readonly FriendHandlers friends;
         HttpListener listener;
 
         public ServerState State { get; } = new ServerState();
@@ -22,8 +23,10 @@ namespace GameServer
             var lobby = new LobbyHandlers(State);
             var pets = new PetHandlers(State);
             var game = new GameHandlers(State);
+            var challenges = new ChallengeHandlers(State);
             var shop = new ShopHandlers(State);
             var messages = new MessageHandlers(State);
+            friends = new FriendHandlers(State);
             routes = new Dictionary<string, Func<Request, string>>(StringComparer.OrdinalIgnoreCase)
             {
                 ["account/guest"] = account.Guest,
@@ -38,6 +41,11 @@ namespace GameServer
                 ["account/getfriends"] = Authed(account.GetFriends),
                 ["account/RecommendFriend"] = Authed(account.RecommendFriend),
                 ["account/getkakaofriends"] = Authed(account.GetKakaoFriends),
+                ["account/sendmessage"] = Authed(friends.SendMessage),
+                ["account/allowmsg"] = Authed(friends.AllowMsg),
+                ["account/FriendAdd"] = Authed(friends.FriendAdd),
+                ["account/RecommendFriendAdd"] = Authed(friends.RecommendFriendAdd),
+                ["account/kakaoInvite"] = Authed(friends.KakaoInvite),
                 ["account/noticeref"] = Authed(lobby.NoticeRef),
                 ["account/coupon"] = Authed(lobby.Coupon),
                 ["account/PhoneInsert"] = Authed(lobby.PhoneInsert),
@@ -53,6 +61,13 @@ namespace GameServer
                 ["mp/moretime"] = Authed(game.MoreTime),
                 ["mp/gameresult"] = Authed(game.GameResult),
                 ["account/Checkdailymission"] = Authed(game.CheckDailyMission),
+                ["mp/challRefresh"] = Authed(challenges.ChallRefresh),
+                ["mp/challangeRefuse"] = Authed(challenges.Refuse),
+                ["mp/challangeConfirm"] = Authed(challenges.Confirm),
+                ["mp/family/list"] = Authed(challenges.FamilyList),
+                ["mp/family/create"] = Authed(challenges.FamilyCreate),
+                ["mp/family/join"] = Authed(challenges.FamilyJoin),
+                ["mp/family/leave"] = Authed(challenges.FamilyLeave),
                 ["shop/buycash"] = Authed(shop.BuyCash),
                 ["shop/buycoin"] = Authed(shop.BuyCoin),
                 ["shop/buylife"] = Authed(shop.BuyLife),
@@ -87,6 +102,7 @@ namespace GameServer
                     continue;
                 }
                 listener = candidate;
+                State.Url = prefix;
                 Task.Run(Listen);
                 return prefix;
             }
@@ -140,6 +156,7 @@ namespace GameServer
         void Handle(HttpListenerContext context)
         {
             string text;
+            byte[] picture = null;
             int status = 200;
             try
             {
@@ -149,8 +166,9 @@ namespace GameServer
                     body = reader.ReadToEnd();
                 }
                 Request request = Request.Parse(context.Request.Url.AbsolutePath, context.Request.Url.Query, body);
-                status = routes.ContainsKey(request.Path) ? 200 : 404;
-                text = Answer(request);
+                picture = friends.Photo(request.Path);
+                status = picture != null || routes.ContainsKey(request.Path) ? 200 : 404;
+                text = picture != null ? string.Empty : Answer(request);
             }
             catch (Exception e)
             {
@@ -158,11 +176,11 @@ namespace GameServer
                 text = "ERROR Exception " + e.Message;
                 Console.Error.WriteLine("GameServer: " + e);
             }
-            byte[] bytes = Encoding.UTF8.GetBytes(text);
+            byte[] bytes = picture ?? Encoding.UTF8.GetBytes(text);
             try
             {
                 context.Response.StatusCode = status;
-                context.Response.ContentType = text.StartsWith("{") ? "application/json; charset=utf-8" : "text/plain; charset=utf-8";
+                context.Response.ContentType = picture != null ? "image/png" : text.StartsWith("{") ? "application/json; charset=utf-8" : "text/plain; charset=utf-8";
                 context.Response.ContentLength64 = bytes.Length;
                 context.Response.OutputStream.Write(bytes, 0, bytes.Length);
                 context.Response.Close();

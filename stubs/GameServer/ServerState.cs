@@ -12,6 +12,7 @@ namespace GameServer
         public readonly object Sync = new object();
         public Func<DateTime> Clock = () => DateTime.UtcNow;
         public ServerSettings Settings = new ServerSettings();
+        public string Url = string.Empty;
 
         public List<User> Users = new List<User>();
         public List<Notice> Notices = new List<Notice>();
@@ -106,6 +107,7 @@ namespace GameServer
                 WeekRankCheckedWeek = CurrentWeek,
                 CurrentPet = Settings.StartPet.PetNum,
             };
+            user.PictureUrl = Url.Length == 0 ? string.Empty : Url + FriendHandlers.PhotoPath + user.UserId + ".png";
             AddPet(user, Settings.StartPet.PetNum);
             Users.Add(user);
             return user;

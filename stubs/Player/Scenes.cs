@@ -99,7 +99,86 @@ namespace Player
                 PetSelect(gui);
                 Shop(gui);
                 Missions(gui);
+                Friends(gui);
+                Challenges(gui);
             });
+        }
+
+        static void Challenges(MainMenuGUI gui)
+        {
+            GameObject dlgs = Child(gui.gameObject, "Dlg");
+            Challange challange = Child(dlgs, "Challange").AddComponent<Challange>();
+            challange.PetDlg = Wire(challange.PetDlg, gui.subChrDlg);
+            FamilyNoDlg no = Child(dlgs, "FamilyNoDlg").AddComponent<FamilyNoDlg>();
+            no.itemPrefab.AddComponent<FamilyListItem>();
+            FamilyYesDlg yes = Child(dlgs, "FamilyYesDlg").AddComponent<FamilyYesDlg>();
+            yes.itemPrefab.AddComponent<FamilyMemberListItem>();
+            FamilyMakeBox make = Child(dlgs, "FamilyMakeBox").AddComponent<FamilyMakeBox>();
+            foreach (GameObject dlg in new[] { no.gameObject, yes.gameObject })
+            {
+                MenuBtn opener = Child(gui.gameObject, "Btn" + dlg.name).AddComponent<MenuBtn>();
+                opener.menuDlg = Wire(opener.menuDlg, dlg);
+                opener.enabled = false;
+            }
+            foreach (GameObject dlg in new[] { challange.gameObject, no.gameObject, yes.gameObject, make.gameObject })
+            {
+                dlg.SetActive(false);
+            }
+        }
+
+        static void Friends(MainMenuGUI gui)
+        {
+            DalleRix.ListType[][] types = { new[] { DalleRix.ListType.friend, DalleRix.ListType.oh }, new[] { DalleRix.ListType.friend, DalleRix.ListType.total, DalleRix.ListType.recommend }, new[] { DalleRix.ListType.friend } };
+            ListDlg[] lists = { gui.listDlg, gui.listDlg_ch, gui.listDlg_kakao };
+            for (int d = 0; d < lists.Length; d++)
+            {
+                Row(lists[d].listitemPrefab.AddComponent<FriendItem>());
+                for (int i = 0; i < lists[d].listItems.Length; i++)
+                {
+                    if (i < types[d].Length)
+                    {
+                        lists[d].listItems[i].listtype = types[d][i];
+                    }
+                    else
+                    {
+                        Wire(lists[d].listItems[i].list.gameObject, null);
+                        Wire(lists[d].listItems[i].alarm, null);
+                    }
+                }
+                Array.Resize(ref lists[d].listItems, types[d].Length);
+            }
+            gui.listDlg.rankingitemPrefab.AddComponent<GoldRankingItem>();
+            Row(gui.listDlg_ch.rankingitemPrefab.AddComponent<FriendItem>());
+            gui.listDlg_ch.recommendPrefeb.AddComponent<RecommendItem>();
+            gui.invitationDlg_ohmygot.AddComponent<FriendInviteDlg>();
+            Child(gui.invitationDlg_kakao, "List").AddComponent<Listbox>();
+            FriendItem_Invitation invitation = gui.invitationDlg_kakao.AddComponent<FriendInviteKakaoDlg>().listitemPrefab.AddComponent<FriendItem_Invitation>();
+            invitation.friendinviteBtn = Wire(invitation.friendinviteBtn, Child(invitation.gameObject, "BtnInvitation"));
+            GameObject addBox = (GameObject)Resources.Load("FriendAddBox");
+            if (addBox.GetComponents<FriendAddBox>().Length == 0)
+            {
+                addBox.AddComponent<FriendAddBox>();
+            }
+            LastRankDlg lastRank = gui.weekRankDlg.GetComponent<LastRankDlg>();
+            for (int i = 0; i < lastRank.weekRanking.Length; i++)
+            {
+                lastRank.weekRanking[i] = Wire(lastRank.weekRanking[i], Child(gui.weekRankDlg, "LastRanking/ListItem0" + (i + 1)));
+                Child(lastRank.weekRanking[i], "Photo").AddComponent<Photo>();
+            }
+            gui.invitationDlg_ohmygot.SetActive(false);
+            gui.invitationDlg_kakao.SetActive(false);
+        }
+
+        static void Row(FriendItem row)
+        {
+            GameObject go = row.gameObject;
+            row.Bg = Wire(row.Bg.gameObject, Child(go, "ListBG")).transform;
+            row.BgMe = Wire(row.BgMe.gameObject, Child(go, "ListMeBG")).transform;
+            row.BtnAcceptOffPoint_Friend = Wire(row.BtnAcceptOffPoint_Friend, Child(go, "Btn/BtnAcceptOffPoint_Friend"));
+            row.BtnAcceptOffPoint_Me = Wire(row.BtnAcceptOffPoint_Me, Child(go, "Btn/BtnAcceptOffPoint_Me"));
+            row.BtnAcceptOnPoint_Me = Wire(row.BtnAcceptOnPoint_Me, Child(go, "Btn/BtnAcceptOnPoint_Me"));
+            row.BtnSendPoint = Wire(row.BtnSendPoint, Child(go, "Btn/BtnSendPoint"));
+            row.BtnSentPoint = Wire(row.BtnSentPoint, Child(go, "Btn/BtnSentPoint"));
         }
 
         static void Missions(MainMenuGUI gui)

@@ -26,6 +26,15 @@ namespace Game.Tests
             return Player.Host.Find(path).GetComponent<tk2dSprite>().CurrentSprite.name;
         }
 
+        static bool Soon(Func<bool> done)
+        {
+            for (int i = 0; i < 300 && !done(); i++)
+            {
+                System.Threading.Thread.Sleep(10);
+            }
+            return done();
+        }
+
         static bool Alerting()
         {
             return Player.Host.Find("MainMenu/BtnMission").GetComponent<Animation>().isPlaying;
@@ -47,7 +56,11 @@ namespace Game.Tests
                 s.Do("send MainMenu BtnMessage_Pressed", "wait 1");
                 Assert.Equal("messageDlg", s.Dialog);
                 Assert.Equal(string.Format(STable.GetString("@lifeformat"), "mimi", 1), Text("messageDlg/listitemPrefab(Clone)/Msg"));
-                Assert.True(s.Shows("messageDlg/listitemPrefab(Clone)/BtnRewardOn"));
+                s.Do("send listitemPrefab(Clone) BtnRewardOn_Pressed", "send MsgBox(Clone) BtnYes_Pressed", "wait 1");
+                Assert.True(Soon(() => s.User("mimi").Messages.Count == 1));
+                Assert.Equal((1, "dalle"), s.User("mimi").Messages.Select(m => (m.Type, m.FromName)).Single());
+                Assert.True(s.Shows("messageDlg/listitemPrefab(Clone)/BtnRewardOff"));
+                Assert.False(s.Shows("messageDlg/listitemPrefab(Clone)/BtnRewardOn"));
                 s.Do("send listitemPrefab(Clone) BtnAccept_Pressed", "wait 1");
                 Assert.Equal(4, s.User("dalle").Life);
                 Assert.Equal(4, GameManager.instance.myInfo.life);
@@ -105,6 +118,31 @@ namespace Game.Tests
                 Assert.Equal(new[] { 1, 9, 6, 8 }, Player.Host.Find("missionDlg/listbox").GetComponentsInChildren<MissionItem>().Select(m => m.missionIndex));
                 Assert.False(Alerting());
                 Assert.Empty(PlayerLoop.exceptions);
+            }
+        }
+
+        [Fact]
+        public void J41_AGameFinishesMissionsAndTheDailyMissionSendsItsReward()
+        {
+            using (GameSession s = Lobby((state, user) =>
+            {
+                user.Mission = "{\"1\":\"2\",\"7\":\"2\"}";
+                Enumerable.Range(1, 4).ToList().ForEach(n => state.AddPet(user, n));
+                user.DailyMission = new GameServer.DailyMission { MissionId = 2, Date = DateTime.UtcNow.Date, PlayCount = 2 };
+            }))
+            {
+                s.Do("send MainMenu BtnStart_Pressed", "wait 1", "send MainMenu BtnStartInven_Pressed", "wait 4");
+                s.Do("send helpDlg_Ch Help_Pressed", "send helpDlg_Ch Help_Pressed", "send helpDlg_Ch Help_Pressed", "wait 64");
+                s.Do("send moreTimeDlg BtnNo_Pressed", "wait 8", "send gameOverDlg BtnGameoverEnd_Pressed", "wait 6");
+                Assert.Equal("MainMenu", s.Scene);
+                Assert.Equal("{\"1\":\"2\",\"7\":\"3\"}", s.User("dalle").Mission);
+                Assert.True(Alerting());
+                Assert.True(s.Shows("MainMenu/adminAlert"));
+                s.Do("send adminAlert BtnMessageGo_Pressed", "wait 1");
+                Assert.Equal(string.Format(STable.GetString("@missioncoinformat"), 5), Text("messageDlg/listitemPrefab(Clone)/Msg"));
+                int coin = s.User("dalle").Coin;
+                s.Do("send listitemPrefab(Clone) BtnAccept_Pressed", "wait 1");
+                Assert.Equal(coin + 5, s.User("dalle").Coin);
             }
         }
 

@@ -212,7 +212,7 @@ public class Logo : ScriptBase
         string ChinaUserIdx = PlayerPrefs.GetString("LogInId");
         string accessToken = fields[1];
         string nickname = GameManager.instance.NineuName;
-        string profileUrl = fields[2];
+        string profileUrl = fields[3];
 
         GameManager.instance.ChinaUserIdx = ChinaUserIdx;
         GameManager.instance.OMGAccessToken = accessToken;

@@ -65,7 +65,7 @@ public class FamilyMakeBox : MonoBehaviour
         var familyname = textField.text.Trim();
         if (string.IsNullOrEmpty(familyname))
         {
-            var msgbox = UnityHelperStatic.GetDialog<MsgBox>();
+            var msgbox = MsgBox.instance;
             msgbox.Show("잘못된 패밀리 이름입니다.");
             return;
         }
@@ -73,7 +73,7 @@ public class FamilyMakeBox : MonoBehaviour
         if (userInfo.coin < price)
         {
             Dialog.Close(this.gameObject);
-            var msgbox = UnityHelperStatic.GetDialog<MsgBox>();
+            var msgbox = MsgBox.instance;
             msgbox.Show("동전 포인트가 모자랍니다.\n충전해 주세요.");
             return;
         }
@@ -95,7 +95,7 @@ public class FamilyMakeBox : MonoBehaviour
             if (w.text == "FAILED")
             {
                 Dialog.Close(this.gameObject);
-                var msgbox = UnityHelperStatic.GetDialog<MsgBox>();
+                var msgbox = MsgBox.instance;
                 msgbox.Show("패밀리 생성에 실패했습니다.");
                 yield break;
             }
