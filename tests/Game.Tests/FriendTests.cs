@@ -30,6 +30,11 @@ namespace Game.Tests
             return friend;
         }
 
+        static void Posted(GameSession s, Func<bool> done)
+        {
+            Assert.True(System.Threading.SpinWait.SpinUntil(() => { lock (s.Server.State.Sync) { return done(); } }, 5000));
+        }
+
         static string Row(string list, int n)
         {
             return "MainMenu/" + list + "/listitemPrefab(Clone)#" + n;
@@ -56,9 +61,10 @@ namespace Game.Tests
                 state.CreateUser("device-coco", "coco").Score = 900;
             }))
             {
-                Assert.Equal(("mimi", "300", "medal0"), (Text(Row("listDlg_ch/listItems0.list", 1) + "/nameText"), Text(Row("listDlg_ch/listItems0.list", 1) + "/scoreNumber"), Rank(Row("listDlg_ch/listItems0.list", 1))));
-                Assert.Equal(("dalle", "medal1"), (Text(Row("listDlg_ch/listItems0.list", 2) + "/nameText"), Rank(Row("listDlg_ch/listItems0.list", 2))));
-                Assert.True(s.Shows(Row("listDlg_ch/listItems0.list", 2) + "/Btn/BtnAcceptOnPoint_Me"));
+                string mimi = Row("listDlg_ch/listItems0.list", 1), me = Row("listDlg_ch/listItems0.list", 2);
+                Assert.Equal(("mimi", "300", "medal0"), (Text(mimi + "/nameText"), Text(mimi + "/scoreNumber"), Rank(mimi)));
+                Assert.Equal(("dalle", "medal1"), (Text(me + "/nameText"), Rank(me)));
+                Assert.True(s.Shows(me + "/Btn/BtnAcceptOnPoint_Me"));
                 s.Do("send listDlg_ch Right_Pressed", "wait 1");
                 Assert.False(s.Shows("MainMenu/listDlg_ch/listItems0.list"));
                 string total = "MainMenu/listDlg_ch/listItems1.list/rankingitemPrefab(Clone)#";
@@ -107,16 +113,17 @@ namespace Game.Tests
             {
                 string mimi = Row("listDlg_ch/listItems0.list", 1);
                 s.Do("send " + mimi + " BtnSendPoint_Pressed", "send MsgBox(Clone) BtnYes_Pressed", "wait 1");
+                Posted(s, () => s.User("mimi").Messages.Count == 1);
                 GameServer.Message heart = s.User("mimi").Messages.Single();
                 Assert.Equal((1, 1, s.User("dalle").UserId), (heart.Type, heart.Info, heart.From));
                 Assert.True(s.Shows(mimi + "/Btn/BtnSentPoint"));
                 Assert.False(s.Shows(mimi + "/Btn/BtnSendPoint"));
                 string me = Row("listDlg_ch/listItems0.list", 2);
                 s.Do("send " + me + " BtnAcceptOnPoint_Me_Pressed", "send MsgBox(Clone) BtnYes_Pressed", "wait 1");
-                Assert.False(s.User("dalle").AllowMsg);
+                Posted(s, () => !s.User("dalle").AllowMsg);
                 Assert.True(s.Shows(me + "/Btn/BtnAcceptOffPoint_Me"));
                 s.Do("send " + me + " BtnAcceptOffPoint_Me_Pressed", "send MsgBox(Clone) BtnYes_Pressed", "wait 1");
-                Assert.True(s.User("dalle").AllowMsg);
+                Posted(s, () => s.User("dalle").AllowMsg);
             }
         }
 
@@ -151,6 +158,7 @@ namespace Game.Tests
             {
                 me.WeekRankCheckedWeek = state.CurrentWeek - 1;
                 me.LastWeekScore = 500;
+                me.PictureUrl = "5";
                 Friend(state, me, "mimi", 0).LastWeekScore = 900;
                 Friend(state, me, "coco", 0).LastWeekScore = 700;
                 Friend(state, me, "dodo", 0).LastWeekScore = 300;
@@ -160,13 +168,15 @@ namespace Game.Tests
                 Assert.Equal("weekRankDlg", s.Dialog);
                 string[] shown = Enumerable.Range(1, 3).Select(i => Text("weekRankDlg/LastRanking/ListItem0" + i + "/Name") + " " + Text("weekRankDlg/LastRanking/ListItem0" + i + "/Score")).ToArray();
                 Assert.Equal(new[] { "mimi 900", "coco 700", "dalle 500" }, shown);
-                Assert.Equal("Photo_China_01_03", Player.Host.Find("weekRankDlg/LastRanking/ListItem01/Photo_ch").GetComponent<tk2dSprite>().CurrentSprite.name);
+                Func<int, string> photo = i => Player.Host.Find("weekRankDlg/LastRanking/ListItem0" + i + "/Photo_ch").GetComponent<tk2dSprite>().CurrentSprite.name;
+                Assert.Equal(("Photo_China_01_03", "Photo_China_02_02"), (photo(1), photo(3)));
                 Assert.Equal(2, GameManager.instance.myweekrank);
                 s.Do("send weekRankDlg BtnClose_Pressed", "wait 1");
                 Assert.Equal(s.Server.State.CurrentWeek, s.User("dalle").WeekRankCheckedWeek);
                 s.Restart();
                 s.Do("wait 9");
                 Assert.False(s.Shows("MainMenu/weekRankDlg"));
+                Assert.Equal("5", GameManager.instance.myInfo.pictureurl);
             }
         }
 
@@ -223,6 +233,8 @@ namespace Game.Tests
             finally
             {
                 KakaoNativeExtension.Instance.accountFriends.Remove(mimi);
+                KakaoNativeExtension.Instance.Logout(null, null);
+                KakaoFriends.Instance.clearFriends();
             }
         }
 

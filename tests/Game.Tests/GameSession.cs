@@ -20,6 +20,7 @@ namespace Game.Tests
             LocalSettings.localLanguage = language;
             PlayerPrefs.filePath = null;
             PlayerPrefs.DeleteAll();
+            KakaoNativeExtension.Instance.authorized = false;
             url = Server.Start(0);
             Restart();
         }

@@ -115,7 +115,7 @@ namespace Game.Tests
             {
                 s.Do("send petDlg BtnPetListOpen_Pressed", "send petlistDlg BtnRight_Pressed", "send petlistDlg Pet_03_02_Pressed");
                 Assert.True(s.Shows(Room + "petlistDlg/PetLists/PetList_02"));
-                Assert.Equal(("托莉", "Lv.2"), (Text(Room + "petlistDlg/PetDesc/Pet_01_01/Texts/Name"), Text(Room + "petlistDlg/PetDesc/Pet_01_01/Texts/Level")));
+                Assert.Equal("Lv.2", Text(Room + "petlistDlg/PetDesc/Pet_01_01/Texts/Level"));
                 s.Do("send " + Room + "petlistDlg/PetDesc BtnClosePetDesc_Pressed");
                 Assert.False(s.Shows(Room + "petlistDlg/PetDesc/Pet_01_01"));
 

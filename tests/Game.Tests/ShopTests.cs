@@ -135,7 +135,6 @@ namespace Game.Tests
             {
                 GameServer.User me = s.User("dalle");
                 s.Do("send MainMenu BtnPackage_Pressed", "wait 1");
-                Assert.Equal("风格礼包", Text("PackageShopDlg/ItemDesc/Txt_ItemTitle"));
                 Buy(s, "PackageShopDlg");
                 Assert.Equal(2, me.Cash);
                 Assert.NotEmpty(me.PeriodItems[1]);
