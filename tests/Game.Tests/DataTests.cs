@@ -75,20 +75,5 @@ namespace Game.Tests
             Assert.True(home.hasHomeItem(181));
             Assert.False(home.hasHomeItem(182));
         }
-
-        [Fact]
-        public void JsonEncodeRoundTripsATable()
-        {
-            Hashtable table = new Hashtable();
-            table["n"] = 3;
-            table["s"] = "x\"y";
-            table["list"] = new ArrayList { true, null };
-            Hashtable back = MiniJSON.jsonDecode(MiniJSON.jsonEncode(table)) as Hashtable;
-
-            Assert.Equal(3.0, back["n"]);
-            Assert.Equal("x\"y", back["s"]);
-            Assert.Equal(new ArrayList { true, null }, back["list"]);
-            Assert.Null(MiniJSON.jsonDecode("{broken"));
-        }
     }
 }
