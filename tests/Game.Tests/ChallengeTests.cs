@@ -15,7 +15,8 @@ namespace Game.Tests
             bob.Level = 2;
             s.Server.State.AddFriend(ann, bob);
             s.Server.State.AddFriend(bob, ann);
-            s.Do("send Logo LogInId_Pressed", "type TxtBoxID annid", "type TxtBoxPASS pw", "send LogInIdDlg Btn_Ok_Pressed", "wait 5", "send dailyRewardDlg BtnClose_Pressed", "wait 1");
+            s.LogIn("annid", "pw");
+            s.Do("wait 5", "send dailyRewardDlg BtnClose_Pressed", "wait 1");
             s.Do("send helpLobby_ch NoViewAgain_Pressed", "send helpLobby_ch Help_Pressed", "send helpLobby_ch Help_Pressed", "send helpLobby_ch Help_Pressed", "wait 1");
             return s;
         }

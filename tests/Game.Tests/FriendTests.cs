@@ -17,8 +17,15 @@ namespace Game.Tests
                 GameServer.User me = platform == PlatformSetting.PLATFORM.CHINA ? s.AddUser("dalle", "dalleid", "pw1") : s.Server.State.CreateUser(SystemInfo.deviceUniqueIdentifier, "dalle");
                 prepare(s.Server.State, me);
             }
-            s.Do(platform == PlatformSetting.PLATFORM.CHINA ? new[] { "send Logo LogInId_Pressed", "type TxtBoxID dalleid", "type TxtBoxPASS pw1", "send LogInIdDlg Btn_Ok_Pressed", "wait 5" }
-                : new[] { "wait 2", "send Logo OMGLogIn_Pressed", "wait 6" });
+            if (platform == PlatformSetting.PLATFORM.CHINA)
+            {
+                s.LogIn("dalleid", "pw1");
+                s.Do("wait 5");
+            }
+            else
+            {
+                s.Do("wait 2", "send Logo OMGLogIn_Pressed", "wait 6");
+            }
             return s;
         }
 

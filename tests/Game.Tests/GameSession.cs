@@ -40,6 +40,11 @@ namespace Game.Tests
             }
         }
 
+        public void LogIn(string id, string password)
+        {
+            Do("send Logo LogInId_Pressed", "type TxtBoxID " + id, "type TxtBoxPASS " + password, "send LogInIdDlg Btn_Ok_Pressed");
+        }
+
         public string Scene
         {
             get { return Application.loadedLevelName; }

@@ -13,7 +13,8 @@ namespace Game.Tests
             GameSession s = new GameSession();
             GameServer.User user = s.AddUser("dalle", "dalleid", "pw1");
             setup?.Invoke(user, s.Server.State);
-            s.Do("send Logo LogInId_Pressed", "type TxtBoxID dalleid", "type TxtBoxPASS pw1", "send LogInIdDlg Btn_Ok_Pressed", "wait 5", "send MainMenu BtnStart_Pressed", "wait 1");
+            s.LogIn("dalleid", "pw1");
+            s.Do("wait 5", "send MainMenu BtnStart_Pressed", "wait 1");
             return s;
         }
 

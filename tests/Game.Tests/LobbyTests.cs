@@ -12,7 +12,8 @@ namespace Game.Tests
             GameSession s = new GameSession();
             GameServer.User user = s.AddUser("dalle", "dalleid", "pw1");
             prepare?.Invoke(s.Server.State, user);
-            s.Do("send Logo LogInId_Pressed", "type TxtBoxID dalleid", "type TxtBoxPASS pw1", "send LogInIdDlg Btn_Ok_Pressed", "wait 4");
+            s.LogIn("dalleid", "pw1");
+            s.Do("wait 4");
             return s;
         }
 

@@ -13,7 +13,8 @@ namespace Game.Tests
             GameSession s = new GameSession();
             GameServer.User me = s.AddUser("owner", "ownerid", "pw");
             setup?.Invoke(me, s);
-            s.Do("send Logo LogInId_Pressed", "type TxtBoxID ownerid", "type TxtBoxPASS pw", "send LogInIdDlg Btn_Ok_Pressed", "wait 6");
+            s.LogIn("ownerid", "pw");
+            s.Do("wait 6");
             s.Do("send MainMenu BtnPet_Pressed", "wait 1", "send petDlg BtnGaugesOpen_Pressed");
             return s;
         }

@@ -8,7 +8,8 @@ namespace Game.Tests
     {
         static void LogInWithId(GameSession s, string id, string password)
         {
-            s.Do("send Logo LogInId_Pressed", "type TxtBoxID " + id, "type TxtBoxPASS " + password, "send LogInIdDlg Btn_Ok_Pressed", "wait 1");
+            s.LogIn(id, password);
+            s.Do("wait 1");
         }
 
         [Fact]
@@ -177,7 +178,8 @@ namespace Game.Tests
                 {
                     s.Server.State.AddMessage(me, friend, 1, 1, "hello");
                 }
-                s.Do("send Logo LogInId_Pressed", "type TxtBoxID dalleid", "type TxtBoxPASS pw1", "send LogInIdDlg Btn_Ok_Pressed", "wait 0.5");
+                s.LogIn("dalleid", "pw1");
+                s.Do("wait 0.5");
                 Assert.Equal("Loading", s.Scene);
                 Assert.Contains(Player.Host.Find("Loading/Txt").GetComponent<UITextMesh>().text, DataTests.ReadData("loadingtext_ch"));
                 s.Do("wait 3");
