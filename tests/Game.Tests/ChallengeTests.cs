@@ -2,6 +2,7 @@ using System.Linq;
 using GameServer;
 using UnityEngine;
 using Xunit;
+using static Game.Tests.GameSession;
 
 namespace Game.Tests
 {
@@ -34,11 +35,6 @@ namespace Game.Tests
             Transform t = Player.Host.Find(list).transform;
             int n = Enumerable.Range(0, t.childCount).Select(t.GetChild).Where(c => c.gameObject.activeSelf && c.name == "listitemPrefab(Clone)").ToList().FindIndex(c => c.GetComponent<FriendItem>().user.nickname == nickname);
             return list + "/listitemPrefab(Clone)#" + (n + 1);
-        }
-
-        static string Text(string path)
-        {
-            return Player.Host.Find(path).GetComponent<UITextMesh>().text;
         }
 
         static void Play(GameSession s)

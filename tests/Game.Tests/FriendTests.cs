@@ -3,6 +3,7 @@ using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using static Game.Tests.GameSession;
 
 namespace Game.Tests
 {
@@ -45,11 +46,6 @@ namespace Game.Tests
         static string Row(string list, int n)
         {
             return "MainMenu/" + list + "/listitemPrefab(Clone)#" + n;
-        }
-
-        static string Text(string path)
-        {
-            return Player.Host.Find(path).GetComponentInChildren<UITextMesh>().text;
         }
 
         static string Rank(string row)

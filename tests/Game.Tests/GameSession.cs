@@ -45,6 +45,11 @@ namespace Game.Tests
             Do("send Logo LogInId_Pressed", "type TxtBoxID " + id, "type TxtBoxPASS " + password, "send LogInIdDlg Btn_Ok_Pressed");
         }
 
+        public static string Text(string path)
+        {
+            return Host.Find(path).GetComponentInChildren<UITextMesh>().text;
+        }
+
         public string Scene
         {
             get { return Application.loadedLevelName; }

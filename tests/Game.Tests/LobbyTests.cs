@@ -2,6 +2,7 @@ using System;
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using static Game.Tests.GameSession;
 
 namespace Game.Tests
 {
@@ -15,11 +16,6 @@ namespace Game.Tests
             s.LogIn("dalleid", "pw1");
             s.Do("wait 4");
             return s;
-        }
-
-        static string Text(string path)
-        {
-            return Player.Host.Find(path).GetComponentInChildren<UITextMesh>().text;
         }
 
         static void AddNotice(GameServer.ServerState state, string title)

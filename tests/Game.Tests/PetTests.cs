@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using Xunit;
+using static Game.Tests.GameSession;
 
 namespace Game.Tests
 {
@@ -17,11 +18,6 @@ namespace Game.Tests
             s.Do("wait 6");
             s.Do("send MainMenu BtnPet_Pressed", "wait 1", "send petDlg BtnGaugesOpen_Pressed");
             return s;
-        }
-
-        static string Text(string path)
-        {
-            return Player.Host.Find(path).GetComponent<UITextMesh>().text;
         }
 
         static string Gauge(string name)

@@ -3,6 +3,7 @@ using System.Globalization;
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using static Game.Tests.GameSession;
 
 namespace Game.Tests
 {
@@ -21,11 +22,6 @@ namespace Game.Tests
         static void Buy(GameSession s, string dialog, string button = "BtnBuy_Pressed")
         {
             s.Do("send " + dialog + " " + button, "send MsgBox(Clone) BtnYes_Pressed", "wait 2");
-        }
-
-        static string Text(string path)
-        {
-            return Player.Host.Find(path).GetComponent<UITextMesh>().text;
         }
 
         [Fact]
