@@ -96,7 +96,7 @@ namespace GameServer
 
     public class MessageHandlers
     {
-        const int Life = 1, Cash = 2, Coin = 3, PetGift = 4, PetHomeGift = 14;
+        public const int Life = 1, Cash = 2, Coin = 3, PetGift = 4, PetHomeGift = 14;
 
         readonly ServerState State;
 

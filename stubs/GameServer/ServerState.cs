@@ -39,6 +39,12 @@ namespace GameServer
             get { return (int)((Now - WeekBasis).TotalDays / 7); }
         }
 
+        public void AddWelcome()
+        {
+            Notices.Add(new Notice { Id = NextNoticeId++, Title = "欢迎来到DalleRix", Content = "兑换码 DALLERIX2013OPEN：1000金币", Date = Now });
+            Coupons.Add(new Coupon { Code = "DALLERIX2013OPEN", Type = MessageHandlers.Coin, Amount = 1000 });
+        }
+
         public User FindById(long userId)
         {
             return Users.Find(u => u.UserId == userId);

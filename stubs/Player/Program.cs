@@ -1,4 +1,4 @@
-// Stand-in for the Unity player: starts the game server stand-in (holding a welcome notice and its coupon; the Kakao account then has a friend to invite), points the game at it, loads the first scene and runs frames on typed commands.
+// Stand-in for the Unity player: starts the game server stand-in (holding a welcome notice and its coupon) unless given one, gives the Kakao account a friend to invite, points the game at it, loads the first scene and runs frames on typed commands.
 using System;
 using System.IO;
 using UnityEngine;
@@ -27,11 +27,10 @@ namespace Player
             if (serverUrl == null)
             {
                 server = new GameServer.Server();
-                server.State.Notices.Add(new GameServer.Notice { Id = server.State.NextNoticeId++, Title = "欢迎来到DalleRix", Content = "兑换码 DALLERIX2013OPEN：1000金币", Date = DateTime.UtcNow });
-                server.State.Coupons.Add(new GameServer.Coupon { Code = "DALLERIX2013OPEN", Type = (int)DalleRix.MsgType.Coin, Amount = 1000 });
+                server.State.AddWelcome();
                 serverUrl = server.Start(0);
-                KakaoNativeExtension.Instance.accountFriends.Add(new KakaoFriends.Friend { userid = "88000002", nickname = "미미" });
             }
+            KakaoNativeExtension.Instance.accountFriends.Add(new KakaoFriends.Friend { userid = "88000002", nickname = "미미" });
             PlayerPrefs.filePath = prefs;
             Host host = new Host(serverUrl);
             host.Start();

@@ -1,4 +1,4 @@
-// Stand-in for Unity's Application, RuntimePlatform, SystemInfo and Screen: scene loading through the host, quit flag, device facts.
+// Stand-in for Unity's Application, RuntimePlatform, SystemInfo and Screen: scene loading through the host, quit flag, device facts (one device a PlayerPrefs file).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -80,7 +80,7 @@ namespace UnityEngine
 
 	public static class SystemInfo
 	{
-		public static string deviceUniqueIdentifier => Convert.ToHexString(MD5.HashData(Encoding.UTF8.GetBytes("DalleRix:" + Environment.MachineName + ":" + Environment.UserName))).ToLowerInvariant();
+		public static string deviceUniqueIdentifier => Convert.ToHexString(MD5.HashData(Encoding.UTF8.GetBytes("DalleRix:" + Environment.MachineName + ":" + Environment.UserName + (string.IsNullOrEmpty(PlayerPrefs.filePath) ? "" : ":" + Path.GetFullPath(PlayerPrefs.filePath))))).ToLowerInvariant();
 		public static string deviceModel => "Stand-in Device";
 		public static string operatingSystem => Environment.OSVersion.ToString();
 	}

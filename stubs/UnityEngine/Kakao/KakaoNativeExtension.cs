@@ -1,7 +1,9 @@
-// Stand-in for the Kakao SDK's KakaoNativeExtension: signs in the local user, loads the account's friends and sends messages, recording each call in KakaoNativeExtension.calls and answering at once.
+// Stand-in for the Kakao SDK's KakaoNativeExtension: signs in the local user (its token kept in a file beside the PlayerPrefs, as the SDK's token cache), loads the account's friends and sends messages, recording each call in KakaoNativeExtension.calls and answering at once.
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
+using UnityEngine;
 
 public class KakaoNativeExtension
 {
@@ -18,6 +20,12 @@ public class KakaoNativeExtension
     public void Init(KakaoResponseHandler.delegateComplete onComplete, KakaoResponseHandler.delegateTokens onTokens)
     {
         Record("Init");
+        string cache = TokenCachePath;
+        if (failStatus == null && cache != null && File.Exists(cache))
+        {
+            authorized = true;
+            onTokens?.Invoke(File.ReadAllText(cache), string.Empty);
+        }
         onComplete?.Invoke();
     }
 
@@ -31,6 +39,7 @@ public class KakaoNativeExtension
     {
         Record("updateTokenCache", accessToken, refreshToken);
         this.accessToken = accessToken ?? string.Empty;
+        KeepTokens();
     }
 
     public bool hasValidTokenCache()
@@ -48,6 +57,7 @@ public class KakaoNativeExtension
         {
             authorized = true;
             accessToken = "access-" + KakaoLocalUser.Instance.userId;
+            KeepTokens();
         }
         Answer(() => handler.loginComplete?.Invoke(), (status, message) => handler.loginError?.Invoke(status, message));
     }
@@ -115,6 +125,29 @@ public class KakaoNativeExtension
         {
             authorized = false;
             accessToken = string.Empty;
+            KeepTokens();
+        }
+    }
+
+    static string TokenCachePath
+    {
+        get { return string.IsNullOrEmpty(PlayerPrefs.filePath) ? null : PlayerPrefs.filePath + ".kakao"; }
+    }
+
+    void KeepTokens()
+    {
+        string cache = TokenCachePath;
+        if (cache == null)
+        {
+            return;
+        }
+        if (authorized && accessToken.Length > 0)
+        {
+            File.WriteAllText(cache, accessToken);
+        }
+        else
+        {
+            File.Delete(cache);
         }
     }
 
