@@ -78,7 +78,9 @@ namespace Player
             Root("Term", go =>
             {
                 Term term = go.AddComponent<Term>();
-                term.next = Wire(term.next, logoRoot);
+                term.next = Wire(term.next, logoRoot.GetComponent<Logo>().createAccountDlg);
+                Child(go, "Terms1").AddComponent<Terms1>();
+                Child(go, "Terms2").AddComponent<Terms2>();
             });
         }
 
@@ -150,6 +152,7 @@ namespace Player
             gui.listDlg.rankingitemPrefab.AddComponent<GoldRankingItem>();
             Row(gui.listDlg_ch.rankingitemPrefab.AddComponent<FriendItem>());
             gui.listDlg_ch.recommendPrefeb.AddComponent<RecommendItem>();
+            PlayerLoop.MarkAbsent<FriendItem>(gui.listDlg_ch.recommendPrefeb);
             gui.invitationDlg_ohmygot.AddComponent<FriendInviteDlg>();
             Child(gui.invitationDlg_kakao, "List").AddComponent<Listbox>();
             FriendItem_Invitation invitation = gui.invitationDlg_kakao.AddComponent<FriendInviteKakaoDlg>().listitemPrefab.AddComponent<FriendItem_Invitation>();
@@ -255,6 +258,7 @@ namespace Player
                 grid.end.transform.position = new Vector3(300f, -300f, 0f);
                 Board board = field.AddComponent<Board>();
                 board.testSpecial = Wire(board.testSpecial, null);
+                board.testBallKind = Ball.BallKind.Normal;
                 PetSlot slot = board.pet;
                 board.pet = null;
                 slot.specialPrefabs = Array.ConvertAll(new int[5], pet => slot.specialPrefabs[0]);
@@ -306,6 +310,7 @@ namespace Player
             gui.CashPetHome = Wire(gui.CashPetHome, room.topMenu, "CashPetHome");
             gui.CoinPetHome = Wire(gui.CoinPetHome, room.topMenu, "CoinPetHome");
             room.petHome.curPetColorShopDlg = Unset(room.petHome.curPetColorShopDlg);
+            Child(gui.petDlg, "Inventory").transform.localPosition = new Vector3(0f, -4f, 0f);
             room.petlistDlg.AddComponent<PetListDlg>();
             Child(room.petlistDlg, "PetDesc").AddComponent<PetListDescDlg>();
             room.petlistDlg.SetActive(false);
@@ -375,7 +380,7 @@ namespace Player
         {
             gui.webviewdlg = Wire(gui.webviewdlg, gui.gameObject, "WebWiew");
             foreach (GameObject dlg in new[] { gui.listDlg.gameObject, gui.listDlg_ch.gameObject, gui.listDlg_kakao.gameObject, gui.subChrDlg, gui.messageDlg, gui.petboxDlg, gui.weekRankDlg,
-                gui.dailyRewardDlg, gui.optionDlg, gui.helpLobby, gui.helpLobby_ch, gui.helpLobby_kakao, gui.adminAlert, gui.noticedlg, gui.noticecontentdlg, gui.webviewdlg.gameObject })
+                gui.dailyRewardDlg, gui.optionDlg, gui.helpLobby, gui.helpLobby_ch, gui.helpLobby_kakao, gui.helpPetHome, gui.helpPetHome_ch, gui.adminAlert, gui.noticedlg, gui.noticecontentdlg, gui.webviewdlg.gameObject })
             {
                 dlg.SetActive(false);
             }
@@ -390,6 +395,10 @@ namespace Player
             foreach (GameObject help in new[] { gui.helpLobby, gui.helpLobby_ch, gui.helpLobby_kakao })
             {
                 help.AddComponent<Help>().optionName = "HelpLobby";
+            }
+            foreach (GameObject help in new[] { gui.helpPetHome, gui.helpPetHome_ch })
+            {
+                help.AddComponent<Help>().optionName = "HelpPetHome";
             }
             AlertAdmin alert = gui.adminAlert.AddComponent<AlertAdmin>();
             alert.messageDlg = Wire(alert.messageDlg, gui.messageDlg);

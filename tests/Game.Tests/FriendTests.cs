@@ -112,7 +112,7 @@ namespace Game.Tests
         [Fact]
         public void J35_AHeartBecomesTheFriendsMessageAndRefusingHeartsIsSaved()
         {
-            using (GameSession s = Lobby((state, me) => Friend(state, me, "mimi", 300)))
+            using (GameSession s = Lobby((state, me) => { Friend(state, me, "mimi", 300); state.CreateUser("device-nemo", "nemo"); }))
             {
                 string mimi = Row("listDlg_ch/listItems0.list", 1);
                 s.Do("send " + mimi + " BtnSendPoint_Pressed", "send MsgBox(Clone) BtnYes_Pressed", "wait 1");
@@ -127,6 +127,7 @@ namespace Game.Tests
                 Assert.True(s.Shows(me + "/Btn/BtnAcceptOffPoint_Me"));
                 s.Do("send " + me + " BtnAcceptOffPoint_Me_Pressed", "send MsgBox(Clone) BtnYes_Pressed", "wait 1");
                 Posted(s, () => s.User("dalle").AllowMsg);
+                Assert.Empty(PlayerLoop.exceptions);
             }
         }
 

@@ -132,6 +132,10 @@ namespace Game.Tests
                 time = Board.remainTime;
                 s.Do(Tap(Cells(false).First()), "wait 0.2");
                 Assert.InRange(time - Board.remainTime, Board.penaltyTime, Board.penaltyTime + 0.5f);
+                balls = Board.Grid.ballsParent.GetComponentsInChildren<Ball>().Length;
+                Vector3 onBall = Camera.main.WorldToScreenPoint(Board.Grid.ballsParent.GetComponentsInChildren<Ball>()[0].transform.position);
+                s.Do("tap " + onBall.x + " " + onBall.y, "wait 6");
+                Assert.Equal(balls, Board.Grid.ballsParent.GetComponentsInChildren<Ball>().Length);
             }
         }
 

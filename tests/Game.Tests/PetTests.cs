@@ -39,6 +39,8 @@ namespace Game.Tests
                 Assert.Equal("4", Gauge("Exp"));
                 Assert.False(s.Shows(Room + "Gauges/Exp/Full"));
                 Assert.True(s.Shows(Room + "PetPosition/Pet01_M(Clone)"));
+                s.Do("send helpPetHome_ch Help_Pressed", "send helpPetHome_ch Help_Pressed", "send helpPetHome_ch Help_Pressed");
+                Assert.Equal("petDlg", s.Dialog);
                 s.Do("send petDlg balloon_01_Pressed");
                 Assert.Equal("金币雨", Text(Room + "PetDesc/PetDesc/balloon_02/Txt_01"));
             }
@@ -49,23 +51,25 @@ namespace Game.Tests
         {
             using (GameSession s = PetRoom((me, _) =>
             {
-                me.Coin = 150;
+                me.Coin = 350;
                 me.Pets[0].Exp = 348;
             }))
             {
                 GameServer.User me = s.User("owner");
                 s.Do("send petDlg BtnFood_Pressed", "wait 1", "tap 320 480", "send BtnInventory(Clone) OnMouseDown", "wait 2");
-                Assert.Equal((50, 353f), (me.Coin, me.Pets[0].Exp));
-                Assert.Equal("50", Text(Room + "topMenu/CoinPetHome"));
+                Assert.Equal((250, 353f), (me.Coin, me.Pets[0].Exp));
+                Assert.Equal("250", Text(Room + "topMenu/CoinPetHome"));
                 Assert.Equal(90f, me.Pets[0].Setiety, 0.2f);
                 Assert.Equal(((int)me.Pets[0].Setiety).ToString(), Gauge("Setiety"));
                 Assert.Equal("3", Text(Room + "Gauges/Exp/LevelText"));
                 Assert.True(s.Shows(Room + "Gauges/Exp/Full"));
                 Assert.True(s.Shows(Room + "PetPosition/Pet01_L(Clone)"));
 
+                s.Do("tap 320 480", "send BtnInventory(Clone) OnMouseDown", "wait 2", "tap 320 480", "send BtnInventory(Clone) OnMouseDown", "wait 2");
+                Assert.Equal((50, 363f), (me.Coin, me.Pets[0].Exp));
                 s.Do("send BtnInventory(Clone) OnMouseDown", "wait 2");
                 Assert.Equal(STable.GetString("@insufficientcoinpet"), s.Message);
-                Assert.Equal((50, 353f), (me.Coin, me.Pets[0].Exp));
+                Assert.Equal((50, 363f), (me.Coin, me.Pets[0].Exp));
             }
         }
 

@@ -162,8 +162,10 @@ namespace Game.Tests
             {
                 s.Do("send Term Btn_Ok_Pressed");
                 Assert.True(s.Shows("Term"));
+                Assert.True(s.Shows("Term/Terms1/TxtGameService"));
                 s.Do("send Term Btn_Chk_Pressed", "send Term Btn_Ok_Pressed");
                 Assert.False(s.Shows("Term"));
+                Assert.Equal("createAccountDlg", s.Dialog);
             }
         }
 

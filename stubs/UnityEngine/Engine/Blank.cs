@@ -1,4 +1,4 @@
-// Stand-in for what a Unity scene file holds: blank children, components and field references for objects marked blank.
+// Stand-in for what a Unity scene file holds: blank children, components and field references for objects marked blank, save the components the host marks absent.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -17,7 +17,7 @@ namespace UnityEngine
 
 		const BindingFlags Members = BindingFlags.DeclaredOnly | BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
 
-		internal static bool CanAdd(GameObject go, Type type) => go.blank && !go.destroyedFlag && IsAddable(type) && Depth(go) < MaxDepth;
+		internal static bool CanAdd(GameObject go, Type type) => go.blank && !go.destroyedFlag && IsAddable(type) && Depth(go) < MaxDepth && !go.absent.Contains(type);
 		internal static GameObject Asset(string name) => new GameObject(name) { blank = true, asset = true };
 		internal static bool IsList(Type t) => t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>);
 		static int Depth(GameObject go) => go.transform.parentValue == null ? 0 : 1 + Depth(go.transform.parentValue.hostObject);

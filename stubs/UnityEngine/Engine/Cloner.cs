@@ -50,6 +50,7 @@ namespace UnityEngine
 				dt.parentValue = parent;
 				parent.children.Add(dt);
 			}
+			d.absent.AddRange(s.absent);
 			map[s] = d;
 			map[st] = dt;
 			foreach (Component c in s.components.ToArray())

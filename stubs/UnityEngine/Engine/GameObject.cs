@@ -8,6 +8,7 @@ namespace UnityEngine
 	{
 		const SendMessageOptions Require = SendMessageOptions.RequireReceiver;
 		internal readonly List<Component> components = new List<Component>();
+		internal readonly List<Type> absent = new List<Type>();
 		internal bool activeSelfValue = true;
 		internal bool blank;
 		internal bool asset;

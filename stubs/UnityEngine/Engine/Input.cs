@@ -1,4 +1,4 @@
-// Stand-in for Unity's Input and KeyCode: nothing pressed, except a tap or key press the host gives for the next frame.
+// Stand-in for Unity's Input and KeyCode: nothing pressed, except a tap the host gives (pressed at the next frame, held through the one after) or a key press for the next frame.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -18,6 +18,8 @@ namespace UnityEngine
 		static bool down;
 		static bool held;
 		static bool up;
+		const int TapFrames = 2;
+		static int heldFrames;
 		static bool tapPending;
 		static Vector3 tapPosition;
 		static GameObject pressed;
@@ -47,7 +49,7 @@ namespace UnityEngine
 			keysDown.Clear();
 			keysDown.UnionWith(keysPending);
 			keysPending.Clear();
-			if (held)
+			if (held && --heldFrames == 0)
 			{
 				held = false;
 				up = true;
@@ -55,12 +57,13 @@ namespace UnityEngine
 				pressed = null;
 				target?.SendMessage("OnMouseUp", SendMessageOptions.DontRequireReceiver);
 			}
-			else if (tapPending)
+			else if (!held && tapPending)
 			{
 				tapPending = false;
 				position = tapPosition;
 				down = true;
 				held = true;
+				heldFrames = TapFrames;
 				if (Physics.Raycast(Camera.main.ScreenPointToRay(position), out RaycastHit hit))
 				{
 					pressed = hit.collider.gameObject;

@@ -34,6 +34,7 @@ namespace UnityEngine
 		public static IEnumerable<GameObject> Roots => objects.FindAll(go => go.transform.parentValue == null && !go.asset && !go.destroyedFlag && go.activeSelfValue);
 
 		public static GameObject CreateSceneObject(string name) => new GameObject(name) { blank = true };
+		public static void MarkAbsent<T>(GameObject go) where T : Component => go.absent.Add(typeof(T));
 
 		public static void Frame()
 		{
