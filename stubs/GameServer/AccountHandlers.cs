@@ -8,6 +8,7 @@ namespace GameServer
     public class AccountHandlers
     {
         static readonly char[] ListSeparators = { ',', ';', '\n', '\r' };
+        const string KakaoNickname = "kakaoNickname";
 
         readonly ServerState State;
 
@@ -111,7 +112,7 @@ namespace GameServer
             {
                 return "ERROR FORBIDDEN GAP";
             }
-            if (State.FindByNickname(nickname) != null)
+            if (nickname != KakaoNickname && State.FindByNickname(nickname) != null)
             {
                 return "ERROR NICKNAME DUPLICATION";
             }

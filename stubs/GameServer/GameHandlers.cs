@@ -8,7 +8,7 @@ namespace GameServer
 {
     public class GameHandlers
     {
-        static readonly int[] GameItemFuncs = { 1, 2, 3, 4, 5, 6, 7, 8, 10, 14, 16, 17, 18, 19, 20 };
+        static readonly int[] GameItemFuncs = { 1, 2, 3, 4, 5, 6, 7, 8, 9, 10, 11, 12, 13, 14, 15 };
 
         readonly ServerState State;
 
@@ -107,7 +107,8 @@ namespace GameServer
         {
             ServerSettings s = State.Settings;
             int stage = r.Int("stage");
-            int final = r.Int("score") + (int)(50 * Math.Pow(user.Level, 2) + 2000) + (int)(100 * Math.Pow(stage, 2.5) + 1000);
+            user.SessionBest += r.Int("score");
+            int final = user.SessionBest + (int)(50 * Math.Pow(user.Level, 2) + 2000) + (int)(100 * Math.Pow(stage, 2.5) + 1000);
             bool highScore = final > user.TotalScore;
             user.Score = Math.Max(user.Score, final);
             user.WeekScore = Math.Max(user.WeekScore, final);
@@ -155,6 +156,7 @@ namespace GameServer
                 ["nam"] = user.Nam,
                 ["messageList"] = user.Messages.Select(Answers.Message).ToList(),
                 ["challangeList"] = Answers.Challenges(user, State),
+                ["servermsg"] = s.ServerMessage,
             };
             if (pet != null)
             {

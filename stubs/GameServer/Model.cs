@@ -50,6 +50,7 @@ namespace GameServer
         public int PhotoMark;
         public int ReviewOk;
         public int DayCount;
+        public int SessionBest;
         public int InviteCount;
         public int TotalChallenge;
         public int BuyCashAmount;
@@ -177,6 +178,7 @@ namespace GameServer
         public int CouponPageOk = 1;
         public int WechatOpen = 1;
         public List<string> WebViews = new List<string>();
+        public string ServerMessage = string.Empty;
 
         public int StartCoin = 3000;
         public int StartCash = 10;
@@ -185,6 +187,8 @@ namespace GameServer
         public Pet StartPet = new Pet { PetNum = 0, Joy = 70, Setiety = 70, Health = 100, Clean = 70, Awake = 70 };
         public int DailyMissionCount = 5;
         public int DailyRewardDays = 10;
+        public int[] DailyRewards = { 100, 200, 300, 400, 1, 600, 700, 800, 900, 3 };
+        public int DailyCashEvery = 5;
         public int RecommendCount = 5;
         public int RankingSize = 100;
         public int EventItemOk;

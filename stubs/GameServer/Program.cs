@@ -1,4 +1,4 @@
-// Stand-in for the DalleRix game server, run by itself: listens on 127.0.0.1 (the port given, else a free one), prints its address, holds the welcome notice and its coupon, and takes typed lines: days N (moves its clock N days ahead), quit.
+// Stand-in for the DalleRix game server, run by itself: listens on 127.0.0.1 (the port given, else a free one), prints its address, holds the welcome notice, its coupon and the server message, and takes typed lines: days N (moves its clock N days ahead), quit.
 using System;
 using System.Globalization;
 

@@ -43,6 +43,7 @@ namespace GameServer
         {
             Notices.Add(new Notice { Id = NextNoticeId++, Title = "欢迎来到DalleRix", Content = "兑换码 DALLERIX2013OPEN：1000金币", Date = Now });
             Coupons.Add(new Coupon { Code = "DALLERIX2013OPEN", Type = MessageHandlers.Coin, Amount = 1000 });
+            Settings.ServerMessage = "感谢您游玩DalleRix！";
         }
 
         public User FindById(long userId)
@@ -168,7 +169,16 @@ namespace GameServer
             if (user.LastLoginTime.Date < now.Date)
             {
                 bool consecutive = user.LastLoginTime.Date == now.Date.AddDays(-1);
+                bool returning = user.LastLoginTime != default(DateTime);
                 user.DayCount = consecutive ? user.DayCount % Settings.DailyRewardDays + 1 : 1;
+                if (returning && user.DayCount % Settings.DailyCashEvery == 0)
+                {
+                    user.Cash += Settings.DailyRewards[user.DayCount - 1];
+                }
+                else if (returning)
+                {
+                    user.Coin += Settings.DailyRewards[user.DayCount - 1];
+                }
             }
             if (user.DailyMission == null || user.DailyMission.Date.Date != now.Date)
             {
@@ -180,6 +190,7 @@ namespace GameServer
             }
             user.LastLoginTime = now;
             user.SessionId = NextSessionId++;
+            user.SessionBest = 0;
         }
 
         public void Refresh(User user)

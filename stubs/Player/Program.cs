@@ -1,4 +1,4 @@
-// Stand-in for the Unity player: starts the game server stand-in (holding a welcome notice and its coupon) unless given one, gives the Kakao account a friend to invite, points the game at it, loads the first scene and runs frames on typed commands.
+// Stand-in for the Unity player: starts the game server stand-in (holding a welcome notice, its coupon and the server message) unless given one, gives the Kakao account a friend to invite, points the game at it, loads the first scene and runs frames on typed commands.
 using System;
 using System.IO;
 using UnityEngine;

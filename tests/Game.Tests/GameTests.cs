@@ -49,12 +49,12 @@ namespace Game.Tests
         [Fact]
         public void J15_ChoosingPetAndItemStartsAGameForALifeAndTheirPrice()
         {
-            using (GameSession s = Play(Lobby(), "SelectedPet1", "Item_Func/1"))
+            using (GameSession s = Play(Lobby(), "SelectedPet1", "Item_Func/1", "Item_FuncSpecail/1", "Item_FuncSpecail/2", "Item_FuncSpecail/3", "Item_FuncSpecail/4", "Item_FuncSpecail/5"))
             {
                 Assert.Equal("Game", s.Scene);
                 GameServer.User user = s.User("dalle");
                 Assert.Equal(4, user.Life);
-                Assert.Equal(3000 - 500 - 500, user.Coin);
+                Assert.Equal((3000 - 500 - 500, 10 - 6), (user.Coin, user.Cash));
                 Assert.Equal(65, Board.totalTime);
                 Assert.Equal(user.Pets[0].PetId, GameManager.instance.selectedPet);
             }
@@ -222,10 +222,12 @@ namespace Game.Tests
         [Fact]
         public void J20_GameOverPostsTheResultShowsItAndReturnsToTheLobby()
         {
-            using (GameSession s = Play(Lobby()))
+            using (GameSession s = Play(Lobby((u, state) => state.Settings.ServerMessage = "welcome back")))
             {
                 TapMatch(s);
                 s.Do("wait 60", "send moreTimeDlg BtnNo_Pressed", "wait 8");
+                Assert.Equal("welcome back", s.Message);
+                s.Do("send MsgBox(Clone) BtnOk_Pressed");
                 Assert.Equal("gameOverDlg", s.Dialog);
                 GameServer.User user = s.User("dalle");
                 int shown = int.Parse(Player.Host.Find("gameOverDlg/score").GetComponent<UITextMesh>().text);
@@ -239,6 +241,15 @@ namespace Game.Tests
                 Assert.Equal("MainMenu", s.Scene);
                 Assert.Equal(4, GameManager.instance.myInfo.life);
                 Assert.Equal(shown, GameManager.instance.myInfo.totalscore);
+                Assert.Equal("welcome back", s.Message);
+
+                s.Do("send MsgBox(Clone) BtnOk_Pressed", "send MainMenu BtnStart_Pressed", "wait 1");
+                Play(s);
+                TapMatch(s);
+                TapMatch(s);
+                s.Do("wait 60", "send moreTimeDlg BtnNo_Pressed", "wait 8", "send MsgBox(Clone) BtnOk_Pressed");
+                shown = int.Parse(Player.Host.Find("gameOverDlg/score").GetComponent<UITextMesh>().text);
+                Assert.Equal((Board.score + 2000 + 1100, shown), (shown, user.Score));
             }
         }
 

@@ -191,6 +191,7 @@ namespace Game.Tests
             {
                 Assert.Equal("dailyRewardDlg", s.Dialog);
                 Assert.Equal(4, s.User("dalle").DayCount);
+                Assert.Equal("3400", Text("MainMenu/Coin"));
                 Assert.True(s.Shows("dailyRewardDlg/dailyListObj2/Check"));
                 Assert.True(s.Shows("dailyRewardDlg/dailyListObj2/Bg_No"));
                 Assert.True(s.Shows("dailyRewardDlg/dailyListObj3/Bg_Today"));

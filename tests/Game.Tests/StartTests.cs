@@ -133,9 +133,10 @@ namespace Game.Tests
         {
             using (GameSession s = new GameSession(PlatformSetting.PLATFORM.KAKAO))
             {
+                s.Server.State.CreateUser("88000009", "kakaoNickname");
                 s.Do("wait 2", "send Logo KakaoLogin_Pressed", "wait 8");
                 Assert.Equal("MainMenu", s.Scene);
-                Assert.Equal(KakaoLocalUser.Instance.userId, s.Server.State.Users.Single().KakaoId);
+                Assert.Equal(KakaoLocalUser.Instance.userId, s.Server.State.Users.Last().KakaoId);
             }
         }
 

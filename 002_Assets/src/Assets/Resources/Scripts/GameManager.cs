@@ -1034,6 +1034,7 @@ public class GameManager : SingletonWithCreate<GameManager, SingletonCreatorDont
     public void InitInfo(LogInResponse res)
     {
         instance.myInfo = res.myInfo;
+        hscore = 0;
 
         instance.pets = res.petList == null ? new List<PetInfo>() : res.petList;
         foreach (var list in rankings)
