@@ -192,5 +192,19 @@ namespace Game.Tests
                 Assert.Contains(GameManager.instance.recommend_friends, f => f.nickname == "friend");
             }
         }
+
+        [Fact]
+        public void J7_EnglishStartShowsAnEnglishTipAndReachesTheLobby()
+        {
+            using (GameSession s = new GameSession(PlatformSetting.PLATFORM.KAKAO, LocalSettings.LOCAL.EN))
+            {
+                s.Do("wait 2", "send Logo GuestLogIn_Pressed", "wait 3");
+                Assert.Equal("Loading", s.Scene);
+                Assert.Contains(Player.Host.Find("Loading/Txt").GetComponent<UITextMesh>().text, DataTests.ReadData("loadingtext_en"));
+                s.Do("wait 6");
+                Assert.Equal("MainMenu", s.Scene);
+                Assert.Empty(PlayerLoop.exceptions);
+            }
+        }
     }
 }
