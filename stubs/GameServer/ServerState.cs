@@ -169,15 +169,18 @@ namespace GameServer
             if (user.LastLoginTime.Date < now.Date)
             {
                 bool consecutive = user.LastLoginTime.Date == now.Date.AddDays(-1);
-                bool returning = user.LastLoginTime != default(DateTime);
                 user.DayCount = consecutive ? user.DayCount % Settings.DailyRewardDays + 1 : 1;
-                if (returning && user.DayCount % Settings.DailyCashEvery == 0)
+                if (user.LastLoginTime != default(DateTime))
                 {
-                    user.Cash += Settings.DailyRewards[user.DayCount - 1];
-                }
-                else if (returning)
-                {
-                    user.Coin += Settings.DailyRewards[user.DayCount - 1];
+                    int reward = Settings.DailyRewards[user.DayCount - 1];
+                    if (user.DayCount % Settings.DailyCashEvery == 0)
+                    {
+                        user.Cash += reward;
+                    }
+                    else
+                    {
+                        user.Coin += reward;
+                    }
                 }
             }
             if (user.DailyMission == null || user.DailyMission.Date.Date != now.Date)
