@@ -45,6 +45,16 @@ namespace Game.Tests
             Do("send Logo LogInId_Pressed", "type TxtBoxID " + id, "type TxtBoxPASS " + password, "send LogInIdDlg Btn_Ok_Pressed");
         }
 
+        public static GameSession SignedIn(Action<GameServer.ServerState, GameServer.User> prepare, string wait)
+        {
+            GameSession s = new GameSession();
+            GameServer.User user = s.AddUser("dalle", "dalleid", "pw1");
+            prepare?.Invoke(s.Server.State, user);
+            s.LogIn("dalleid", "pw1");
+            s.Do(wait);
+            return s;
+        }
+
         public static string Text(string path)
         {
             return Host.Find(path).GetComponentInChildren<UITextMesh>().text;

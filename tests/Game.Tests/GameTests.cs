@@ -10,11 +10,8 @@ namespace Game.Tests
     {
         static GameSession Lobby(Action<GameServer.User, GameServer.ServerState> setup = null)
         {
-            GameSession s = new GameSession();
-            GameServer.User user = s.AddUser("dalle", "dalleid", "pw1");
-            setup?.Invoke(user, s.Server.State);
-            s.LogIn("dalleid", "pw1");
-            s.Do("wait 5", "send MainMenu BtnStart_Pressed", "wait 1");
+            GameSession s = GameSession.SignedIn((state, user) => setup?.Invoke(user, state), "wait 5");
+            s.Do("send MainMenu BtnStart_Pressed", "wait 1");
             return s;
         }
 

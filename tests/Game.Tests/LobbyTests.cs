@@ -10,12 +10,7 @@ namespace Game.Tests
     {
         static GameSession Lobby(Action<GameServer.ServerState, GameServer.User> prepare = null)
         {
-            GameSession s = new GameSession();
-            GameServer.User user = s.AddUser("dalle", "dalleid", "pw1");
-            prepare?.Invoke(s.Server.State, user);
-            s.LogIn("dalleid", "pw1");
-            s.Do("wait 4");
-            return s;
+            return SignedIn(prepare, "wait 4");
         }
 
         static void AddNotice(GameServer.ServerState state, string title)
