@@ -37,6 +37,8 @@ namespace DalleRix
 
 			datas = new List<T>(nRow);
 			for (int i = withHeaders ? 1 : 0; i < grid.GetLength(1); ++i) {
+				if (string.IsNullOrEmpty(grid[0, i])) continue;
+
 				T data = new T();
 				data.Set(new CSVLineReader(grid, i));
 				datas.Add(data);

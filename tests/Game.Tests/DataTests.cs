@@ -41,6 +41,7 @@ namespace Game.Tests
             Assert.Equal(-0.005f, PetManager.Pet_Awake.Awake);
             Assert.Equal(100f, PetManager.Pet_Init.Health);
             Assert.Null(ItemDB.GetItemData(12345));
+            Assert.DoesNotContain(ItemDB.GetItemDatas(), item => item.ItemId == 0);
         }
 
         [Fact]

@@ -31,6 +31,13 @@ namespace Game.Tests
             Assert.Equal(70, fresh.awake, 1);
             Assert.Equal(87.83, fresh.joy, 1);
             Assert.Equal(96, fresh.health, 1);
+
+            // a stat that stands on 30 and falls takes the rate below 30 at once
+            PetInfo low = NewPet(30, 1000);
+            PetManager.UpdateTime(low, null);
+            Assert.Equal(25, low.awake, 1);
+            Assert.Equal(26, low.joy, 1);
+            Assert.Equal(23, low.health, 1);
         }
 
         [Fact]

@@ -42,6 +42,7 @@ namespace DalleRix
             accepterscore = JsonHelper.ReadInt(table, "accepterscore");
             challangerviewok = JsonHelper.ReadInt(table, "challangerviewok");
             accpterreviewok = JsonHelper.ReadInt(table, "accpterreviewok");
+            createdatetime = JsonHelper.ReadDateTime(table, "createdatetime");
         }
 
         #endregion

@@ -167,6 +167,11 @@ namespace DalleRix
         {
             UpdateDeltaValues(pet, val, delta);
 
+            float[] heading = (float[])val.Clone();
+            for (int i = 0; i < eMax; i++)
+                if (val[i] == LowStandard || val[i] == HighStandard) heading[i] += delta[i];
+            UpdateDeltaValues(pet, heading, delta);
+
             float nextChangedLevelTime = float.MaxValue;
 
 

@@ -75,6 +75,7 @@ namespace DalleRix
 			coupon = JsonHelper.ReadInt(table, "coupon");
 			levelup = JsonHelper.ReadBool(table, "levelup");
 			nam = JsonHelper.ReadInt(table, "nam");
+			petexpnum = JsonHelper.ReadFloat(table, "petexpnum");
 			petInfo = JsonHelper.ReadObject<PetInfo>(table, "petInfo");
 			messageList = JsonHelper.ReadList<MessageInfo>(table, "messageList");
 			challangeList = JsonHelper.ReadList<ChallangeInfo>(table, "challangeList");
