@@ -8,7 +8,6 @@ namespace GameServer
     public class AccountHandlers
     {
         static readonly char[] ListSeparators = { ',', ';', '\n', '\r' };
-        const string KakaoNickname = "kakaoNickname";
 
         readonly ServerState State;
 
@@ -104,7 +103,7 @@ namespace GameServer
         string CreateUser(Request r, string deviceUid, string loginId, string password)
         {
             string nickname = r["nickname"];
-            if (nickname.Trim().Length == 0)
+            if (nickname.Length > 0 && nickname.Trim().Length == 0)
             {
                 return "ERROR FORBIDDEN NICKNAME";
             }
@@ -112,7 +111,7 @@ namespace GameServer
             {
                 return "ERROR FORBIDDEN GAP";
             }
-            if (nickname != KakaoNickname && State.FindByNickname(nickname) != null)
+            if (r["kakaoid"].Length == 0 && nickname.Length > 0 && State.FindByNickname(nickname) != null)
             {
                 return "ERROR NICKNAME DUPLICATION";
             }

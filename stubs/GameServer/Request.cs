@@ -78,8 +78,7 @@ namespace GameServer
                 int eq = pair.IndexOf('=');
                 string name = WebUtility.UrlDecode(eq < 0 ? pair : pair.Substring(0, eq));
                 string value = eq < 0 ? string.Empty : WebUtility.UrlDecode(pair.Substring(eq + 1));
-                // Network.Post escapes each value with WWW.EscapeURL before the form encodes it again.
-                form[name] = WebUtility.UrlDecode(value);
+                form[name] = value;
             }
         }
     }

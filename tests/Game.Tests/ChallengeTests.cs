@@ -138,7 +138,7 @@ namespace Game.Tests
         [Fact]
         public void FamilyNeedsANameAFreeNameAndItsPriceInCoins()
         {
-            using (GameSession s = Users(149999))
+            using (GameSession s = Users(99999))
             {
                 lock (s.Server.State.Sync)
                 {
@@ -149,11 +149,11 @@ namespace Game.Tests
                 Assert.Equal("잘못된 패밀리 이름입니다.", s.Message);
                 s.Do("send BtnFamilyNoDlg Menu_Pressed", make, "type FamilyMakeBox Dalle", "send FamilyMakeBox BtnMake_Pressed", "wait 1");
                 Assert.Equal("패밀리 생성에 실패했습니다.", s.Message);
-                Assert.Equal(149999, s.User("ann").Coin);
+                Assert.Equal(99999, s.User("ann").Coin);
 
                 s.Do("send BtnFamilyNoDlg Menu_Pressed", make, "type FamilyMakeBox Mine", "send FamilyMakeBox BtnMake_Pressed", "wait 1");
                 Assert.Equal("FamilyYesDlg", s.Dialog);
-                Assert.Equal(99999, s.User("ann").Coin);
+                Assert.Equal(49999, s.User("ann").Coin);
                 s.Do("send FamilyYesDlg FamilyWithdraw_Pressed", "wait 1", make, "type FamilyMakeBox Again", "send FamilyMakeBox BtnMake_Pressed", "wait 1");
                 Assert.Equal("동전 포인트가 모자랍니다.\n충전해 주세요.", s.Message);
                 Assert.Equal(new[] { "Dalle" }, s.Server.State.Families.Select(f => f.Name));

@@ -245,13 +245,19 @@ namespace Game.Tests
         [Fact]
         public void J39_FriendPicturesAreDownloadedFromTheServerAndCached()
         {
-            using (GameSession s = Lobby((state, me) => Friend(state, me, "mimi", 300), PlatformSetting.PLATFORM.DALNOTIA))
+            using (GameSession s = Lobby((state, me) =>
             {
+                Friend(state, me, "mimi", 300);
+                Friend(state, me, "nopic", 200).PictureUrl += "x";
+            }, PlatformSetting.PLATFORM.DALNOTIA))
+            {
+                Func<string, string> file = u => Path.GetInvalidFileNameChars().Aggregate(u, (name, c) => name.Replace(c, '_'));
+                Assert.Null(UnityHelperStatic.ReadTextureFromFile(file(s.User("nopic").PictureUrl)));
                 string url = s.User("mimi").PictureUrl;
                 Assert.StartsWith("http://127.0.0.1:", url);
                 Texture shown = Player.Host.Find(Row("listDlg/listItems0.list", 1) + "/photo").GetComponent<Renderer>().material.mainTexture;
                 Assert.Equal(64, shown.width);
-                Assert.Equal(64, UnityHelperStatic.ReadTextureFromFile(Path.GetInvalidFileNameChars().Aggregate(url, (name, c) => name.Replace(c, '_'))).width);
+                Assert.Equal(64, UnityHelperStatic.ReadTextureFromFile(file(url)).width);
             }
         }
     }

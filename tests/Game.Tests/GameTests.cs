@@ -55,6 +55,12 @@ namespace Game.Tests
                 Assert.Equal(65, Board.totalTime);
                 Assert.Equal(user.Pets[0].PetId, GameManager.instance.selectedPet);
             }
+            using (GameSession s = Lobby((u, _) => { u.PeriodItems[3] = "2030-01-04"; u.PeriodItems[4] = "2030-01-05"; }))
+            {
+                Assert.Equal(("2030-01-04", "2030-01-05"), (GameManager.instance.myInfo.PeriodItem_04, GameManager.instance.myInfo.PeriodItem_05));
+                s.Do("send subChrDlg PetBtn_Pressed SelectedPet1", "send MainMenu BtnStartPet_Pressed", "send MainMenu BtnStartPet_Pressed", "wait 4");
+                Assert.Equal(4, s.User("dalle").Life);
+            }
         }
 
         [Fact]
@@ -182,6 +188,11 @@ namespace Game.Tests
                 s.Do("send pauseBtn Btn_Pause_Pressed", "send GameMenu BtnHelp_Pressed", "wait 0.5");
                 Assert.Equal("helpDlg", s.Dialog);
                 Assert.False(s.Shows("pauseBtn"));
+                s.Do("key Escape", "wait 0.5");
+                Assert.NotEqual("helpDlg", s.Dialog);
+                Assert.True(s.Shows("pauseBtn"));
+                Assert.False(s.Shows("Game/Board/backEffect"));
+                s.Do("send pauseBtn Btn_Pause_Pressed", "send GameMenu BtnHelp_Pressed", "wait 0.5");
                 s.Do("send helpDlg Help_Pressed", "send helpDlg Help_Pressed", "send helpDlg Help_Pressed");
                 Assert.Null(s.Dialog);
                 Assert.True(s.Shows("pauseBtn"));
@@ -271,12 +282,18 @@ namespace Game.Tests
             }
             using (GameSession s = Play(Lobby((u, _) => u.Score = u.TotalScore = 1000000)))
             {
+                TapMatch(s);
                 s.Do("wait 60", "send moreTimeDlg BtnNo_Pressed", "wait 8");
+                int points = GameManager.instance.dailymissionInfo.nDailyPoint;
+                Assert.True(points > 0);
                 Assert.True(s.Shows("gameOverDlg/BtnGameoverRetry"));
                 s.Do("send gameOverDlg BtnGameoverRetry_Pressed", "wait 2");
                 Assert.Null(s.Dialog);
                 Assert.Equal((1, 0), (Board.stage, Board.score));
                 Assert.Equal(1000000, s.User("dalle").TotalScore);
+                s.Do("wait 60", "send moreTimeDlg BtnNo_Pressed", "wait 8");
+                Assert.Equal("gameOverDlg", s.Dialog);
+                Assert.Equal(points, GameManager.instance.dailymissionInfo.nDailyPoint);
             }
         }
     }

@@ -27,7 +27,7 @@ namespace Game.Tests
                 user.Coin = 1234;
                 user.Cash = 56;
                 user.WeekRankCheckedWeek = state.CurrentWeek - 1;
-                state.Settings.WebViews.Add("http://127.0.0.1:1/event.png");
+                state.Settings.WebViews.Add(user.PictureUrl);
                 AddNotice(state, "Hello");
             }))
             {
@@ -36,6 +36,7 @@ namespace Game.Tests
                 Assert.Equal("56", Text("MainMenu/Cash"));
                 Assert.Equal("5", Text("MainMenu/lifeBar/Count"));
                 Assert.True(s.Shows("WebWiew"));
+                Assert.Equal(64, Player.Host.Find("MainMenu/WebWiew/Picture").GetComponent<Renderer>().material.mainTexture.width);
                 s.Do("send WebWiew Btn_NoViewToday_Pressed", "wait 1");
                 Assert.Equal("weekRankDlg", s.Dialog);
                 s.Do("send weekRankDlg BtnClose_Pressed", "wait 1");

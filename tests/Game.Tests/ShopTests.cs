@@ -122,6 +122,8 @@ namespace Game.Tests
                 s.Do("send listitemPrefab(Clone) BtnPresent_Pressed", "send MsgBox(Clone) BtnYes_Pressed", "wait 2");
                 Assert.Equal(STable.GetString("@insufficientpetslotother"), s.Message);
                 Assert.Equal((3000, 5), (me.Coin, friend.Pets.Count));
+                s.Do("send MsgBox(Clone) BtnOk_Pressed");
+                Assert.Equal("shopDlg", s.Dialog);
             }
         }
 

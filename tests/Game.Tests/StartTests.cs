@@ -64,6 +64,10 @@ namespace Game.Tests
                 LogInWithId(s, "dalleid", "");
                 Assert.Equal(STable.GetString("@passempty"), s.Message);
                 s.Do("send MsgBox(Clone) BtnOk_Pressed");
+                s.Do("type TxtBoxPASS 1234567890abc", "wait 0.2");
+                Assert.Equal(STable.GetString("@idpasslengthover"), s.Message);
+                s.Do("send MsgBox(Clone) BtnOk_Pressed", "wait 0.2");
+                Assert.Equal("LogInIdDlg", s.Dialog);
                 LogInWithId(s, "dalleid", "wrong");
                 Assert.Equal(STable.GetString("@idpasserror"), s.Message);
                 s.Do("wait 4");
@@ -92,9 +96,9 @@ namespace Game.Tests
                 Assert.Single(s.Server.State.Users);
 
                 s.Restart();
-                s.Do("wait 6", "type TxtBox newbie", "send NickNameDlg Btn_Ok_Pressed", "wait 4");
+                s.Do("wait 6", "type TxtBox 新人", "send NickNameDlg Btn_Ok_Pressed", "wait 4");
                 Assert.Equal("MainMenu", s.Scene);
-                GameServer.User user = s.User("newbie");
+                GameServer.User user = s.User("新人");
                 Assert.Equal("newid", user.LoginId);
                 Assert.Equal("pw2", user.Password);
                 Assert.Single(user.Pets);
@@ -133,10 +137,11 @@ namespace Game.Tests
         {
             using (GameSession s = new GameSession(PlatformSetting.PLATFORM.KAKAO))
             {
-                s.Server.State.CreateUser("88000009", "kakaoNickname");
+                s.Server.State.CreateUser("88000009", KakaoLocalUser.Instance.nickName);
                 s.Do("wait 2", "send Logo KakaoLogin_Pressed", "wait 8");
                 Assert.Equal("MainMenu", s.Scene);
                 Assert.Equal(KakaoLocalUser.Instance.userId, s.Server.State.Users.Last().KakaoId);
+                Assert.Equal(KakaoLocalUser.Instance.nickName, s.Server.State.Users.Last().Nickname);
             }
         }
 

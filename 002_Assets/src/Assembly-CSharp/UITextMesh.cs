@@ -486,6 +486,7 @@ public class UITextMesh : MonoBehaviour
 		if (meshFilter == null) {
 			meshFilter = GetComponent<MeshFilter>();
 		}
+		if (mesh != null) DestroyImmediate(mesh);
 		mesh = new Mesh();
 		mesh.hideFlags = HideFlags.DontSave;
 		meshFilter.mesh = mesh;

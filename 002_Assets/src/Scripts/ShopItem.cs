@@ -282,6 +282,7 @@ public class ShopItem : ScriptBase
 					"Txt_Notice", null);
 			}
 
+			LoadingBox.ClosePopUp();
 			yield break;
 		}
 
@@ -339,6 +340,7 @@ public class ShopItem : ScriptBase
 						"@insufficientpetslotother", null,
 						"Txt_Notice", null);
 			}
+			LoadingBox.ClosePopUp();
 			yield break;
 		}
 

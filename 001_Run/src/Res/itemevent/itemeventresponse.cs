@@ -19,6 +19,7 @@ namespace DalleRix
         string _perioditem_01;
         string _perioditem_02;
         string _perioditem_03;
+        string _perioditem_04;
         string _perioditem_05;
 
         public int eventitemok             { get { return _eventitemok; } set { _eventitemok = value; } }
@@ -37,6 +38,7 @@ namespace DalleRix
         public string perioditem_01        { get { return _perioditem_01; } set { _perioditem_01 = value; } }
         public string perioditem_02        { get { return _perioditem_02; } set { _perioditem_02 = value; } }
         public string perioditem_03        { get { return _perioditem_03; } set { _perioditem_03 = value; } }
+        public string perioditem_04        { get { return _perioditem_04; } set { _perioditem_04 = value; } }
         public string perioditem_05        { get { return _perioditem_05; } set { _perioditem_05 = value; } }
 
         public override void DoParse(Hashtable table)
@@ -59,6 +61,7 @@ namespace DalleRix
             perioditem_01 = JsonHelper.ReadString(table, "perioditem_01");
             perioditem_02 = JsonHelper.ReadString(table, "perioditem_02");
             perioditem_03 = JsonHelper.ReadString(table, "perioditem_03");
+            perioditem_04 = JsonHelper.ReadString(table, "perioditem_04");
             perioditem_05 = JsonHelper.ReadString(table, "perioditem_05");
         }
     }

@@ -80,7 +80,7 @@ public class Network : SingletonWithCreate<Network, SingletonCreatorDontDestroy<
         Logger.Log(url);
         var wwwForm = new WWWForm();
         wwwForm.headers["Content-Type"] = "application/x-www-form-urlencoded";
-        wwwForm.AddField("deviceuid", WWW.EscapeURL(GetDeviceUid(), Encoding.UTF8));
+        wwwForm.AddField("deviceuid", GetDeviceUid());
         wwwForm.AddField("sessionid", GameManager.instance.myInfo.sessionid);
         if (reqParams.Length > 0 && reqParams.Length % 2 == 0)
         {
@@ -89,7 +89,7 @@ public class Network : SingletonWithCreate<Network, SingletonCreatorDontDestroy<
                 if(null != reqParams[2*i+1])
                 {
                     string param = reqParams[2 * i + 1].ToString();
-                    wwwForm.AddField(reqParams[2 * i].ToString(), WWW.EscapeURL(param, Encoding.UTF8));
+                    wwwForm.AddField(reqParams[2 * i].ToString(), param);
                 }
             }
         }
@@ -169,8 +169,11 @@ public class Network : SingletonWithCreate<Network, SingletonCreatorDontDestroy<
         {
             WWW www = new WWW(url);
             yield return www;
-            tex = www.texture;
-            UnityHelperStatic.WriteTextureToFile(tex, filename);
+            if (string.IsNullOrEmpty(www.error))
+            {
+                tex = www.texture;
+                UnityHelperStatic.WriteTextureToFile(tex, filename);
+            }
         }
 
         if (photo != null)

@@ -72,7 +72,10 @@ public class BallExp : MonoBehaviour
     void LookAt(Vector3 pos)
     {
         foreach (var eye in eyes)
+        {
+            eye.gameObject.SetActive(true);
             eye.LookAt(pos, eye_duration_start, eye_duration_looking, eye_duration_return);
+        }
     }
 
 

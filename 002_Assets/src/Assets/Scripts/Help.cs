@@ -311,6 +311,7 @@ public class Help : ScriptBase
 
 	void onClose()
 	{
-		Dialog.Close(gameObject);
+		SetClip(imgs.Length - 1);
+		Next();
 	}
 }

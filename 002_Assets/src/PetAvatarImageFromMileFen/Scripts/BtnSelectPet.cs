@@ -35,6 +35,7 @@ public class BtnSelectPet : ScriptBase
 		{
 			return;
 		}
+		Destroy(petModel.gameObject);
 		petModel = null;
 	}
 

@@ -70,16 +70,17 @@ public class PhotoManager : SingletonWithCreate<PhotoManager, SingletonCreatorDo
                 webviewGui.loadingboxClose();
             }
         }
-        else if (photo != null)
+
+        if (photo != null && string.IsNullOrEmpty(www.error))
         {
             photo.SetTexture(tex);
         }
-        else
+        else if (photo != null)
         {
             photo.gameObject.SetActive(false);
         }
 
-        if (PlatformSetting.currentPlatform == PlatformSetting.PLATFORM.DALNOTIA)
+        if (PlatformSetting.currentPlatform == PlatformSetting.PLATFORM.DALNOTIA && string.IsNullOrEmpty(www.error))
         {
             UnityHelperStatic.WriteTextureToFile(tex, filename);
         }

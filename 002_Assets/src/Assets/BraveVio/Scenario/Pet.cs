@@ -60,7 +60,8 @@ public class Pet : MonoBehaviour {
 	public void Skill() {
 		animSprite.clipId = animSprite.anim.GetClipIdByName(skill);
 		animSprite.Play();
-		specialExec = true;
+		specialExec = false;
+		specialElpased = 0;
 	}
 	public void AddPoint(float val) {
 

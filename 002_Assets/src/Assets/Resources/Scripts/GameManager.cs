@@ -1199,7 +1199,7 @@ public class GameManager : SingletonWithCreate<GameManager, SingletonCreatorDont
                     platform = "dev";
                 SingletonWithCreate<Network, SingletonCreatorDontDestroy<Network>>.instance.Request<LogInResponse>(null,
                     new ScriptBase.Req("account/login",
-                    new object[] { "version", CurrentBundleVersion.version, "pictureurl", "kakaoProfileUrl", "accesstoken", "accesstoken", "platform", platform }),
+                    new object[] { "version", CurrentBundleVersion.version, "pictureurl", GameManager.instance.kakaoProfileUrl, "accesstoken", "accesstoken", "platform", platform }),
                     (LogInResponse res) =>
                     {
                         instance.InitInfo(res);
@@ -1314,9 +1314,11 @@ public class GameManager : SingletonWithCreate<GameManager, SingletonCreatorDont
         }
         else
         {
+            string phone = Device.instance.GetPhoneNumber();
+
             Request<LogInResponse>(null,
                new ScriptBase.Req("account/create",
-               new object[] { "nickname", "kakaoNickname", "phone", "phone", "pictureurl", "kakaoProfileUrl", "kakaoid", kakaoUserId }),
+               new object[] { "nickname", kakaoNickname, "phone", phone, "pictureurl", kakaoProfileUrl, "kakaoid", kakaoUserId }),
                (LogInResponse res1) =>
                {
                    instance.InitInfo(res1);

@@ -57,6 +57,7 @@ public class LogInID : ScriptBase
             AlertPass.SetActive(false);
             if (textfieldPass_logInId.text.Length > 12)
             {
+                textfieldPass_logInId.text = textfieldPass_logInId.text.Substring(0, 12);
                 textfieldPass_logInId.SetFocused();
                 MsgBox.ShowOk("@idpasslengthover");
                 Get(txt_pass).text = "************";

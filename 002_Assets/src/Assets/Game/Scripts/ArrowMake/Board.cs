@@ -978,6 +978,7 @@ public class Board : ScriptBase {
 					}
 				}
 				else {
+					newscore = 0;
 					gameOver.couponCount = SingletonWithCreate< GameManager, SingletonCreatorDontDestroy< GameManager > >.instance.couponserver;
 					gameOver.levelUp = SingletonWithCreate< GameManager, SingletonCreatorDontDestroy< GameManager > >.instance.levelup;
 					gameOver.nam = SingletonWithCreate< GameManager, SingletonCreatorDontDestroy< GameManager > >.instance.namserver;

@@ -543,7 +543,8 @@ public class MainMenuGUI : Singleton<MainMenuGUI>, IMyInfoChangeSubscriber {
         GameManager.instance.myInfo.PeriodItem_01 = res.perioditem_01;
         GameManager.instance.myInfo.PeriodItem_02 = res.perioditem_02;
         GameManager.instance.myInfo.PeriodItem_03 = res.perioditem_03;
-        GameManager.instance.myInfo.PeriodItem_04 = res.perioditem_05;
+        GameManager.instance.myInfo.PeriodItem_04 = res.perioditem_04;
+        GameManager.instance.myInfo.PeriodItem_05 = res.perioditem_05;
 
         PetDlg.starting = true;
         PetDlg petDlg_sc = subChrDlg.GetComponent<PetDlg>();
@@ -558,6 +559,10 @@ public class MainMenuGUI : Singleton<MainMenuGUI>, IMyInfoChangeSubscriber {
   }
 
   void BtnStartPet_Pressed() {
+    if (starting) return;
+
+    starting = true;
+
     StartCoroutine(DoStartGame());
   }
 

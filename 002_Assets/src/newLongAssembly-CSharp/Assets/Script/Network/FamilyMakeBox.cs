@@ -88,12 +88,13 @@ public class FamilyMakeBox : MonoBehaviour
         if (Network.instance != null)
         {
             var w = Network.instance.Post("mp/family/create",
-                "name", textField.text,
+                "name", textField.text.Trim(),
                 "markid", markid);
             yield return w;
 
             if (w.text == "FAILED")
             {
+                GameManager.instance.myInfo.coin += price;
                 Dialog.Close(this.gameObject);
                 var msgbox = MsgBox.instance;
                 msgbox.Show("패밀리 생성에 실패했습니다.");

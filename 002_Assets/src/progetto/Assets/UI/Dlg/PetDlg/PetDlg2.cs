@@ -162,8 +162,10 @@ public class PetDlg2 : ScriptBase {
 		}
 		
 		PetInfo petInfo = GameManager.instance.PetInfo;
-		Show<Transform>(btnAwake, petInfo.sleeping);
-		Show<Transform>(btnSleep, !petInfo.sleeping);
+		if (petInfo != null) {
+			Show<Transform>(btnAwake, petInfo.sleeping);
+			Show<Transform>(btnSleep, !petInfo.sleeping);
+		}
 		CreatePet();
 		
 		topMenu.SetActive(true);
