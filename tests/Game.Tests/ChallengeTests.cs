@@ -132,6 +132,14 @@ namespace Game.Tests
                 Assert.True(s.Shows("FamilyNoDlg/itemPrefab(Clone)/Btn/Join"));
                 Assert.Equal(new[] { s.User("ann").UserId }, family.Members);
                 Assert.Equal(0, s.User("bob").FamilyId);
+
+                lock (s.Server.State.Sync)
+                {
+                    s.Server.State.Families.Clear();
+                }
+                s.Do("send FamilyNoDlg/itemPrefab(Clone) Join_Pressed", "wait 1");
+                Assert.Equal("패밀리 가입에 실패했습니다.", s.Message);
+                Assert.Null(GameManager.instance.familyInfo);
             }
         }
 

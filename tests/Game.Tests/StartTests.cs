@@ -196,6 +196,15 @@ namespace Game.Tests
                 Assert.True(GameManager.instance.friendListInited);
                 Assert.Contains(GameManager.instance.recommend_friends, f => f.nickname == "friend");
             }
+            using (GameSession s = new GameSession(PlatformSetting.PLATFORM.KAKAO))
+            {
+                s.Do("wait 2", "send Logo KakaoLogin_Pressed", "wait 1");
+                KakaoNativeExtension.Instance.failStatus = "-500";
+                s.Do("wait 8");
+                KakaoNativeExtension.Instance.failStatus = null;
+                Assert.Equal("MainMenu", s.Scene);
+                Assert.Contains("Friends", KakaoNativeExtension.calls.Last());
+            }
         }
 
         [Fact]

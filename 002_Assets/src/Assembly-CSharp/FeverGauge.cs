@@ -47,7 +47,7 @@ public class FeverGauge : ScriptBase
         int index = (int)(sprites.Count * rate);
         for (int i = 0; i < sprites.Count; i++)
         {
-            sprites[i].gameObject.SetActive( i <= index );
+            sprites[i].gameObject.SetActive( i < index );
         }
     }
 

@@ -61,7 +61,7 @@ public class ExpEffect : MonoBehaviour
 		effectNum++;
 		int num = pathnum + 1;
 		Vector3 vector = (target - base.transform.position).normalized;
-		Vector3 vector2 = new Vector3(vector.y, vector.x, 0f);
+		Vector3 vector2 = new Vector3(-vector.y, vector.x, 0f);
 		vector2 *= ((!((double)UnityEngine.Random.value > 0.5)) ? 1f : (-1f));
 		path[0] = base.transform.position;
 		for (int i = 0; i < pathnum; i++)

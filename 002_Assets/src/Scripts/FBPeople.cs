@@ -56,10 +56,13 @@ public class FBPeople : MonoBehaviour
 			downloading = true;
 			WWW www = new WWW(_pictureurl);
 			yield return www;
-			picture = www.texture;
-			Object.DontDestroyOnLoad(picture);
 			downloading = false;
-			UnityHelperStatic.WriteTextureToFile(picture, filename);
+			if (string.IsNullOrEmpty(www.error))
+			{
+				picture = www.texture;
+				Object.DontDestroyOnLoad(picture);
+				UnityHelperStatic.WriteTextureToFile(picture, filename);
+			}
 		}
 		else
 		{

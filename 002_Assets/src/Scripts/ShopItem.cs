@@ -16,6 +16,7 @@ public class ShopItem : ScriptBase
 	public GameObject counts;
 	public GameObject currencys;
 	public GameObject cousts;
+	bool petLayout;
 	public string kakaomessageerror = string.Empty;
 	
     Link<tk2dSprite> itemImage = new Link<tk2dSprite>("ItemImage");
@@ -623,41 +624,44 @@ public class ShopItem : ScriptBase
 			Show<Transform>(selectedpackage, false);
 			Show<UITextMesh>(period, false);
 			Show<UITextMesh>(title, false);
-			Vector3 localpos = itemImages.transform.position;
-			Vector3 localscale = itemImages.transform.localScale;
-			localpos.x += 56.0f;
-			localpos.z += -90.0f;
-			localscale.x = 1.3f;
-			localscale.y = 1.3f;
-			itemImages.transform.position = localpos;
-			itemImages.transform.localScale = localscale;
-			Vector3 localpos1 = counts.transform.position;
-			Vector3 localscale1 = counts.transform.localScale;
-			localpos1.x += 240f;
-			localpos1.y += 35f;
-			localscale1.x = 1.3f;
-			localscale1.y = 1.3f;
-			counts.transform.position = localpos1;
-			counts.transform.localScale = localscale1;
-			comp.color = new Color32(143, 143, 143, 255);
+			if (!petLayout) {
+				petLayout = true;
+				Vector3 localpos = itemImages.transform.position;
+				Vector3 localscale = itemImages.transform.localScale;
+				localpos.x += 56.0f;
+				localpos.z += -90.0f;
+				localscale.x = 1.3f;
+				localscale.y = 1.3f;
+				itemImages.transform.position = localpos;
+				itemImages.transform.localScale = localscale;
+				Vector3 localpos1 = counts.transform.position;
+				Vector3 localscale1 = counts.transform.localScale;
+				localpos1.x += 240f;
+				localpos1.y += 35f;
+				localscale1.x = 1.3f;
+				localscale1.y = 1.3f;
+				counts.transform.position = localpos1;
+				counts.transform.localScale = localscale1;
+				comp.color = new Color32(143, 143, 143, 255);
 			
-			Vector3 localpos2 = currencys.transform.position;
-			Vector3 localscale2 = currencys.transform.localScale;
-			localpos2.x += 225;
-			localpos2.y += -5f;
-			localscale2.x = 1.3f;
-			localscale2.y = 1.3f;
-			currencys.transform.position = localpos2;
-			currencys.transform.localScale = localscale2;
+				Vector3 localpos2 = currencys.transform.position;
+				Vector3 localscale2 = currencys.transform.localScale;
+				localpos2.x += 225;
+				localpos2.y += -5f;
+				localscale2.x = 1.3f;
+				localscale2.y = 1.3f;
+				currencys.transform.position = localpos2;
+				currencys.transform.localScale = localscale2;
 			
-			Vector3 localpos3 = cousts.transform.position;
-			Vector3 localscale3 = cousts.transform.localScale;
-			localpos3.x += 270f;
-			localpos3.y += 15f;
-			localscale3.x = 1.3f;
-			localscale3.y = 1.3f;
-			cousts.transform.position = localpos3;
-			cousts.transform.localScale = localscale3;
+				Vector3 localpos3 = cousts.transform.position;
+				Vector3 localscale3 = cousts.transform.localScale;
+				localpos3.x += 270f;
+				localpos3.y += 15f;
+				localscale3.x = 1.3f;
+				localscale3.y = 1.3f;
+				cousts.transform.position = localpos3;
+				cousts.transform.localScale = localscale3;
+			}
         } else if (itemData.ItemType == DalleRix.ItemDB.eItemType.package) {
 			this.Get<UITextMesh>(title).text = item.Name.ToString();
 			this.Get<UITextMesh>(title).Commit();

@@ -239,6 +239,7 @@ public class Ball : ScriptBase
         {
             specialAttached.transform.parent = transform.parent;
             specialAttached.SendMessage(destroyMsg, new Point(PosIndexX, PosIndexY));
+            specialAttached = null;
         }
 
         if (null != effectAttached)

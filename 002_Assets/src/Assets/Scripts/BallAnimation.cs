@@ -89,7 +89,7 @@ public class BallAnimation : MonoBehaviour
     {
         if (curanimstate == null)
             return false;
-        return anitime < curanimstate.length;
+        return anitime < curanimstate.length / curanimstate.speed;
     }
 
     int GetRandomAni()

@@ -138,7 +138,7 @@ public class FriendItem_Boast : ScriptBase
 		}
 		else
 		{
-			kakaomessageerror = "kakaomessageerror";
+			kakaomessageerror = "@kakaomessageerror";
 		}
 		
 		MsgBox.ShowOk(kakaomessageerror, () => {}, "Txt_Notice", null);		

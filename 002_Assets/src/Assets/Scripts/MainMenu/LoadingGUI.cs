@@ -162,6 +162,7 @@ public class LoadingGUI : ScriptBase
 
     void onFriendsError(string status, string message)
     {
+        RequestKakaoFriendInfoFromServer();
     }
 
     void AddFriendItem(KakaoFriends.Friend friend)

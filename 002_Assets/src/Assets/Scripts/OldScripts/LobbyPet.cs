@@ -29,7 +29,7 @@ public class LobbyPet : MonoBehaviour
 	// Use this for initialization
 	void Start ()
 	{
-		SetCostume(0);
+		SetCostume(costumeNum);
 
 		petDlg = UnityHelperStatic.GetDialog<PetInventoryDlg>();
 		sprite = UnityHelperStatic.GetChildComponent<tk2dAnimatedSprite>(this);

@@ -78,6 +78,7 @@ public class MsgBox : SingletonWithCreate<MsgBox, MsgBoxCreator>
         audio.Play();
         Dialog.DoModal(gameObject);
 		SetText(text);
+		onOk = null;
 	}
 
 	public void SetText(string text)
@@ -112,6 +113,7 @@ public class MsgBox : SingletonWithCreate<MsgBox, MsgBoxCreator>
 		dlg.Show(dlg.nobtn, true);
         	dlg.onYes = onYes;
         	dlg.onNo = onNo;
+        	dlg.onOk = null;
         	if(!string.IsNullOrEmpty(sound)) Sounds.instance.Play(sound);
         	iconsetting (icontype);
     	}
@@ -127,6 +129,7 @@ public class MsgBox : SingletonWithCreate<MsgBox, MsgBoxCreator>
         dlg.Show(dlg.okbtn, false);
         dlg.Show(dlg.yesbtn, false);
         dlg.Show(dlg.nobtn, false);
+        dlg.onOk = null;
 
         if (!string.IsNullOrEmpty(sound)) Sounds.instance.Play(sound);
         iconsetting (icontype);

@@ -45,6 +45,14 @@ public class FamilyListItem : MonoBehaviour
             var w = Network.instance.Post("mp/family/join",
                 "familyId", info.familyId);
             yield return w;
+
+            if (w.text == "FAILED")
+            {
+                var msgbox = MsgBox.instance;
+                msgbox.Show("패밀리 가입에 실패했습니다.");
+                yield break;
+            }
+
             var json = Unibill.Impl.MiniJSON.jsonDecode(w.text) as System.Collections.Hashtable;
             var familyInfo = new DalleRix.FamilyInfo();
             familyInfo.Parse(json);

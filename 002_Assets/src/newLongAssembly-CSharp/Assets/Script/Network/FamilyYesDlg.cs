@@ -73,6 +73,9 @@ public class FamilyYesDlg : ScriptBase
                 "familyId", GameManager.instance.familyInfo.familyId);
             yield return w;
 
+            if (!string.IsNullOrEmpty(w.error) || w.text == "FAILED")
+                yield break;
+
             GameManager.instance.familyInfo = null;
             GameManager.instance.NotifyMyInfoChanged();
 

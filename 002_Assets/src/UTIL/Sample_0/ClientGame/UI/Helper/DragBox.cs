@@ -95,7 +95,10 @@ public class DragBox : MonoBehaviour
 		if(moving == true)
 		{
 			transform.position += vel * Time.deltaTime;
-			vel -= vel.normalized * friction * Time.deltaTime;
+			if (vel.magnitude > friction * Time.deltaTime)
+				vel -= vel.normalized * friction * Time.deltaTime;
+			else
+				vel = Vector3.zero;
 		}
 		if(scrollBar != null)
 		{
