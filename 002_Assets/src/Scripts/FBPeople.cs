@@ -63,6 +63,7 @@ public class FBPeople : MonoBehaviour
 				Object.DontDestroyOnLoad(picture);
 				UnityHelperStatic.WriteTextureToFile(picture, filename);
 			}
+			www.Dispose();
 		}
 		else
 		{

@@ -160,7 +160,7 @@ public class GameOverRankingUp : ScriptBase
         }
         else
         {
-            kakaomessageerror = "kakaomessageerror";
+            kakaomessageerror = "@kakaomessageerror";
         }
         MsgBox.ShowOk(kakaomessageerror, delegate
         {

@@ -171,6 +171,12 @@ public class MoreTime : ScriptBase
 
 		//newScore 를 얻기
 		//Myinfo.score = 해당값 으로 일시타 변경 [ 한해서]
+		foreach( UserInfo_Simple ranking in rankings )
+		{
+			if( ranking.userid == myInfo.userid )
+				ranking.score = newScore;
+		}
+
 		for( int i=0; i < rankings.Count; i++ )
 		{
 			for( int j=0; j < rankings.Count -1; j++ )

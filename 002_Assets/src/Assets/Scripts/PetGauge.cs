@@ -21,8 +21,8 @@ public class PetGauge : ScriptBase {
         if( curval != newVal && curval != -1 && ani == true ) {
             bool up = curval < newVal ;
        }
-       UpdateColor() ;
        curval = newVal ;
+       UpdateColor() ;
        if( Check( number ) ) { Get( number ).text = newVal.ToString() ; Get( number ).Commit() ; }
        Get( gauge ).Rate = (float)newVal / 99.0f ;
     }

@@ -33,6 +33,7 @@ public class Countdown : MonoBehaviour
 
 	public void Reset()
 	{
+		elapsed = 0;
 		SetCurImg(0);
 	}
 

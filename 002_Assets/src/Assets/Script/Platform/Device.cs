@@ -12,9 +12,11 @@ public class Device : SingletonWithCreate<Device, SingletonCreatorDontDestroy<De
     public string succesed_tradeID;
     public string succesed_orderID;
 
+    AndroidJavaClass activityClass;
+
     AndroidJavaClass activity
     {
-        get { return new AndroidJavaClass("com.lorlevia.miming.MainActivity"); }
+        get { return activityClass ?? (activityClass = new AndroidJavaClass("com.lorlevia.miming.MainActivity")); }
     }
 
     public string devicetoken

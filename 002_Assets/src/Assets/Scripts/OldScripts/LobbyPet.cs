@@ -17,6 +17,7 @@ public class LobbyPet : MonoBehaviour
 	PetInventoryDlg petDlg;
 	tk2dAnimatedSprite sprite;
 	int curballon;
+	Coroutine hideBallon;
 	string pressedAni = "success";
 	string idleAni = "idle";
 	string idleRandomAni = "skill";
@@ -110,7 +111,8 @@ public class LobbyPet : MonoBehaviour
 		text[curballon].text = msg;
 		text[curballon].Commit();
 
-		StartCoroutine(DoShowBallon(duration));
+		if (hideBallon != null) StopCoroutine(hideBallon);
+		hideBallon = StartCoroutine(DoShowBallon(duration));
 	}
 
 	public void HideBallon()

@@ -390,6 +390,7 @@ public class Board : ScriptBase {
 
 		guidePath.ResetTimer();
 
+		askedMoreTime = false;
 		stage = 1;
 		coin = 0;
 		countdown.Reset();
@@ -1006,7 +1007,7 @@ public class Board : ScriptBase {
 			RequestGameOver(petnumhighscore, petid_int);
 
 			if( myInfo.userid > 3000 ) {
-				if( 10 == UnityEngine.Random.Range( 0, 10 ) ) {
+				if( 0 == UnityEngine.Random.Range( 0, 10 ) ) {
 					UnityEngine.Debug.Log( "score : " + score + "   stage : " + stage + "   coin : " + coin + "   hp : " + myInfo.life );
 				}
 			}
@@ -1165,7 +1166,8 @@ public class Board : ScriptBase {
 		if( GameManager.instance.IsUsingItem( DalleRix.FuncItemType.PlusTileScore ) ) {
 			AddScore( 120, true );
 		}
-		else if( ball.ballKind == Ball.BallKind.Boss ) {
+
+		if( ball.ballKind == Ball.BallKind.Boss ) {
 			AddScore( 4000, true );
 		}
 		else if( ball.ballKind == Ball.BallKind.Stone ) {
