@@ -181,9 +181,6 @@ public class MoreTime : ScriptBase
 		{
 			for( int j=0; j < rankings.Count -1; j++ )
 			{
-				if( rankings[j].userid == myInfo.userid )
-					rankings[j].score = newScore;
-					
 				if( rankings[ j ].score < rankings[ j+1 ].score )
 				{
 					UserInfo_Simple temp = rankings[ j+1 ];
