@@ -33,9 +33,7 @@ namespace DalleRix
 			// 그리드 만들기.
 			string[,] grid = CSVReader.SplitCsvGrid(csvText);
 
-			int nRow = grid.GetLength(1);
-
-			datas = new List<T>(nRow);
+			datas = new List<T>(grid.GetLength(1));
 			for (int i = withHeaders ? 1 : 0; i < grid.GetLength(1); ++i) {
 				if (string.IsNullOrEmpty(grid[0, i])) continue;
 

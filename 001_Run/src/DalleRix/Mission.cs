@@ -47,7 +47,7 @@ namespace DalleRix
 			return missionDic[nIndex];
 		}
 		
-		public virtual void	Parse(System.Collections.Hashtable table){
+		public virtual void	Parse(Hashtable table){
 		
 		}
 		

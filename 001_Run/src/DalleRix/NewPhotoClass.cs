@@ -142,9 +142,7 @@ namespace DalleRix
 		static public bool isHasPhoto(int orgValue, int photoIndex)
 		{
 
-			int nAndValue = orgValue & photoIndex;
-
-			if (photoIndex == nAndValue)
+			if (photoIndex == (orgValue & photoIndex))
 				return true;
 
 			
@@ -154,9 +152,7 @@ namespace DalleRix
 
 		static public int addPhoto(int orgValue, int addPhotoIndex)
 		{
-			int nAndValue = orgValue | addPhotoIndex;
-			
-			return nAndValue;
+			return orgValue | addPhotoIndex;
 		}
 
 		

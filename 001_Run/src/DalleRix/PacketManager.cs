@@ -49,9 +49,7 @@ namespace DalleRix
 
             public PacketBase Deserialize(Stream stream)
             {
-                PacketBase packet = null;
-
-                return packet;
+                return null;
             }
         }
 
@@ -167,9 +165,7 @@ namespace DalleRix
                 return null;
             }
 
-            var packet = packetPrototype.Deserialize(stream);
-
-            return packet;
+            return packetPrototype.Deserialize(stream);
         }
     }
 }

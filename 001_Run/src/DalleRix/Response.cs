@@ -32,7 +32,7 @@ namespace DalleRix
 
     public class reqeustRePetstateResponse : Response
     {
-        public List<DalleRix.PetInfo> petList { get; set; }
+        public List<PetInfo> petList { get; set; }
         public override void DoParse(Hashtable table)
         {
             petList = JsonHelper.ReadList<PetInfo>(table, "petList");

@@ -208,15 +208,15 @@ namespace DalleRix
         {
             if (life >= maxlife) return;
 
-            DateTime lfeTime = DateTime.FromBinary(lifetime);
-            int respawnCount = (int)((DateTime.UtcNow - lfeTime).TotalMinutes / LifeRespawnDelay);
+            DateTime lifeDateTime = DateTime.FromBinary(lifetime);
+            int respawnCount = (int)((DateTime.UtcNow - lifeDateTime).TotalMinutes / LifeRespawnDelay);
 
             if (respawnCount + life > maxlife) respawnCount = maxlife - life;
 
             if (respawnCount > 0)
             {
                 life += respawnCount;
-                lifetime = lfeTime.AddMinutes(LifeRespawnDelay * respawnCount).ToBinary();
+                lifetime = lifeDateTime.AddMinutes(LifeRespawnDelay * respawnCount).ToBinary();
             }
         }
         #endregion

@@ -121,8 +121,7 @@ namespace DalleRix
 		{
 			missionIndex = ParseInt(reader.Next());
 			missionNextIndex = ParseInt(reader.Next());
-			string value = reader.Next();
-			missionType = Mission.ConvertMissionType(value);
+			missionType = Mission.ConvertMissionType(reader.Next());
 			missionContent = ParseInt(reader.Next());
 			rewardPoint = ParseInt(reader.Next());
 			rewardType = (eRewardType)ParseInt(reader.Next());

@@ -178,8 +178,8 @@ namespace DalleRix
             for (int i = 0; i < eMax; i++)
             {
                 if (delta[i] == 0) continue;
-                nextChangedLevelTime = MinIfPlus(nextChangedLevelTime, (80 - val[i]) / delta[i]);
-                nextChangedLevelTime = MinIfPlus(nextChangedLevelTime, (30 - val[i]) / delta[i]);
+                nextChangedLevelTime = MinIfPlus(nextChangedLevelTime, (HighStandard - val[i]) / delta[i]);
+                nextChangedLevelTime = MinIfPlus(nextChangedLevelTime, (LowStandard - val[i]) / delta[i]);
             }
 
             return nextChangedLevelTime;
@@ -265,8 +265,8 @@ namespace DalleRix
             
             float inputvalidtime= validtime;
 
-            float[] val = new float[5];
-            float[] delta = new float[5];
+            float[] val = new float[eMax];
+            float[] delta = new float[eMax];
             
             val[eAwake] = pet.awake;
             val[eClean] = pet.clean;
@@ -318,8 +318,8 @@ namespace DalleRix
                 }
 
                 // 착용 악세서리 아이템 회복보정치_어빌적용.
-                List<int> itemHomeAcceaList = pethome.getCurHomeEquipItems();
-                foreach (int nAccessoryTempData in itemHomeAcceaList)
+                List<int> itemHomeAccessoryList = pethome.getCurHomeEquipItems();
+                foreach (int nAccessoryTempData in itemHomeAccessoryList)
                 {
                     ItemDB.ItemData itemData = ItemDB.GetItemData (nAccessoryTempData);
                     if (null != itemData)
@@ -344,32 +344,27 @@ namespace DalleRix
             {
                 if (pet.awake < 10)
                 {
-                    float val2 = Clamp<float>(pet.awake + 10, 0, 10);
-                    pet.awake = val2;
+                    pet.awake = Clamp<float>(pet.awake + 10, 0, 10);
                 }
                 
                 if(pet.clean < 10)
                 {
-                    float val2 = Clamp<float>(pet.clean + 10, 0, 10);
-                    pet.clean = val2;
+                    pet.clean = Clamp<float>(pet.clean + 10, 0, 10);
                 }
 
                 if(pet.health < 10)
                 {
-                    float val2 = Clamp<float>(pet.health + 10, 0, 10);
-                    pet.health = val2;
+                    pet.health = Clamp<float>(pet.health + 10, 0, 10);
                 }
 
                 if (pet.joy < 10)
                 {
-                    float val2 = Clamp<float>(pet.joy + 10, 0, 10);
-                    pet.joy = val2;
+                    pet.joy = Clamp<float>(pet.joy + 10, 0, 10);
                 }
 
                 if(pet.setiety < 10)
                 {
-                    float val2 = Clamp<float>(pet.setiety + 10, 0, 10);
-                    pet.setiety = val2;
+                    pet.setiety = Clamp<float>(pet.setiety + 10, 0, 10);
                 }
             }
 
