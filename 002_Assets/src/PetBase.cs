@@ -357,7 +357,7 @@ public abstract class PetBase : ScriptBase
                 //create Materials
                 Material material = new Material(Shader.Find("Unlit/Transparent"));
                 material.mainTexture = modelTexture;
-                material.color = (Color)new Color32(145, 145, 145, 255);
+                material.color = new Color32(145, 145, 145, 255);
 
                 material.name = String.Format("{0}_{1}", pet.textureFaceModelPrefix, tex);
 
@@ -646,13 +646,13 @@ public abstract class PetBase : ScriptBase
 
             headMaterial = new Material(Shader.Find("Self-Illumin/Diffuse"));
             headMaterial.mainTexture = headModelTexture;
-            headMaterial.color = (Color)new Color32(169, 169, 169, 255);
+            headMaterial.color = new Color32(169, 169, 169, 255);
 
             headMaterial.name = headStr;
 
             bodyMaterial = new Material(Shader.Find("Self-Illumin/Diffuse"));
             bodyMaterial.mainTexture = bodyModelTexture;
-            bodyMaterial.color = (Color)new Color32(169, 169, 169, 255);
+            bodyMaterial.color = new Color32(169, 169, 169, 255);
 
             bodyMaterial.name = bodyStr;
 

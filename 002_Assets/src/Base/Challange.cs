@@ -100,12 +100,12 @@ public class Challange : ScriptBase
 
                 settingSubScore(this.challangeInfo.challangerscore, this.challangeInfo.accepterscore);
 
-                int row1 = challangeInfo.accpterreviewok / 10;
-                int row2 = challangeInfo.accpterreviewok % 10;
+                int challanger = challangeInfo.accpterreviewok / 10;
+                int accepter = challangeInfo.accpterreviewok % 10;
 
-                if (row1 == 1)
+                if (challanger == 1)
                 {
-                    if (row2 == 1)
+                    if (accepter == 1)
                     {
                         settingSubBtn(0);
                     }
@@ -116,7 +116,7 @@ public class Challange : ScriptBase
                 }
                 else
                 {
-                    if (row2 == 1)
+                    if (accepter == 1)
                     {
                         settingSubBtn(0);
                     }

@@ -79,7 +79,7 @@ public class GameObjectPool {
         }
         PoolDestruction pd = go.GetComponent<PoolDestruction>();
         if(pd == null) {
-            pd = (PoolDestruction)go.AddComponent<PoolDestruction>();            
+            pd = go.AddComponent<PoolDestruction>();            
         }
         pd.pool = this;
 		

@@ -8,7 +8,7 @@ public class GameResult : MonoBehaviour {
 	private int[]	score_spriteids = new	int[10];
 	public void Awake () {
 		for (int i = 0; i < 10; i++) {
-			score_spriteids[i] = score_nums[0].GetSpriteIdByName (score_spritename_prefix + (int)i);
+			score_spriteids[i] = score_nums[0].GetSpriteIdByName (score_spritename_prefix + i);
 		}
 		score = 0;
 		ResultScoreInit ();

@@ -34,7 +34,7 @@ public class Character : MonoBehaviour
 
 	public float remainTime;
 
-	public string[] imgs = new string[6];
+	public string[] imgs = new string[(int)ImageType.Max];
 
 	public string curImg;
 
@@ -68,7 +68,7 @@ public class Character : MonoBehaviour
 			remainTime -= yTime.deltaTime;
 			if (remainTime <= 0f)
 			{
-				SetImg(imgs[0]);
+				SetImg(imgs[(int)ImageType.Default]);
 			}
 		}
 	}
@@ -89,35 +89,35 @@ public class Character : MonoBehaviour
 
 	public void GameStart()
 	{
-		SetImg(imgs[0]);
+		SetImg(imgs[(int)ImageType.Default]);
 	}
 
 	public void TileSuccess()
 	{
-		SetImg(imgs[2], tileTime);
+		SetImg(imgs[(int)ImageType.Success], tileTime);
 		StartCoroutine(milkeye());
 	}
 
 	public void TileFail()
 	{
-		SetImg(imgs[1], tileTime);
+		SetImg(imgs[(int)ImageType.Fail], tileTime);
 		StartCoroutine(milkeye());
 	}
 
 	public void Fever()
 	{
-		SetImg(imgs[5], tileTime);
+		SetImg(imgs[(int)ImageType.Fever], tileTime);
 		StartCoroutine(milkeye());
 	}
 
 	public void GameClear()
 	{
-		SetImg(imgs[3]);
+		SetImg(imgs[(int)ImageType.GameClear]);
 	}
 
 	public void GameOver()
 	{
-		SetImg(imgs[4]);
+		SetImg(imgs[(int)ImageType.GameOver]);
 	}
 
 	private IEnumerator milkeye()

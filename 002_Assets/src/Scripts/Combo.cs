@@ -54,7 +54,7 @@ public class Combo : MonoBehaviour
 			num01.gameObject.SetActive(false);
 			num_0.gameObject.SetActive(true);
 			num_0.spriteId = spriteids[num];
-			if ((float)num >= bigFontStandard)
+			if (num >= bigFontStandard)
 			{
 				num_0.scale = new Vector3(bigFontRate, bigFontRate, bigFontRate);
 			}
@@ -70,7 +70,7 @@ public class Combo : MonoBehaviour
 			num01.gameObject.SetActive(true);
 			num10.spriteId = spriteids[num / 10];
 			num01.spriteId = spriteids[num % 10];
-			if ((float)num >= bigFontStandard)
+			if (num >= bigFontStandard)
 			{
 				num10.scale = new Vector3(bigFontRate, bigFontRate, bigFontRate);
 				num01.scale = new Vector3(bigFontRate, bigFontRate, bigFontRate);
@@ -89,7 +89,6 @@ public class Combo : MonoBehaviour
 		{
 			return 0;
 		}
-		int num = Mathf.Min(failCount, vibrateDurationInMs.Length - 1);
-		return vibrateDurationInMs[num];
+		return vibrateDurationInMs[Mathf.Min(failCount, vibrateDurationInMs.Length - 1)];
 	}
 }

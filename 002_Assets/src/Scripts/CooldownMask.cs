@@ -30,8 +30,7 @@ public class CooldownMask : MonoBehaviour
 
 	private void Awake()
 	{
-		MeshFilter component = GetComponent<MeshFilter>();
-		mesh = (component.mesh = CreatePlaneMesh());
+		mesh = (GetComponent<MeshFilter>().mesh = CreatePlaneMesh());
 	}
 
 	private void Start()
@@ -47,12 +46,11 @@ public class CooldownMask : MonoBehaviour
 		mesh.Clear();
 		for (int i = 0; i < 9; i++)
 		{
-			float f = Mathf.Max((float)i / 8f, rate) * 3.14159274f * 2f;
-			vertices[i].x = Mathf.Sin(f);
-			vertices[i].y = Mathf.Cos(f);
-			float b = Mathf.Max(Mathf.Abs(vertices[i].x), Mathf.Abs(vertices[i].y));
-			float num = 1f / b;
-			vertices[i] *= num;
+			float angle = Mathf.Max(i / 8f, rate) * Mathf.PI * 2f;
+			vertices[i].x = Mathf.Sin(angle);
+			vertices[i].y = Mathf.Cos(angle);
+			float extent = Mathf.Max(Mathf.Abs(vertices[i].x), Mathf.Abs(vertices[i].y));
+			vertices[i] *= 1f / extent;
 		}
 		mesh.vertices = vertices;
 		mesh.triangles = triangles;

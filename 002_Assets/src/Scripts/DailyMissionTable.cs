@@ -13,8 +13,7 @@ public static class DailyMissionTable
 	{
 		if (!DailyMission.IsLoaded())
 		{
-			TextAsset textAsset = null;
-			textAsset = (Resources.Load("txt/dailymission") as TextAsset);
+			TextAsset textAsset = Resources.Load("txt/dailymission") as TextAsset;
 			DailyMission.Load(textAsset.text);
 		}
 	}

@@ -59,21 +59,21 @@ public class ExpEffect : MonoBehaviour
 		elapsed = 0f;
 		moving = true;
 		effectNum++;
-		int num = pathnum + 1;
-		Vector3 vector = (target - base.transform.position).normalized;
-		Vector3 vector2 = new Vector3(-vector.y, vector.x, 0f);
-		vector2 *= ((!((double)UnityEngine.Random.value > 0.5)) ? 1f : (-1f));
+		int lastIndex = pathnum + 1;
+		Vector3 direction = (target - base.transform.position).normalized;
+		Vector3 side = new Vector3(-direction.y, direction.x, 0f);
+		side *= ((!(UnityEngine.Random.value > 0.5)) ? 1f : (-1f));
 		path[0] = base.transform.position;
 		for (int i = 0; i < pathnum; i++)
 		{
-			Vector3 vector3 = Vector3.Lerp(base.transform.position, target, (float)(i + 1) / ((float)pathnum + 1f));
-			vector3 += vector2 * UnityEngine.Random.Range(curveDistMin, curveDistMax);
-			path[i + 1] = vector3;
+			Vector3 point = Vector3.Lerp(base.transform.position, target, (i + 1) / (pathnum + 1f));
+			point += side * UnityEngine.Random.Range(curveDistMin, curveDistMax);
+			path[i + 1] = point;
 			path[i + 1].z = path[0].z;
-			vector2 *= -1f;
+			side *= -1f;
 		}
-		path[num] = target;
-		path[num].z = path[0].z;
+		path[lastIndex] = target;
+		path[lastIndex].z = path[0].z;
 	}
 
 	private void Update()

@@ -18,11 +18,10 @@ public class FBPeople : MonoBehaviour
 
 	public static FBPeople Create(UserInfo userInfo)
 	{
-		GameObject gameObject = new GameObject(userInfo.nickname);
-		FBPeople fBPeople = gameObject.AddComponent<FBPeople>();
-		fBPeople.userInfo = userInfo;
-		fBPeople.pictureurl = userInfo.pictureurl;
-		return fBPeople;
+		FBPeople people = new GameObject(userInfo.nickname).AddComponent<FBPeople>();
+		people.userInfo = userInfo;
+		people.pictureurl = userInfo.pictureurl;
+		return people;
 	}
 
 	private void Start()

@@ -112,7 +112,7 @@ public class Grid : ScriptBase
 	float top = 0;
 	float bottom = 0;
 
-	float[] avaiableSpecials = new float[7];
+	float[] avaiableSpecials = new float[(int)Ball.BallKind.Max];
 
 	void SetAvailableSpecial(Ball.BallKind ballKind, float rate)
 	{
@@ -2270,7 +2270,7 @@ public class Grid : ScriptBase
         balls.Clear();
         ballsToChange.Clear();
 
-        ForEachBalls(sc);
+        ForEachBalls(AddToBalls);
         
         UnityHelperStatic.Shuffle(balls);
         
@@ -2336,7 +2336,7 @@ public class Grid : ScriptBase
         return pts;
 	}
     
-    void sc(Ball ball) { balls.Add(ball); }
+    void AddToBalls(Ball ball) { balls.Add(ball); }
 
 	public delegate void BallFunc(Ball ball);
 }

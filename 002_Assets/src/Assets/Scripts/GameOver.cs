@@ -89,7 +89,7 @@ public class GameOver : ScriptBase
 
     private void Start()
     {
-        if ((int)PlatformSetting.currentPlatform != 0)
+        if (PlatformSetting.currentPlatform != PlatformSetting.PLATFORM.DALNOTIA)
         {
             this.Show(couponChinaremove, false);
         }
@@ -118,7 +118,7 @@ public class GameOver : ScriptBase
 
     private void KeyAcceptOpen()
     {
-        if ((int)PlatformSetting.currentPlatform == 0)
+        if (PlatformSetting.currentPlatform == PlatformSetting.PLATFORM.DALNOTIA)
         {
             if (couponCount > 0)
             {
@@ -133,21 +133,21 @@ public class GameOver : ScriptBase
 
     private IEnumerator ShowResults()
     {
-        int hasPeriodItem_01 = 1;
+        int coinMultiplier = 1;
         if (SingletonWithCreate<GameManager, SingletonCreatorDontDestroy<GameManager>>.instance.myInfo.PeriodItem_01 != null && SingletonWithCreate<GameManager, SingletonCreatorDontDestroy<GameManager>>.instance.myInfo.PeriodItem_01.Length != 0 && DateTime.Parse(SingletonWithCreate<GameManager, SingletonCreatorDontDestroy<GameManager>>.instance.myInfo.PeriodItem_01) >= DateTime.UtcNow)
         {
-            hasPeriodItem_01 = 2;
+            coinMultiplier = 2;
         }
         rankUp = false;
         PetInfo petInfo = SingletonWithCreate<GameManager, SingletonCreatorDontDestroy<GameManager>>.instance.PetInfo;
         UserInfo myInfo = SingletonWithCreate<GameManager, SingletonCreatorDontDestroy<GameManager>>.instance.myInfo;
-        int coinval = Board.instance.coin * hasPeriodItem_01;
-        int levelbonusval = (int)(50f * Mathf.Pow((float)myInfo.level, 2f) + 2000f);
-        int stagebonusval = (int)(100f * Mathf.Pow((float)Board.instance.stage, 2.5f) + 1000f);
+        int coinval = Board.instance.coin * coinMultiplier;
+        int levelbonusval = (int)(50f * Mathf.Pow(myInfo.level, 2f) + 2000f);
+        int stagebonusval = (int)(100f * Mathf.Pow(Board.instance.stage, 2.5f) + 1000f);
         int newscore = Board.instance.score + levelbonusval + stagebonusval;
         int onlyscore = Board.instance.score;
-        int percentCoupon = (int)((float)nam / 25f * 100f);
-        this.Get(couponRate).Rate = (float)nam / 25f;
+        int percentCoupon = (int)(nam / 25f * 100f);
+        this.Get(couponRate).Rate = nam / 25f;
         this.Get(couponPercent).text = percentCoupon.ToString();
         this.Get(couponPercent).Commit();
         highscoreImg.SetActive(value: false);
@@ -293,13 +293,13 @@ public class GameOver : ScriptBase
     {
         if (!retrying)
         {
-            GameOverLevelUp component = levelUpDlg.GetComponent<GameOverLevelUp>();
-            component.rankUp = rankUp;
-            GameOverRankingUp component2 = rankingUpDlg.GetComponent<GameOverRankingUp>();
-            component2.oldrank = oldrank;
-            component2.newrank = newrank;
-            component2.levelUp = levelUp;
-            component2.levelUpDlg = levelUpDlg;
+            GameOverLevelUp gameOverLevelUp = levelUpDlg.GetComponent<GameOverLevelUp>();
+            gameOverLevelUp.rankUp = rankUp;
+            GameOverRankingUp gameOverRankingUp = rankingUpDlg.GetComponent<GameOverRankingUp>();
+            gameOverRankingUp.oldrank = oldrank;
+            gameOverRankingUp.newrank = newrank;
+            gameOverRankingUp.levelUp = levelUp;
+            gameOverRankingUp.levelUpDlg = levelUpDlg;
             if (rankUp)
             {
                 Dialog.DoModal(rankingUpDlg);
@@ -325,13 +325,13 @@ public class GameOver : ScriptBase
 
     private void BtnGameoverOk_Pressed()
     {
-        GameOverLevelUp component = levelUpDlg.GetComponent<GameOverLevelUp>();
-        component.rankUp = rankUp;
-        GameOverRankingUp component2 = rankingUpDlg.GetComponent<GameOverRankingUp>();
-        component2.oldrank = oldrank;
-        component2.newrank = newrank;
-        component2.levelUp = levelUp;
-        component2.levelUpDlg = levelUpDlg;
+        GameOverLevelUp gameOverLevelUp = levelUpDlg.GetComponent<GameOverLevelUp>();
+        gameOverLevelUp.rankUp = rankUp;
+        GameOverRankingUp gameOverRankingUp = rankingUpDlg.GetComponent<GameOverRankingUp>();
+        gameOverRankingUp.oldrank = oldrank;
+        gameOverRankingUp.newrank = newrank;
+        gameOverRankingUp.levelUp = levelUp;
+        gameOverRankingUp.levelUpDlg = levelUpDlg;
         if (rankUp)
         {
             SingletonWithCreate<GameManager, SingletonCreatorDontDestroy<GameManager>>.instance.setkakaosms = "rankingup";

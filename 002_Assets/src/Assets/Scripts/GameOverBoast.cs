@@ -31,9 +31,9 @@ public class GameOverBoast : ScriptBase
 
     private void Start()
     {
-        if ((int)PlatformSetting.currentPlatform == 0 || PlatformSetting.currentPlatform == PlatformSetting.PLATFORM.CHINA)
+        if (PlatformSetting.currentPlatform == PlatformSetting.PLATFORM.DALNOTIA || PlatformSetting.currentPlatform == PlatformSetting.PLATFORM.CHINA)
         {
-            if ((int)LocalSettings.localLanguage == 0)
+            if (LocalSettings.localLanguage == LocalSettings.LOCAL.KR)
             {
                 this.Show(phonbtn, true);
                 this.Show(kakaobtn, true);
@@ -86,7 +86,6 @@ public class GameOverBoast : ScriptBase
     private string GetMsg(bool kakao)
     {
         UserInfo myInfo = SingletonWithCreate<GameManager, SingletonCreatorDontDestroy<GameManager>>.instance.myInfo;
-        string result = string.Empty;
         if (kakao)
         {
             if (type == MsgType.BoastHighScore)
@@ -129,7 +128,7 @@ public class GameOverBoast : ScriptBase
                 });
             }
         }
-        return result;
+        return string.Empty;
     }
 
     private void Kakao_Pressed()
@@ -168,10 +167,10 @@ public class GameOverBoast : ScriptBase
 
     private void AddFriendItem(KakaoFriends.Friend friend)
     {
-        GameObject gameObject = (GameObject)UnityEngine.Object.Instantiate(listitemPrefab);
-        FriendItem_Boast component = gameObject.GetComponent<FriendItem_Boast>();
-        component.setFriendInfoKakao(friend);
-        listbox.AddItem(gameObject);
+        GameObject obj = (GameObject)UnityEngine.Object.Instantiate(listitemPrefab);
+        FriendItem_Boast item = obj.GetComponent<FriendItem_Boast>();
+        item.setFriendInfoKakao(friend);
+        listbox.AddItem(obj);
     }
 
     private void UpdateFriendList()

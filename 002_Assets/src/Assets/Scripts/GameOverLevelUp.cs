@@ -51,8 +51,8 @@ public class GameOverLevelUp : MonoBehaviour
 
     private void BtnGameoverBoast_Pressed()
     {
-        GameOverBoast component = boastDlg.GetComponent<GameOverBoast>();
-        component.SetType(MsgType.BoastLevelUp);
+        GameOverBoast gameOverBoast = boastDlg.GetComponent<GameOverBoast>();
+        gameOverBoast.SetType(MsgType.BoastLevelUp);
         Dialog.DoModal(boastDlg);
     }
 }

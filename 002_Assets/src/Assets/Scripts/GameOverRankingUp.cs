@@ -58,8 +58,7 @@ public class GameOverRankingUp : ScriptBase
     {
         if (PlatformSetting.currentPlatform == PlatformSetting.PLATFORM.KAKAO)
         {
-            int newscore = Board.instance.newscore;
-            playerscore = newscore.ToString();
+            playerscore = Board.instance.newscore.ToString();
             playername = SingletonWithCreate<GameManager, SingletonCreatorDontDestroy<GameManager>>.instance.kakaoNickname;
             string nicknameByKakaoid = SingletonWithCreate<GameManager, SingletonCreatorDontDestroy<GameManager>>.instance.GetNicknameByKakaoid(other.kakaoid);
             msg = string.Format(STable.GetString("@kakaoconfirmboastrankingup"), nicknameByKakaoid);
@@ -79,7 +78,7 @@ public class GameOverRankingUp : ScriptBase
         other = SingletonWithCreate<GameManager, SingletonCreatorDontDestroy<GameManager>>.instance.GetPeopleByRank(ListType.friend, newrank + 1);
         itemMe.Set(SingletonWithCreate<GameManager, SingletonCreatorDontDestroy<GameManager>>.instance.myInfo, oldrank, newrank);
         itemOther.Set(other, newrank, newrank + 1);
-        if ((int)PlatformSetting.currentPlatform != 0 && PlatformSetting.currentPlatform != PlatformSetting.PLATFORM.CHINA && !levelUp)
+        if (PlatformSetting.currentPlatform != PlatformSetting.PLATFORM.DALNOTIA && PlatformSetting.currentPlatform != PlatformSetting.PLATFORM.CHINA && !levelUp)
         {
             if (other.allowmsg)
             {
@@ -101,7 +100,7 @@ public class GameOverRankingUp : ScriptBase
 
     private void BtnGameoverBoast_Pressed()
     {
-        if ((int)PlatformSetting.currentPlatform == 0 || PlatformSetting.currentPlatform == PlatformSetting.PLATFORM.CHINA)
+        if (PlatformSetting.currentPlatform == PlatformSetting.PLATFORM.DALNOTIA || PlatformSetting.currentPlatform == PlatformSetting.PLATFORM.CHINA)
         {
             GameOverBoast gameOverBoast = boastDlg.GetComponent<GameOverBoast>();
             gameOverBoast.SetRankingUp(other);

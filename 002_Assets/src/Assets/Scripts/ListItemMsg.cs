@@ -122,7 +122,7 @@ public class ListItemMsg : ScriptBase
         UserInfo_Simple user = GameManager.instance.FindFriend(msg.from);
         if (user != null)
         {
-            if (msg.type == 1)
+            if (msg.type == (int)MsgType.Life)
             {
                 if (PlatformSetting.currentPlatform == PlatformSetting.PLATFORM.CHINA)
                 {
@@ -156,9 +156,9 @@ public class ListItemMsg : ScriptBase
 
     void SetMissionMessage(MessageInfo msg)
     {
-        if (msg.type == 2)
+        if (msg.type == (int)MsgType.Cash)
             msgtext.text = string.Format(missioncashformat, msg.info);
-        else if (msg.type == 3)
+        else if (msg.type == (int)MsgType.Coin)
             msgtext.text = string.Format(missioncoinformat, msg.info);
     }
 
@@ -187,7 +187,7 @@ public class ListItemMsg : ScriptBase
 
         }
 
-        if (msg.type == 1)
+        if (msg.type == (int)MsgType.Life)
         {
             if (msg.fromname == "GM")
             {
@@ -199,7 +199,7 @@ public class ListItemMsg : ScriptBase
                 msgtext.text = string.Format(lifeformat, msg.fromname, msg.info);
             }
         }
-        else if (msg.type == 2)
+        else if (msg.type == (int)MsgType.Cash)
         {
             if (msg.fromname == "Miming" || msg.fromname == "GM")
             {
@@ -211,7 +211,7 @@ public class ListItemMsg : ScriptBase
                 msgtext.text = string.Format(cashformat, msg.fromname, msg.info);
             }
         }
-        else if (msg.type == 3)
+        else if (msg.type == (int)MsgType.Coin)
         {
             if (msg.fromname == "Miming" || msg.fromname == "GM")
             {
@@ -223,7 +223,7 @@ public class ListItemMsg : ScriptBase
                 msgtext.text = string.Format(coinformat, msg.fromname, msg.info);
             }
         }
-        else if (msg.type == 4)
+        else if (msg.type == (int)MsgType.Pet)
         {
             if (msg.fromname == "Miming" || msg.fromname == "GM")
             {
@@ -235,7 +235,7 @@ public class ListItemMsg : ScriptBase
                 msgtext.text = string.Format(petformat, msg.fromname, msg.info);
             }
         }
-        else if (msg.type == 14)
+        else if (msg.type == (int)MsgType.PetHome)
         {
             if (msg.fromname == "Miming" || msg.fromname == "GM")
             {
@@ -247,19 +247,19 @@ public class ListItemMsg : ScriptBase
                 msgtext.text = string.Format(pethomeformat, msg.fromname);
             }
         }        
-        else if (msg.type == 7)
+        else if (msg.type == (int)MsgType.BoastHighScore)
             msgtext.text = string.Format(highscoreformat, msg.fromname);
-        else if (msg.type == 5)
+        else if (msg.type == (int)MsgType.BoastLevelUp)
             msgtext.text = string.Format(levelupformat, msg.fromname);
-        else if (msg.type == 6)
+        else if (msg.type == (int)MsgType.BoastRankingUp)
             msgtext.text = string.Format(rankupformat, msg.fromname);
-        else if (msg.type == 10)
+        else if (msg.type == (int)MsgType.Event)
             msgtext.text = string.Format(eventformat, msg.fromname, msg.message);
-        else if (msg.type == 9)
+        else if (msg.type == (int)MsgType.Notice)
             msgtext.text = string.Format(noticeformat, msg.fromname, msg.message);
-        else if (msg.type == 12)
+        else if (msg.type == (int)MsgType.ChallangeAlert)
             msgtext.text = string.Format(challagealertformat, msg.fromname, msg.message);
-        else if (msg.type == 13)
+        else if (msg.type == (int)MsgType.Addfriend)
             msgtext.text = string.Format(addfriendformat, msg.fromname);
     }
 

@@ -18,22 +18,22 @@ public class ClearRankingTimer : ScriptBase
 
 	private void Update()
 	{
-		DateTime now = UserInfo_Simple.weekBasis;
-		while (DateTime.Compare(now, DateTime.UtcNow) < 0)
+		DateTime nextClear = UserInfo_Simple.weekBasis;
+		while (DateTime.Compare(nextClear, DateTime.UtcNow) < 0)
 		{
-			now = now.AddDays(7.0);
+			nextClear = nextClear.AddDays(7.0);
 		}
-		TimeSpan timeSpan = now - DateTime.UtcNow;
-		Get<Numbers>(day).SetNumberImmediately(timeSpan.Days);
-		Get<Numbers>(hour).SetNumberImmediately(timeSpan.Hours);
-		Get<Numbers>(min).SetNumberImmediately(timeSpan.Minutes);
+		TimeSpan remaining = nextClear - DateTime.UtcNow;
+		Get<Numbers>(day).SetNumberImmediately(remaining.Days);
+		Get<Numbers>(hour).SetNumberImmediately(remaining.Hours);
+		Get<Numbers>(min).SetNumberImmediately(remaining.Minutes);
 		if (PlatformSetting.currentPlatform == PlatformSetting.PLATFORM.CHINA)
 		{
 			Show(colon, false);
 		}
 		else
 		{
-			Show(colon, timeSpan.Seconds % 2 == 0);
+			Show(colon, remaining.Seconds % 2 == 0);
 		}
 	}
 }

@@ -21,8 +21,7 @@ public class Countdown : MonoBehaviour
 
 	private void Start()
 	{
-		Elem[] array = elems;
-		foreach (Elem elem in array)
+		foreach (Elem elem in elems)
 		{
 			if (elem.obj != null)
 			{
@@ -58,28 +57,27 @@ public class Countdown : MonoBehaviour
 
 	private void SetCurImg(int idx)
 	{
-		int num = 0;
-		Elem[] array = elems;
-		foreach (Elem elem in array)
+		int i = 0;
+		foreach (Elem elem in elems)
 		{
 			if (elem.obj != null)
 			{
-				bool flag = num == idx;
-				elem.obj.SetActive(flag);
-				Animation component = elem.obj.GetComponent<Animation>();
-				if (component != null)
+				bool isCurrent = i == idx;
+				elem.obj.SetActive(isCurrent);
+				Animation anim = elem.obj.GetComponent<Animation>();
+				if (anim != null)
 				{
-					if (flag)
+					if (isCurrent)
 					{
-						component.Play();
+						anim.Play();
 					}
 					else
 					{
-						component.Stop();
+						anim.Stop();
 					}
 				}
 			}
-			num++;
+			i++;
 		}
 		curIndex = idx;
 	}

@@ -62,8 +62,7 @@ public class Dialog
 		gameobject.SetActive(val);
 		for (int i = 0; i < gameobject.transform.childCount; i++)
 		{
-			GameObject gameObject = gameobject.transform.GetChild(i).gameObject;
-			SetActiveRecursivly(gameObject, val);
+			SetActiveRecursivly(gameobject.transform.GetChild(i).gameObject, val);
 		}
 	}
 

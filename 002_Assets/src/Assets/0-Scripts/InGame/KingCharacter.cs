@@ -37,7 +37,7 @@ public class KingCharacter : MonoBehaviour {
     public float eyeCloseDoubleInterval = 0.1f;
     public GameObject[] eyeclosedObjs;
 
-    public string[] imgs = new string[2];
+    public string[] imgs = new string[(int)ImageType.Max];
 	
 	void Awake()
 	{
@@ -58,7 +58,7 @@ public class KingCharacter : MonoBehaviour {
             remainTime -= yTime.deltaTime;
             if (remainTime <= 0)
             {
-                SetImg(imgs[0]);
+                SetImg(imgs[(int)ImageType.Default]);
             }
         }
 	}
@@ -82,11 +82,11 @@ public class KingCharacter : MonoBehaviour {
 
     public void GameStart()
     {
-        SetImg(imgs[0]);
+        SetImg(imgs[(int)ImageType.Default]);
     }
 
     public void TileSuccess()
     {
-        SetImg(imgs[1], tileTime);
+        SetImg(imgs[(int)ImageType.King_Success], tileTime);
     }
 }

@@ -22,7 +22,7 @@ public class ListDlg : ScriptBase, IMyInfoChangeSubscriber
 			
 	void Start()
 	{
-		if (((int)PlatformSetting.currentPlatform == (int)PlatformSetting.PLATFORM.DALNOTIA) || PlatformSetting.currentPlatform == PlatformSetting.PLATFORM.CHINA)
+		if ((PlatformSetting.currentPlatform == PlatformSetting.PLATFORM.DALNOTIA) || PlatformSetting.currentPlatform == PlatformSetting.PLATFORM.CHINA)
 		{
 			
 		}
@@ -188,7 +188,7 @@ public class ListDlg : ScriptBase, IMyInfoChangeSubscriber
 			// 리스트 클리어			
 			listItem.list.Clear();
 			
-			if((int)PlatformSetting.currentPlatform == (int)PlatformSetting.PLATFORM.DALNOTIA)
+			if(PlatformSetting.currentPlatform == PlatformSetting.PLATFORM.DALNOTIA)
 			{	
 				if (listItem.listtype == DalleRix.ListType.oh)
 				{
@@ -350,11 +350,11 @@ public class ListDlg : ScriptBase, IMyInfoChangeSubscriber
 
 		GameObject curgo = listItems[curidx].list.gameObject;
 
-		int curidx2 = left ? curidx - 1 : curidx + 1;
-		if (curidx2 < 0) curidx2 = listItems.Length - 1;
-		if (curidx2 >= listItems.Length) curidx2 = 0;
-		GameObject nextgo = listItems[curidx2].list.gameObject;
-		curidx = curidx2;
+		int nextidx = left ? curidx - 1 : curidx + 1;
+		if (nextidx < 0) nextidx = listItems.Length - 1;
+		if (nextidx >= listItems.Length) nextidx = 0;
+		GameObject nextgo = listItems[nextidx].list.gameObject;
+		curidx = nextidx;
 
 		GameObject nextshow = left ? anchorL : anchorR;
 		GameObject part = left ? anchorR : anchorL;

@@ -696,7 +696,7 @@ public class GameManager : SingletonWithCreate<GameManager, SingletonCreatorDont
         {
             for (int i = 0; i < r.Count; ++i)
             {
-                UserInfo_Simple user_s = (UserInfo_Simple)r[i];
+                UserInfo_Simple user_s = r[i];
                 if (user_s.userid == user.userid)
                 {
                     r[i] = user;
@@ -745,8 +745,8 @@ public class GameManager : SingletonWithCreate<GameManager, SingletonCreatorDont
     {
         if (!myInfoChangedSubscribers.Exists(c => c == obj))
         {
-            var challenghauhbox = obj as IMyInfoChangeSubscriber;
-            if (challenghauhbox == null)
+            var myInfoSubscriber = obj as IMyInfoChangeSubscriber;
+            if (myInfoSubscriber == null)
             {
                 return;
             }
@@ -767,10 +767,10 @@ public class GameManager : SingletonWithCreate<GameManager, SingletonCreatorDont
             }
             try
             {
-                var challenghauhbox = subscriber as IMyInfoChangeSubscriber;
-                if (challenghauhbox != null)
+                var myInfoSubscriber = subscriber as IMyInfoChangeSubscriber;
+                if (myInfoSubscriber != null)
                 {
-                    challenghauhbox.OnMyInfoChanged();
+                    myInfoSubscriber.OnMyInfoChanged();
                 }
             }
             catch (Exception)
@@ -890,7 +890,7 @@ public class GameManager : SingletonWithCreate<GameManager, SingletonCreatorDont
 
         foreach (UserInfo_Simple user in targetList)
         {
-            if (user.userid == (long)peopleID)
+            if (user.userid == peopleID)
             {
                 return true;
             }

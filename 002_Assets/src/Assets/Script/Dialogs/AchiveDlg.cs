@@ -226,8 +226,8 @@ public class AchiveDlg : ScriptBase {
         
         AAchive.idnum = System.Convert.ToInt32(row[0]);
         AAchive.type = System.Convert.ToInt32(row[1]);
-        AAchive.nameSt = (string)row[2];
-        AAchive.descSt = (string)row[3];
+        AAchive.nameSt = row[2];
+        AAchive.descSt = row[3];
         AAchive.scorebgSt = System.Convert.ToInt32(row[4]);
         
         AAchive.resetItem();

@@ -11,7 +11,7 @@ public class BtnInventory : ScriptBase {
 	// Use this for initialization
 	void Start () {
 		tk2dSprite sprite = GetComponent<tk2dSprite>();
-		sprite.spriteId = (int)sprite.GetSpriteIdByName(itemData.Sprite);
+		sprite.spriteId = sprite.GetSpriteIdByName(itemData.Sprite);
 	}
 	
 	// Update is called once per frame

@@ -378,8 +378,7 @@ public class PetDlg : ScriptBase {
                         || (itemData.ItemId == 26 && SingletonWithCreate<GameManager, SingletonCreatorDontDestroy<GameManager>>.instance.eventitem_05_okC == 1) || (itemData.ItemId == 27 && SingletonWithCreate<GameManager, SingletonCreatorDontDestroy<GameManager>>.instance.eventitem_06_okC == 1) || (itemData.ItemId == 28 && SingletonWithCreate<GameManager, SingletonCreatorDontDestroy<GameManager>>.instance.eventitem_07_okC == 1) || (itemData.ItemId == 29 && SingletonWithCreate<GameManager, SingletonCreatorDontDestroy<GameManager>>.instance.eventitem_08_okC == 1)
                         || (itemData.ItemId == 30 && SingletonWithCreate<GameManager, SingletonCreatorDontDestroy<GameManager>>.instance.eventitem_09_okC == 1) || itemData.ItemId == 31 && SingletonWithCreate<GameManager, SingletonCreatorDontDestroy<GameManager>>.instance.eventitem_10_okC == 1)
             {
-                int i = 0;
-                Get<UITextMesh>(selectedCoin).text = i.ToString();
+                Get<UITextMesh>(selectedCoin).text = "0";
             }
             else
             {
@@ -456,13 +455,13 @@ public class PetDlg : ScriptBase {
                 }, 
                 () => { }, 
                 "Txt_Notice", "nocoin");
-        } else if (petInfo.joy <= 30) {
+        } else if (petInfo.joy <= PetManager.LowStandard) {
             MsgBox.ShowOk("@petcantplaygamejoy");
-        } else if (petInfo.setiety <= 30) {
+        } else if (petInfo.setiety <= PetManager.LowStandard) {
             MsgBox.ShowOk("@petcantplaygamesetiety");
-        } else if (petInfo.health <= 30) {
+        } else if (petInfo.health <= PetManager.LowStandard) {
             MsgBox.ShowOk("@petcantplaygamehealth");
-        } else if (petInfo.awake <= 30) {
+        } else if (petInfo.awake <= PetManager.LowStandard) {
             MsgBox.ShowOk("@petcantplaygameawake");
         } else if (petInfo.sleeping) {
             MsgBox.ShowOk("@petcantplaygamesleeping");

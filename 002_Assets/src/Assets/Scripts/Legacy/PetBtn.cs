@@ -59,7 +59,7 @@ public class PetBtn : ScriptBase {
             }
             else
             {
-                if (petInfo.joy <= 30)
+                if (petInfo.joy <= PetManager.LowStandard)
                 {
                     Show<Transform>(noUse, true);
                     var spr = Get<Transform>(noUse).GetComponentInChildren<tk2dSprite>();
@@ -67,7 +67,7 @@ public class PetBtn : ScriptBase {
                     spr.spriteId = spr.GetSpriteIdByName("NoUse_Feeling");
                     sprPet.color = new Color32(168, 168, 168, 255);
                 }
-                else if (petInfo.setiety <= 30)
+                else if (petInfo.setiety <= PetManager.LowStandard)
                 {
                     Show<Transform>(noUse, true);
                     var spr = Get<Transform>(noUse).GetComponentInChildren<tk2dSprite>();
@@ -75,7 +75,7 @@ public class PetBtn : ScriptBase {
                     spr.spriteId = spr.GetSpriteIdByName("NoUse_Hungry");
                     sprPet.color = new Color32(168, 168, 168, 255);
                 }
-                else if (petInfo.health <= 30)
+                else if (petInfo.health <= PetManager.LowStandard)
                 {
                     Show<Transform>(noUse, true);
                     var spr = Get<Transform>(noUse).GetComponentInChildren<tk2dSprite>();
@@ -83,7 +83,7 @@ public class PetBtn : ScriptBase {
                     spr.spriteId = spr.GetSpriteIdByName("NoUse_Health");
                     sprPet.color = new Color32(168, 168, 168, 255);
                 }
-                else if (petInfo.awake <= 30 || petInfo.sleeping)
+                else if (petInfo.awake <= PetManager.LowStandard || petInfo.sleeping)
                 {
                     Show<Transform>(noUse, true);
                     var spr = Get<Transform>(noUse).GetComponentInChildren<tk2dSprite>();

@@ -23,8 +23,7 @@ public class LoadingBox : SingletonWithCreate<LoadingBox, LoadingBoxCreator>
 	
 	public static void Show()
 	{
-		LoadingBox go = LoadingBox.instance;
-		Dialog.DoModal((Component)instance, false);
+		Dialog.DoModal(instance, false);
 	}
 	
 	public static bool ClosePopUp()

@@ -34,12 +34,12 @@ public class LobbyPet : MonoBehaviour
 
 		petDlg = UnityHelperStatic.GetDialog<PetInventoryDlg>();
 		sprite = UnityHelperStatic.GetChildComponent<tk2dAnimatedSprite>(this);
-		jumpEffect = (GameObject)transform.FindChild("Effect").gameObject;
+		jumpEffect = transform.FindChild("Effect").gameObject;
 		jumpAni = sprite.animation;
 
-		balloon[0] = (GameObject)transform.FindChild("BalloonC").gameObject; // center
-		balloon[1] = (GameObject)transform.FindChild("BalloonL").gameObject; // left
-		balloon[2] = (GameObject)transform.FindChild("BalloonR").gameObject; // right
+		balloon[0] = transform.FindChild("BalloonC").gameObject; // center
+		balloon[1] = transform.FindChild("BalloonL").gameObject; // left
+		balloon[2] = transform.FindChild("BalloonR").gameObject; // right
 		
 		for (int i=0; i<3; i++) {
 			text[i] = UnityHelperStatic.GetChildComponent<UITextMesh>(balloon[i].transform);

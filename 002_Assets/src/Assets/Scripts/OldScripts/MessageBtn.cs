@@ -13,7 +13,7 @@ public class MessageBtn : MonoBehaviour , IMyInfoChangeSubscriber
 	// Use this for initialization
 	void Start()
 	{
-		newIcon = (GameObject)transform.FindChild("NewIcon").gameObject;
+		newIcon = transform.FindChild("NewIcon").gameObject;
 				
 		GameManager.instance.SubscribeMyInfoChanged(this);
 		

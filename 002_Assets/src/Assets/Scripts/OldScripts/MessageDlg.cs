@@ -52,7 +52,7 @@ public class MessageDlg : ScriptBase, IMyInfoChangeSubscriber
 	
 	internal void AddMsgItem(MessageInfo msg)
 	{
-		GameObject obj = (GameObject)Instantiate(listitemPrefab) as GameObject;
+		GameObject obj = Instantiate(listitemPrefab) as GameObject;
 		ListItemMsg item = obj.GetComponent<ListItemMsg>();
 		item.SetMessage(msg);
 		listbox.AddItem(obj);

@@ -191,7 +191,7 @@ public class PetListDlg : ScriptBase {
 	//petlistsetting이 실행될때
 	void petlistsetting( string petnum, string modelsize )
 	{
-		LoadAchiveTxt();
+		LoadPetDescTxt();
 
 		DalleRix.PetInfo petInfo = SingletonWithCreate<GameManager, SingletonCreatorDontDestroy<GameManager>>.instance.PetInfo;
 		for(int i = 1; i < lines.GetLength(0); i++)
@@ -246,7 +246,7 @@ public class PetListDlg : ScriptBase {
 
 
 
-	void LoadAchiveTxt()
+	void LoadPetDescTxt()
 	{
 		if( lines != null ) return;
 

@@ -507,7 +507,7 @@ public class Board : ScriptBase {
 			hurrySound.Update( audio, remainTime );
 		}
 		
-		if( feverMode != 0 ) {
+		if( feverMode != (int)FeverMode.Off ) {
 			feverremain -= yTime.deltaTime;
 			if( feverremain <= 0 ) {
 				FeverEnd();
@@ -524,7 +524,7 @@ public class Board : ScriptBase {
 
 		if( mode.IsModeSatrt() ) {
 			remainTime = mode.GetRemainTime();
-			if( feverMode != 1 ) {
+			if( feverMode != (int)FeverMode.On ) {
 				feverFlower.SetRate( mode.fRate() );
 			}
 		}
@@ -1001,7 +1001,7 @@ public class Board : ScriptBase {
 			else {
 				UnityEngine.Debug.LogError( "ERROR!" );
 			}
-            var petid_int = (long)gm.selectedPet;
+            var petid_int = gm.selectedPet;
             DailyMissionCount(petid_int);           
 			
 			RequestGameOver(petnumhighscore, petid_int);
@@ -1214,7 +1214,7 @@ public class Board : ScriptBase {
 	}
 	
 	void AddComboCount( bool skill ) {
-		if( feverMode == 0 || feverMode == 1 ) {
+		if( feverMode == (int)FeverMode.Off || feverMode == (int)FeverMode.On ) {
 			float comboApplyNum = 0f;		//콤보계수
 			float comboCountapplyNum = 0f;	//콤보계수*기본점수
 			int comboScore = 0;		//획득점수
@@ -1280,7 +1280,6 @@ public class Board : ScriptBase {
 			
 			AddScore( comboScore, print );
 			if( comboCount == 7 ) {
-				float temptime = remainTime;
 
 				Fever();
 			}
@@ -1399,7 +1398,7 @@ public class Board : ScriptBase {
 				chr.TileFail();
 
 				failCount++;
-				if( failCount > failAllowedCount && feverMode != 1 ) {
+				if( failCount > failAllowedCount && feverMode != (int)FeverMode.On ) {
 					if( GameManager.instance.IsUsingItem( DalleRix.FuncItemType.MinusPenaltyTime ) ) {
 						remainTime -= penaltyTime * 0.8f;
 					}
@@ -1648,8 +1647,8 @@ public class Board : ScriptBase {
 	}
 
 	void Fever() {
-		if( feverMode != 1 ) {
-			feverMode = 1;
+		if( feverMode != (int)FeverMode.On ) {
+			feverMode = (int)FeverMode.On;
 			grid.ForEachBalls( ball => {
 				ball.UpdateMaterial();
 			});
@@ -1683,7 +1682,7 @@ public class Board : ScriptBase {
 		}
 	}
 	void FeverEnd() {
-		feverMode = 0;
+		feverMode = (int)FeverMode.Off;
 		grid.ForEachBalls( ball => {
 			ball.UpdateMaterial();
 		});
@@ -1818,8 +1817,8 @@ public class Board : ScriptBase {
 	}
 
 	void StopTimerFevergauge() {
-		if( feverMode == 0 ) {
-			feverMode = 2;
+		if( feverMode == (int)FeverMode.Off ) {
+			feverMode = (int)FeverMode.TimeStop;
 			feverTime = mode.fremainTime();
 			feverremain = feverTime;
 			feverFlower.gameObject.SetActive( true );

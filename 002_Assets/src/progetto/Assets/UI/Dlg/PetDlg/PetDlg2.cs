@@ -243,7 +243,7 @@ public class PetDlg2 : ScriptBase {
 		{
 			Destroy(skilldesc);
 		}
-		LoadAchiveTxt();
+		LoadPetDescTxt();
 		for(int i=1; i < lines.GetLength(0); i++)
 		{
 			string[] row = CSVReader.SplitCsvLine(lines[i]);
@@ -291,7 +291,7 @@ public class PetDlg2 : ScriptBase {
 	
 	private string[] lines = null;
 	
-	private void LoadAchiveTxt()
+	private void LoadPetDescTxt()
 	{
 		if(lines != null)	return;
 		
