@@ -2,7 +2,6 @@ using System.Security;
 using System.Xml.Serialization;
 using UnityEngine;
 using DalleRix;
-using LitJson;
 
 public class Challange : ScriptBase
 {

@@ -3,7 +3,6 @@ using System.Security;
 using System.Xml.Serialization;
 using UnityEngine;
 using DalleRix;
-using LitJson;
 
 public class CouponBoxCreator : ICreateDelegator<CouponBox>
 {

@@ -4,10 +4,6 @@ using System.Collections.Generic;
 using System.IO;
 using UnityEngine;
 
-namespace UnityHelper
-{
-}
-
 public static class UnityHelperStatic
 {
     public static void Get(Component owner, string path, out GameObject go)

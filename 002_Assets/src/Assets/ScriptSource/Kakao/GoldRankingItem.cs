@@ -1,6 +1,5 @@
 using UnityEngine;
 using DalleRix;
-using MP;
 
 public class GoldRankingItem : ScriptBase 
 {

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Lv24;
 using DalleRix;
 
 

@@ -1,6 +1,5 @@
 using UnityEngine;
 
-using UnityHelper;
 using System.Linq;
 using DalleRix;
 

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 
-using UnityHelper;
 using DalleRix;
 
 public class PetBox : MonoBehaviour {

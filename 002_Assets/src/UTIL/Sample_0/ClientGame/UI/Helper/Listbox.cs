@@ -1,10 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 
-namespace Lv24
-{
-}
-
 public class Listbox : MonoBehaviour
 {
 	public Vector2 spacing = new Vector2(0f, -120f);
